@@ -1,0 +1,8 @@
+namespace DAL
+{
+    public enum ConflictModel
+    {
+        Continue,
+        RollBack
+    }
+}

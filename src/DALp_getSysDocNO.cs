@@ -1,0 +1,10 @@
+namespace DAL
+{
+    internal class DALp_getSysDocNO : CommonClass
+    {
+        public DALp_getSysDocNO()
+        {
+
+        }
+    }
+}

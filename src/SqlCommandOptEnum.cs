@@ -1,0 +1,9 @@
+namespace DAL
+{
+    public enum SqlCommandOptEnum
+    {
+        InsertOpt,
+        UpdateOpt,
+        DeleteOpt
+    }
+}
