@@ -98,13 +98,13 @@ WHERE FartherRowID IN(SELECT RowID FROM T_Balance_CancelAfterCerification_Credit
                 sqlComandUpdate.Connection = sqlConnect;
                 sqlComandUpdate.CommandText = "P_UpdateMeetClearing_Sum_Date";
                 sqlComandUpdate.CommandType = CommandType.StoredProcedure;
-                sqlComandUpdate.Parameters.Add("@RowID", DbType.AnsiString);
+                sqlComandUpdate.Parameters.AddWithValue("@RowID", DbType.AnsiString);
                 sqlComandUpdate.Parameters["@RowID"].SourceColumn = "colRowsID";
-                sqlComandUpdate.Parameters.Add("@BillingDate", DbType.DateTime);
+                sqlComandUpdate.Parameters.AddWithValue("@BillingDate", DbType.DateTime);
                 sqlComandUpdate.Parameters["@BillingDate"].SourceColumn = "colBillingDate";
-                sqlComandUpdate.Parameters.Add("@ActualFreightDate", DbType.DateTime);
+                sqlComandUpdate.Parameters.AddWithValue("@ActualFreightDate", DbType.DateTime);
                 sqlComandUpdate.Parameters["@ActualFreightDate"].SourceColumn = "colActualFreightDate";
-                sqlComandUpdate.Parameters.Add("@ExpectedDate", DbType.DateTime);
+                sqlComandUpdate.Parameters.AddWithValue("@ExpectedDate", DbType.DateTime);
                 sqlComandUpdate.Parameters["@ExpectedDate"].SourceColumn = "colExpectedDate";
 
                 SqlDataAdapter sda = new SqlDataAdapter();

@@ -380,11 +380,11 @@ namespace DAL
                 dbCommand.CommandText = "P_Balance_UpdateShortTranFee";
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
-                dbCommand.Parameters.Add("@ID", DbType.Guid);
+                dbCommand.Parameters.AddWithValue("@ID", DbType.Guid);
                 dbCommand.Parameters["@ID"].SourceColumn = "ID";
-                dbCommand.Parameters.Add("@Price", DbType.Decimal);
+                dbCommand.Parameters.AddWithValue("@Price", DbType.Decimal);
                 dbCommand.Parameters["@Price"].SourceColumn = "Price";
-                dbCommand.Parameters.Add("@Remark", DbType.Decimal);
+                dbCommand.Parameters.AddWithValue("@Remark", DbType.Decimal);
                 dbCommand.Parameters["@Remark"].SourceColumn = "Remark";
 
                 SqlDataAdapter dbAdapter = new SqlDataAdapter();
@@ -420,11 +420,11 @@ namespace DAL
                 dbCommand.CommandText = "P_Balance_AccountCheckingOrder_Auditing";
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
-                dbCommand.Parameters.Add("@AccountCode", DbType.AnsiString);
+                dbCommand.Parameters.AddWithValue("@AccountCode", DbType.AnsiString);
                 dbCommand.Parameters["@AccountCode"].SourceColumn = "AccountCode";
-                dbCommand.Parameters.Add("@IsAuditing", DbType.AnsiString);
+                dbCommand.Parameters.AddWithValue("@IsAuditing", DbType.AnsiString);
                 dbCommand.Parameters["@IsAuditing"].SourceColumn = "IsAuditing";
-                dbCommand.Parameters.Add("@Auditor", DbType.AnsiString);
+                dbCommand.Parameters.AddWithValue("@Auditor", DbType.AnsiString);
                 dbCommand.Parameters["@Auditor"].SourceColumn = "Auditor";
 
                 SqlDataAdapter dbAdapter = new SqlDataAdapter();

@@ -7,7 +7,7 @@ using System.Data;
 
 namespace DAL
 {
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
         public DataSet SelectBalanceReceivableFollowInfoToOutExcel(SelectPaginationParameter param)
         {

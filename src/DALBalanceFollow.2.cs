@@ -10,7 +10,7 @@ using System.Security.Principal;
 
 namespace DAL
 {
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
 
        

@@ -10,7 +10,7 @@ namespace DAL
     /// <summary>
     /// 应收账龄表
     /// </summary>
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
 
         #region 应收账款统计表按RMB出纳表作Excel

@@ -1,4 +1,3 @@
-using MODEL.Attributes;
 using MODEL.PublicControl;
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace DAL
 {
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
         /// <summary>
         /// 根据查询条件得到客户应收账款信息(导出Excel)

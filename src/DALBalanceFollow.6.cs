@@ -10,7 +10,7 @@ namespace DAL
     /// <summary>
     /// 财务管理
     /// </summary>
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
       
 
@@ -19,7 +19,7 @@ namespace DAL
         /// </summary>
         /// <param name="param"></param>
         /// <returns></returns>
-        public DataSet SelectOverdueAccountReceivableAge_ForExport_Old(PublicControl.SelectPaginationParameter param)
+        public DataSet SelectOverdueAccountReceivableAge_ForExport_Old(MODEL.PublicControl.SelectPaginationParameter param)
         {
 
             DataSet do_data = new DataSet();

@@ -10,7 +10,7 @@ namespace DAL
     /// Data access for the balance follow-up reports. This method builds the monthly overdue RMB
     /// receivable sheet from the V_Balance_ReceivableInfo_Overdue_ToExcel_HKD_RMB view.
     /// </summary>
-    public class DALBalanceFollow : CommonClass
+    public partial class DALBalanceFollow : CommonClass
     {
         /// <summary>
         /// 查询应收账款账龄(RMB)明细Excel

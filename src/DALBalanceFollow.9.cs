@@ -6,7 +6,7 @@ namespace DAL
 	/// <summary>
 	/// 1.跟踪应收款记录
 	/// </summary>
-	public class DALBalanceFollow : CommonClass
+	public partial class DALBalanceFollow : CommonClass
 	{
 		#region 查询语句-----------------------------
 
@@ -93,17 +93,17 @@ namespace DAL
 				InitSqlSPCommand("P_Balance_ReceivableInfoFollow_Delete", SqlCommandOptEnum.DeleteOpt));
 		}
 
-		public override void AddCommandParam(SqlCommand objSqlCommand,CommonClass.SqlCommandOptEnum optType)
+		public override void AddCommandParam(SqlCommand objSqlCommand,SqlCommandOptEnum optType)
 		{
 			switch(optType)
 			{
-				case CommonClass.SqlCommandOptEnum.InsertOpt:
+				case SqlCommandOptEnum.InsertOpt:
 					AddParameter_Insert(objSqlCommand);
 					break;
-				case CommonClass.SqlCommandOptEnum.UpdateOpt:
+				case SqlCommandOptEnum.UpdateOpt:
 					AddParameter_Update(objSqlCommand);
 					break;
-				case CommonClass.SqlCommandOptEnum.DeleteOpt:
+				case SqlCommandOptEnum.DeleteOpt:
 					AddParameter_Delete(objSqlCommand);
 					break;
 			}

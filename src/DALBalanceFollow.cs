@@ -6,9 +6,9 @@ using MODEL;
 
 namespace DAL
 {
-    public class DALBalanceFollow:CommonClass
+    public partial class DALBalanceFollow:CommonClass
     {
-        public DataSet SelectAccountReceivableAge_ForExport_old(PublicControl.SelectPaginationParameter param)
+        public DataSet SelectAccountReceivableAge_ForExport_old(MODEL.PublicControl.SelectPaginationParameter param)
         {
             DataSet ds = new DataSet();
             DataSetBlanceOutExcel_HKD_RMB ds_OutExcel = new DataSetBlanceOutExcel_HKD_RMB();

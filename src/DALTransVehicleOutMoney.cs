@@ -81,17 +81,17 @@ namespace DAL
                 myCommand.Connection = myConnection;
                 myCommand.CommandText = "P_TransVehicle_Out_Money_Auditing";
                 myCommand.CommandType = CommandType.StoredProcedure;
-                myCommand.Parameters.Add("@AttemperVehicleCode", DbType.AnsiString);
+                myCommand.Parameters.AddWithValue("@AttemperVehicleCode", DbType.AnsiString);
                 myCommand.Parameters["@AttemperVehicleCode"].SourceColumn = "AttemperVehicleCode";
-                myCommand.Parameters.Add("@LoanFeeAuditor", DbType.AnsiString);
+                myCommand.Parameters.AddWithValue("@LoanFeeAuditor", DbType.AnsiString);
                 myCommand.Parameters["@LoanFeeAuditor"].SourceColumn = "LoanFeeAuditor";
-                myCommand.Parameters.Add("@LoanFeeAuditingDate", DbType.AnsiString);
+                myCommand.Parameters.AddWithValue("@LoanFeeAuditingDate", DbType.AnsiString);
                 myCommand.Parameters["@LoanFeeAuditingDate"].SourceColumn = "LoanFeeAuditingDate";
-                myCommand.Parameters.Add("@LoanFeeDate", DbType.DateTime);
+                myCommand.Parameters.AddWithValue("@LoanFeeDate", DbType.DateTime);
                 myCommand.Parameters["@LoanFeeDate"].SourceColumn = "LoanFeeDate";
-                myCommand.Parameters.Add("@LoanFeeAuditor_ren", DbType.AnsiString);
+                myCommand.Parameters.AddWithValue("@LoanFeeAuditor_ren", DbType.AnsiString);
                 myCommand.Parameters["@LoanFeeAuditor_ren"].SourceColumn = "LoanFeeAuditor_ren";
-                myCommand.Parameters.Add("@LoanSeparateScale", DbType.Decimal);
+                myCommand.Parameters.AddWithValue("@LoanSeparateScale", DbType.Decimal);
                 if (ds.V_transVehicle_Out_Money.Rows[0]["LoanFeeAuditor"].ToString() == "Y")//外调费审核
                 {
                     myCommand.Parameters["@LoanSeparateScale"].Value = ds.ExtendedProperties["loanSeparateScale"];

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Common.Model;
 using System.Resources;
 
 namespace DAL
@@ -20,8 +19,8 @@ namespace DAL
 			// All three procedures are named, so added, modified and deleted rows in the table are
 			// each sent to their own procedure.
 			return DBUpdate(dt,InitSqlSPCommand("P_AttemBlanceBillCheck_ADD",SqlCommandOptEnum.InsertOpt),
-				InitSqlSPCommand("P_AttemBlanceBillCheck_Update",CommonClass.SqlCommandOptEnum.UpdateOpt),
-				InitSqlSPCommand("P_AttemBlanceBillCheck_Delete",CommonClass.SqlCommandOptEnum.DeleteOpt));
+				InitSqlSPCommand("P_AttemBlanceBillCheck_Update",SqlCommandOptEnum.UpdateOpt),
+				InitSqlSPCommand("P_AttemBlanceBillCheck_Delete",SqlCommandOptEnum.DeleteOpt));
 		}
 		/// <summary>
 		/// 装配相关存储过程的参数

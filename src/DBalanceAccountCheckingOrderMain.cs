@@ -33,7 +33,7 @@ namespace DAL
             String obj = "";
             // Only the insert command is passed, so this call is meant for tables whose pending
             // changes are all new rows.
-            if (DBUpdate(dt, InitSqlSPCommand("P_Balance_AccountCheckingOrder_Main_ADD", SqlCommandOptEnum.InsertOpt)))
+            if (DBUpdate(dt, InitSqlSPCommand("P_Balance_AccountCheckingOrder_Main_ADD", SqlCommandOptEnum.InsertOpt), null, null))
             {
                 // This reads only the first row. That relies on DBUpdate having written the
                 // procedure's output code back into that row. When the table holds several new

@@ -206,7 +206,7 @@ namespace DAL
             }
         }
 
-        public System.Data.DataSet SelectDataSet(System.Data.SqlClient.SqlCommand selectCommand, string[] tableNames)
+        public System.Data.DataSet SelectDataSet(System.Data.SqlClient.SqlCommand selectCommand, params string[] tableNames)
         {
             System.Data.SqlClient.SqlDataAdapter adapter = new System.Data.SqlClient.SqlDataAdapter();
 

@@ -1,0 +1,11 @@
+using System.Data;
+
+namespace MODEL
+{
+    public class DataSetUseCompanyChild : DataSet
+    {
+        public DataSetUseCompanyChild()
+        {
+        }
+    }
+}

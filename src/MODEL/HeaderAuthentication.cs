@@ -1,0 +1,9 @@
+namespace MODEL
+{
+    /// <summary>
+    /// 服务调用的身份头
+    /// </summary>
+    public class HeaderAuthentication
+    {
+    }
+}
