@@ -161,7 +161,10 @@ namespace DAL
             cmd.Parameters.AddWithValue("@TableName", pageclass.TableName);
             cmd.Parameters.AddWithValue("@sqlwhere", pageclass.sqlwhere);
             cmd.Parameters.AddWithValue("@OrderColumns", pageclass.OrderColumns);
-            return this.DBOperation.ConvertToDS(cmd);
+            DataSet ds = this.DBOperation.ConvertToDS(cmd);
+            pageclass.pagenum = (int)cmd.Parameters["@pagenum"].Value;
+            pageclass.totalnum = (int)cmd.Parameters["@totalnum"].Value;
+            return ds;
         }
         /// <summary>
         /// 执行选择城市存储过程
