@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace MODEL
@@ -11,7 +12,10 @@ namespace MODEL
             Tables.Add(new TypedDataTable("T_Balance_AccountCheckingOrder_ZGDetails"));
             Tables.Add(new TypedDataTable("T_Balance_AccountCheckingOrder_DBDetails"));
             Tables.Add(new TypedDataTable("T_BalanceCarValueAffirm"));
-            Tables.Add(new TypedDataTable("T_BalanceCheckOffDetails"));
+            // 代码逐行生成（NewRow + Rows.Add）
+            Tables.Add(new TypedDataTable("T_BalanceCheckOffDetails")
+                .AddColumns("FeeName", "Remark")
+                .AddColumns(typeof(decimal), "FatherRowID", "CheckOffFee"));
         }
 
         public TypedDataTable T_Balance_AccountCheckingOrder_Main

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace MODEL
@@ -6,7 +7,10 @@ namespace MODEL
     {
         public DataSetBalanceInvoiceHK()
         {
-            Tables.Add(new TypedDataTable("T_Balance_InvoiceInfo"));
+            // 代码逐行生成（发票号段内每个号一行），InvoiceCode 以文本保存
+            Tables.Add(new TypedDataTable("T_Balance_InvoiceInfo")
+                .AddColumns("InvoiceCode", "IsUse", "IType")
+                .AddColumns(typeof(decimal), "CodeAreaRowID"));
         }
 
         public TypedDataTable T_Balance_InvoiceInfo
