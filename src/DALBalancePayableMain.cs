@@ -365,10 +365,10 @@ namespace DAL
                 //加入数据集
                 foreach (DataRow rowBalanceInfo in sqlDataSet.Tables["V_Balance_PayableInfoOfTrans_ToExcel_HKD_RMB"].Rows)
                 {
-                    // Runs only for the very first payable row of the whole export, when the
-                    // customer table is still empty. This branch writes the amounts into the
-                    // January columns.
-                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1)
+                    // Runs only for the very first payable row of January, when the customer
+                    // table is still empty. This branch writes the amounts into the January
+                    // columns; a first row of a later month is added by that month's branch below.
+                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1 && iMonth == 1)
                     {
                         DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
                         rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
@@ -1744,9 +1744,9 @@ namespace DAL
                 //加入数据集
                 foreach (DataRow rowBalanceInfo in sqlDataSet.Tables["V_Balance_PayableInfoOfTrans_ToExcel_HKD_RMB"].Rows)
                 {
-                    // Runs only for the first payable row of the whole export, when the table is
-                    // still empty. The amounts go into the January columns.
-                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1)
+                    // Runs only for the first payable row of January, when the table is still
+                    // empty. The amounts go into the January columns.
+                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1 && iMonth == 1)
                     {
                         DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
                         rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
