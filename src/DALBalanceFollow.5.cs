@@ -1694,7 +1694,7 @@ namespace DAL
                     //保留第一行数据，其余记录删除
                     DataRow[] dr = oData.T_OutExcelMonth_Info1.Select(selectStr + " and RowID <> " + row["RowID"].ToString().Trim());
                     foreach (DataRow drr in dr)
-                        dataRowIDList = dataRowIDList + "/" + drr["RowID"].ToString();
+                        dataRowIDList = dataRowIDList + "," + drr["RowID"].ToString();
                 }
             }//应收账款数据集的行集合循环
 

@@ -100,7 +100,7 @@ namespace DAL
                 //递增取值并判断没有的话创建新row，有的话取出相对应的row
                 foreach (DataRow drSum in do_dataForMonth.Tables["V_Balance_ReceivableInfo_ToExcel_HKD_RMB"].Rows)
                 {
-                    if (((DataTable)ds.T_OutExcelMonth_Info).Rows.Count < 1)//如果第一次取数据那么新建row存请求的数据，否则查看是否有相对应的row，有则修改值，没有则新建row
+                    if (((DataTable)ds.T_OutExcelMonth_Info).Rows.Count < 1 && i == 1)//如果一月第一次取数据那么新建row存请求的数据，否则查看是否有相对应的row，有则修改值，没有则新建row
                     {
                         DataRow newRow = ((DataTable)ds.T_OutExcelMonth_Info).NewRow();
 

@@ -878,7 +878,7 @@ namespace DAL
                 // removal. This relies on each accumulator row carrying a distinct RowID.
                 DataRow[] drTotalDelete = ds_Blance.T_OutExcelMonth_Info1.Select(strSelectCondition + " and RowID <> " + dr["RowID"].ToString().Trim());
                 foreach (DataRow drdelete in drTotalDelete)
-                    strTotalDeleteRow += "/" + drdelete["RowID"].ToString();
+                    strTotalDeleteRow += "," + drdelete["RowID"].ToString();
             }
             DataRow[] drdelete1 = ds_Blance.T_OutExcelMonth_Info1.Select("RowID in (" + strTotalDeleteRow + ")");
             foreach (DataRow dr in drdelete1)

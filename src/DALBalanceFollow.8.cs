@@ -34,7 +34,7 @@ namespace DAL
                 #region 按照以下流程图理解思路
                 //先读出i月的所有内容，名为“i月的DataTable”
                 //MyExcelInDataSet.T_OutExcelMonth_Info是一个空数据结构
-                //if MyExcelInDataSet.T_OutExcelMonth_Info是否没有数据(MyExcelInDataSet.T_OutExcelMonth_Info.Rows.Count < 1)
+                //if 一月且MyExcelInDataSet.T_OutExcelMonth_Info是否没有数据(MyExcelInDataSet.T_OutExcelMonth_Info.Rows.Count < 1 && i == 1)
                 //    把第一条数据按新格式加到MyExcelInDataSet.T_OutExcelMonth_Info中
                 //Else
                 //    如果MyExcelInDataSet.T_OutExcelMonth_Info中已经有数据了
@@ -44,7 +44,7 @@ namespace DAL
                 #endregion
                 foreach (DataRow myRow in myDataSet.Tables["V_Balance_ReceivableInfo_ToExcel_HKD_RMB"].Rows)
                 {
-                    if (MyExcelInDataSet.T_OutExcelMonth_Info.Rows.Count < 1)
+                    if (MyExcelInDataSet.T_OutExcelMonth_Info.Rows.Count < 1 && i == 1)
                     {
                         #region 插入费用大表的主体数据结构,，即结构  MyExcelInDataSet.T_OutExcelMonth_Info
                         tempRow = MyExcelInDataSet.T_OutExcelMonth_Info.NewRow();

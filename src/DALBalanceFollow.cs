@@ -90,7 +90,7 @@ namespace DAL
 
                 foreach (DataRow dr in ds_HKD_RMB.Tables["V_Balance_ReceivableInfo_ToExcel_HKD_RMB"].Rows)
                 {
-                    if (ds_OutExcel.T_OutExcelMonth_Info.Rows.Count < 1)
+                    if (ds_OutExcel.T_OutExcelMonth_Info.Rows.Count < 1 && i == 1)
                     {
                         DataRow _dr = ds_OutExcel.T_OutExcelMonth_Info.NewRow();
                         _dr["CustCode"] = dr["CustCode"];
