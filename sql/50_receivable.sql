@@ -109,7 +109,7 @@ GO
 -- 应收跟踪 with the customer's code and regional code and the currency's name (as T_baseBalanceExchange_Rate names it)
 CREATE VIEW V_Balance_ReceivableInfoFollow
 AS
-SELECT f.RowID, f.CustCode, c.Cust_Code, f.CustName, f.OperationArea, f.OperationType, f.OperationTypeCode, f.SalesMan,
+SELECT f.RowID, f.CustCode, f.CustCode AS Cust_Code, f.CustName, f.OperationArea, f.OperationType, f.OperationTypeCode, f.SalesMan,
     f.AmountReceivable, f.CurrencyType,
     CASE f.CurrencyType WHEN 'RMB' THEN '人民币' WHEN 'USD' THEN '美元' WHEN 'HKD' THEN '港币' ELSE f.CurrencyType END AS Currency_Type_Name,
     c.CustRegionalCode, f.MakeInvoiceCompany, f.TheirRange, f.IsAllback, f.IsCancel

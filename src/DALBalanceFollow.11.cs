@@ -66,6 +66,7 @@ namespace DAL
                         weightsum = 0;
                         Amounts = 0;
                         Amount = 0;
+                        cinsum = 0;
                     }
                     i++;
                 }
