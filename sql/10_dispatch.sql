@@ -214,3 +214,138 @@ FROM T_attemperVehicleMain m
 INNER JOIN T_attemperPlantVehicleMain p ON p.AttemperVehicleCode = m.AttemperVehicleCode
 WHERE p.isloan = 1
 GO
+
+-- 汽运月重货价 (monthly road-freight price per carrier, vehicle kind, currency, transport/dispatch type, car type and route);
+-- PriceMonth 'yyyy-MM' is the month the price is valid from
+CREATE TABLE T_baseTruckMonthPrice (
+    RowID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    TrackCompanyCode varchar(10) NULL,
+    QuoteType varchar(20) NULL,
+    QuoteCcyCode varchar(20) NULL,
+    TransType varchar(20) NULL,
+    AttemperType varchar(20) NULL,
+    CarType varchar(20) NULL,
+    BeginCityCode varchar(50) NULL,
+    EndCityCode varchar(50) NULL,
+    BeginAddrCode varchar(50) NULL,
+    EndAddrCode varchar(50) NULL,
+    RouterAddrCode varchar(50) NULL,
+    PriceMonth varchar(7) NOT NULL,
+    Price decimal(18,2) NOT NULL
+)
+GO
+
+-- 港车 (HK vehicles') monthly road-freight prices, same layout
+CREATE TABLE T_baseTruckMonthPrice_HK (
+    RowID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    TrackCompanyCode varchar(10) NULL,
+    QuoteType varchar(20) NULL,
+    QuoteCcyCode varchar(20) NULL,
+    TransType varchar(20) NULL,
+    AttemperType varchar(20) NULL,
+    CarType varchar(20) NULL,
+    BeginCityCode varchar(50) NULL,
+    EndCityCode varchar(50) NULL,
+    BeginAddrCode varchar(50) NULL,
+    EndAddrCode varchar(50) NULL,
+    RouterAddrCode varchar(50) NULL,
+    PriceMonth varchar(7) NOT NULL,
+    Price decimal(18,2) NOT NULL
+)
+GO
+
+-- 根据始发、配载、到达、中转、运输类型、车厢类型车型，获取汽运月重货价: the latest price valid in the month of
+-- @ComputeVehicleDate becomes the dispatch's freight; no matching price leaves the dispatch as it is
+CREATE PROCEDURE P_Fee_Update_Link
+    @AttemperVehicleCode varchar(20) = NULL,
+    @TransType varchar(20) = NULL,
+    @TrackCompanyCode varchar(10) = NULL,
+    @QuoteType varchar(20) = NULL,
+    @QuoteCcyCode varchar(20) = NULL,
+    @ComputeVehicleDate datetime = NULL,
+    @BeginCityCode varchar(50) = NULL,
+    @EndCityCode varchar(50) = NULL,
+    @BeginAddrCode varchar(50) = NULL,
+    @EndAddrCode varchar(50) = NULL,
+    @RouterAddrCode varchar(50) = NULL,
+    @CarType varchar(20) = NULL,
+    @AttemperType varchar(20) = NULL
+AS
+BEGIN
+    DECLARE @Price decimal(18,2)
+    SELECT TOP 1 @Price = Price FROM T_baseTruckMonthPrice
+    WHERE ISNULL(TrackCompanyCode, '') = ISNULL(@TrackCompanyCode, '') AND ISNULL(QuoteType, '') = ISNULL(@QuoteType, '')
+      AND ISNULL(QuoteCcyCode, '') = ISNULL(@QuoteCcyCode, '') AND ISNULL(TransType, '') = ISNULL(@TransType, '')
+      AND ISNULL(AttemperType, '') = ISNULL(@AttemperType, '') AND ISNULL(CarType, '') = ISNULL(@CarType, '')
+      AND ISNULL(BeginCityCode, '') = ISNULL(@BeginCityCode, '') AND ISNULL(EndCityCode, '') = ISNULL(@EndCityCode, '')
+      AND ISNULL(BeginAddrCode, '') = ISNULL(@BeginAddrCode, '') AND ISNULL(EndAddrCode, '') = ISNULL(@EndAddrCode, '')
+      AND ISNULL(RouterAddrCode, '') = ISNULL(@RouterAddrCode, '')
+      AND PriceMonth <= CONVERT(varchar(7), @ComputeVehicleDate, 120)
+    ORDER BY PriceMonth DESC
+    IF @Price IS NOT NULL
+        UPDATE T_attemperVehicleMain SET TransCharge = @Price WHERE AttemperVehicleCode = @AttemperVehicleCode
+END
+GO
+
+-- the same for HK vehicles, from their own price table
+CREATE PROCEDURE P_Fee_Update_Link_HK
+    @AttemperVehicleCode varchar(20) = NULL,
+    @TransType varchar(20) = NULL,
+    @TrackCompanyCode varchar(10) = NULL,
+    @QuoteType varchar(20) = NULL,
+    @QuoteCcyCode varchar(20) = NULL,
+    @ComputeVehicleDate datetime = NULL,
+    @BeginCityCode varchar(50) = NULL,
+    @EndCityCode varchar(50) = NULL,
+    @BeginAddrCode varchar(50) = NULL,
+    @EndAddrCode varchar(50) = NULL,
+    @RouterAddrCode varchar(50) = NULL,
+    @CarType varchar(20) = NULL,
+    @AttemperType varchar(20) = NULL
+AS
+BEGIN
+    DECLARE @Price decimal(18,2)
+    SELECT TOP 1 @Price = Price FROM T_baseTruckMonthPrice_HK
+    WHERE ISNULL(TrackCompanyCode, '') = ISNULL(@TrackCompanyCode, '') AND ISNULL(QuoteType, '') = ISNULL(@QuoteType, '')
+      AND ISNULL(QuoteCcyCode, '') = ISNULL(@QuoteCcyCode, '') AND ISNULL(TransType, '') = ISNULL(@TransType, '')
+      AND ISNULL(AttemperType, '') = ISNULL(@AttemperType, '') AND ISNULL(CarType, '') = ISNULL(@CarType, '')
+      AND ISNULL(BeginCityCode, '') = ISNULL(@BeginCityCode, '') AND ISNULL(EndCityCode, '') = ISNULL(@EndCityCode, '')
+      AND ISNULL(BeginAddrCode, '') = ISNULL(@BeginAddrCode, '') AND ISNULL(EndAddrCode, '') = ISNULL(@EndAddrCode, '')
+      AND ISNULL(RouterAddrCode, '') = ISNULL(@RouterAddrCode, '')
+      AND PriceMonth <= CONVERT(varchar(7), @ComputeVehicleDate, 120)
+    ORDER BY PriceMonth DESC
+    IF @Price IS NOT NULL
+        UPDATE T_attemperVehicleMain SET TransCharge = @Price WHERE AttemperVehicleCode = @AttemperVehicleCode
+END
+GO
+
+-- 调度单结算审核: BlanceDate is the audit date, cleared when the audit is taken back
+CREATE PROCEDURE P_subAttemperVehicleMain_Audit
+    @AttemperVehicleCode varchar(20),
+    @BlanceCheck char(1) = NULL,
+    @BlanceMan varchar(50) = NULL
+AS
+BEGIN
+    UPDATE T_attemperVehicleMain
+    SET BlanceCheck = @BlanceCheck, BlanceMan = @BlanceMan,
+        BlanceDate = CASE WHEN @BlanceCheck = 'Y' THEN GETDATE() ELSE NULL END
+    WHERE AttemperVehicleCode = @AttemperVehicleCode
+END
+GO
+
+-- 外调费审核/反审核: the audit columns and the loan separate scale of the dispatch
+CREATE PROCEDURE P_TransVehicle_Out_Money_Auditing
+    @AttemperVehicleCode varchar(20),
+    @LoanFeeAuditor char(1) = NULL,
+    @LoanFeeAuditingDate datetime = NULL,
+    @LoanFeeDate datetime = NULL,
+    @LoanFeeAuditor_ren varchar(50) = NULL,
+    @LoanSeparateScale decimal(18,4) = 0.96
+AS
+BEGIN
+    UPDATE T_attemperVehicleMain
+    SET LoanFeeAuditor = @LoanFeeAuditor, LoanFeeAuditingDate = @LoanFeeAuditingDate, LoanFeeDate = @LoanFeeDate,
+        LoanFeeAuditor_ren = @LoanFeeAuditor_ren, LoanSeparateScale = @LoanSeparateScale
+    WHERE AttemperVehicleCode = @AttemperVehicleCode
+END
+GO
