@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace MODEL
@@ -6,7 +7,14 @@ namespace MODEL
     {
         public DataSet_MeetClearing_Sum()
         {
-            Tables.Add(new TypedDataTable("T_MeetClearing_Sum"));
+            // 由调用方逐行生成，声明保存过程绑定的全部列
+            Tables.Add(new TypedDataTable("T_MeetClearing_Sum")
+                .AddColumns("PaymentCompany", "BillOwner", "ResponsibleKnotFee", "CarNum", "CarType")
+                .AddColumns(typeof(decimal), "RowID", "BusinessValue", "YingfaCommission", "Pension", "ShouldTaxValue",
+                    "PersonalTax", "OtherValue", "ActualCommission", "MeetReimbursement", "ChargebackValue", "ActualReimbursement",
+                    "PostsVotesAllValue", "ProvidedPostsNum", "EmptyPostsNum")
+                .AddColumns(typeof(DateTime), "AttributionDate", "BillingDate", "ActualFreightDate", "ExpectedDate",
+                    "BillCheckDate", "ACSingleDate"));
         }
 
         public TypedDataTable T_MeetClearing_Sum
