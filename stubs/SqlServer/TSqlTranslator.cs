@@ -346,7 +346,7 @@ namespace SqlServerStandIn
             {
                 pos++;
                 limit = ParsePrimary().Text;
-                if (At("PERCENT")) throw Syntax();
+                if (At("PERCENT")) { pos++; limit = null; }   // TOP 100 PERCENT of designer views
                 if (At("WITH") && Peek(1) != null && Peek(1).Is("TIES")) pos += 2;
             }
             bool top = selectDepth == 0;
