@@ -131,7 +131,7 @@ namespace SqlServerStandIn
             try
             {
                 Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-                return Encoding.GetEncoding(1252);
+                return Encoding.GetEncoding(936);
             }
             catch (Exception)
             {

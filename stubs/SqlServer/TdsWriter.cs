@@ -12,8 +12,8 @@ namespace SqlServerStandIn
         public const int DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttn = 0x20;
         public const byte TokenDone = 0xFD, TokenDoneProc = 0xFE, TokenDoneInProc = 0xFF;
         public const string ServerName = "SQLSTANDIN";
-        // SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, flags 0xD0, sort id 52 (code page 1252)
-        public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+        // Chinese_PRC_CI_AS: LCID 0x0804, flags 0xD0, sort id 0 (code page 936), as the company's databases use
+        public static readonly byte[] Collation = { 0x04, 0x08, 0xD0, 0x00, 0x00 };
 
         private readonly MemoryStream ms = new MemoryStream();
 
