@@ -98,15 +98,21 @@ namespace DAL.Tests
             Assert.Equal(0, fx.Query("SELECT BillNo FROM T_JitBillMain WHERE BillNo = @p0 OR Remark = 'JIT2013'", billNo).Rows.Count);
         }
 
+        private static DataTable CostBill(DataSet ds)
+        {
+            DataTable bill = ds.Tables.Add("T_CostRecAbleBill");
+            foreach (string c in new[] { "BillNO", "TheirRange", "CustCode", "CustName", "ServiceTypeCode", "ServiceTypeName", "Remark", "Recorder", "Operation_Company_Code", "Sys_Company_Code" })
+                bill.Columns.Add(c);
+            bill.Rows.Add(null, "2015-06", "J25C", "客户J25", "ST1", "运输", "六月", "rec", "OC1", "SC1");
+            return bill;
+        }
+
         // J25: the statement gets its number, each transport line is saved with it; the header can then be deleted.
         [Fact]
         public void CostStatementSavesItsTransportLines()
         {
             DataSet ds = new DataSet();
-            DataTable bill = ds.Tables.Add("T_CostRecAbleBill");
-            foreach (string c in new[] { "BillNO", "TheirRange", "CustCode", "CustName", "ServiceTypeCode", "ServiceTypeName", "Remark", "Recorder", "Operation_Company_Code", "Sys_Company_Code" })
-                bill.Columns.Add(c);
-            bill.Rows.Add(null, "2015-06", "J25C", "客户J25", "ST1", "运输", "六月", "rec", "OC1", "SC1");
+            DataTable bill = CostBill(ds);
             // The lines arrive as rows of the receivable transport view, which has the detail table's columns.
             DataTable lines = fx.Query("SELECT * FROM T_CostRecAbleBillDetail WHERE 1 = 0");
             lines.TableName = "V_ReceivableTransportInformation";
@@ -136,6 +142,18 @@ namespace DAL.Tests
             bill.Rows[0].Delete();
             Assert.True(new DALCostRecAbleBill().UpdateCostRecAbleBill_ADD(bill));
             Assert.Equal(0, fx.Query("SELECT BillNO FROM T_CostRecAbleBill WHERE BillNO = @p0", billNo).Rows.Count);
+        }
+
+        // J25: a header that is not new gets no number, and the statement is refused.
+        [Fact]
+        public void CostStatementWithoutNumberIsRefused()
+        {
+            DataSet ds = new DataSet();
+            CostBill(ds).AcceptChanges();
+
+            Exception e = Assert.ThrowsAny<Exception>(() => new DALCostRecAbleBill().insertCostRecAbleBill(ds));
+
+            Assert.Equal("保存失败，未取得对帐单号。", e.Message);
         }
 
         // J26: the stock bill's code reaches both details; then a detail edit, a header edit, and a detail delete (keyed by BillCode alone).
