@@ -192,6 +192,8 @@ namespace SqlServerStandIn
             c.CreateFunction<string, object, object>("tsql_datepart", (p, d) => Nil(d) ? null : (object)DatePart(p, SqlValues.ToDate(d)), true);
             c.CreateFunction<string, object, object>("tsql_convert", (t, v) => Convert(t, v, null), true);
             c.CreateFunction<string, object, object, object>("tsql_convert", Convert, true);
+            c.CreateFunction<object, string, object>("tsql_datelit", (x, s) => x is string v && v.Length == 23 && v[10] == ' ' && v[19] == '.'
+                ? SqlValues.FormatDate(SqlValues.ToDate(s)) : s, true);
             c.CreateFunction<string, object, object>("tsql_store", (t, v) => Nil(v) ? null : SqlType.Parse(t).ToStorage(v), true);
         }
 

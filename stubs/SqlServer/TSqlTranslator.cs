@@ -399,7 +399,8 @@ namespace SqlServerStandIn
             {
                 pos++;
                 string op = t.Text == "!=" ? "<>" : t.Text == "!<" ? ">=" : t.Text == "!>" ? "<=" : t.Text;
-                return new Expr(l.Text + " " + op + " " + ParseAdditive().Text);
+                Expr r = ParseAdditive();
+                return new Expr(DateText(l, r) + " " + op + " " + DateText(r, l));
             }
             string not = "";
             if (At("NOT") && Peek(1) != null && (Peek(1).Is("LIKE") || Peek(1).Is("IN") || Peek(1).Is("BETWEEN"))) { not = " NOT"; pos++; }
@@ -662,6 +663,15 @@ namespace SqlServerStandIn
         }
 
         public static string Literal(string s) { return "'" + s.Replace("'", "''") + "'"; }
+
+        // A date written as text and compared with a datetime value is compared as that date, as T-SQL converts it
+        private static string DateText(Expr value, Expr other)
+        {
+            bool date = value.Text.Length >= 10 && value.Text.Length <= 25 && value.Text[0] == '\''
+                && DateTime.TryParseExact(value.Text.Trim('\''), new[] { "yyyy-MM-dd", "yyyy-M-d", "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.fff" },
+                    CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
+            return date && other.Text[0] != '\'' ? "tsql_datelit(" + other.Text + ", " + value.Text + ")" : value.Text;
+        }
 
         public static string QuoteId(string name, bool always)
         {
