@@ -102,6 +102,7 @@ CREATE TABLE T_attemperVehicleMain (
     RecordDate datetime NULL,
     Modifier varchar(50) NULL,
     ModifyDate datetime NULL,
+    Company_Name_CH varchar(100) NULL,
     Sys_Company_Code varchar(20) NULL,
     Operation_Company_Code varchar(20) NULL
 )
@@ -123,7 +124,6 @@ CREATE TABLE T_attemperPayMoneyMain (
     ID uniqueidentifier NOT NULL PRIMARY KEY DEFAULT NEWID(),
     ApplyCode varchar(20) NULL,
     AttemperVehicleCode varchar(20) NULL,
-    HK_AttemperVehicleCode varchar(20) NULL,
     KindName varchar(50) NULL,
     ExpenseAccount varchar(50) NULL,
     HappenTime datetime NULL,
@@ -347,5 +347,179 @@ BEGIN
     SET LoanFeeAuditor = @LoanFeeAuditor, LoanFeeAuditingDate = @LoanFeeAuditingDate, LoanFeeDate = @LoanFeeDate,
         LoanFeeAuditor_ren = @LoanFeeAuditor_ren, LoanSeparateScale = @LoanSeparateScale
     WHERE AttemperVehicleCode = @AttemperVehicleCode
+END
+GO
+
+-- 配载订单 (the orders carried on a dispatch); ID keys the order's fee lines in T_OrderPayMoneyDetails
+CREATE TABLE T_attemperVehicleOrder (
+    ID uniqueidentifier NOT NULL PRIMARY KEY DEFAULT NEWID(),
+    AttemperVehicleCode varchar(20) NOT NULL,
+    OrderCode varchar(20) NULL,
+    BusinessCode varchar(20) NULL,
+    Piece int NULL,
+    GrossWeight decimal(18,2) NULL,
+    Volume decimal(18,2) NULL,
+    ShipperCode varchar(20) NULL,
+    ShipperName varchar(100) NULL,
+    ConsigneeCode varchar(20) NULL,
+    ConsigneeName varchar(100) NULL,
+    ApplyCheckCode varchar(50) NULL,
+    CancelAfterVerificationCode varchar(50) NULL,
+    CancelDate datetime NULL,
+    CustomsBroker varchar(100) NULL,
+    TransFirstBalanceCustomerName varchar(100) NULL,
+    Use_Company_Code varchar(20) NULL,
+    InOrOutStock varchar(20) NULL,
+    StockName varchar(100) NULL,
+    TradeModel varchar(50) NULL,
+    CiqModel varchar(50) NULL,
+    CiqType varchar(50) NULL,
+    StartWarehouseType varchar(50) NULL,
+    EndWarehouseType varchar(50) NULL,
+    In_Position_Name varchar(100) NULL,
+    Out_Position_Name varchar(100) NULL,
+    ApplyNoteCount int NULL,
+    LianDanCount int NULL,
+    ChildCode varchar(50) NULL
+)
+GO
+
+-- 订单费用明细 (fee lines of an order)
+CREATE TABLE T_OrderPayMoneyDetails (
+    RowID int IDENTITY(1,1) NOT NULL PRIMARY KEY,
+    ID uniqueidentifier NOT NULL,
+    SubjectCode varchar(20) NULL,
+    Price decimal(18,2) NULL
+)
+GO
+
+-- 应收应付结算项目 (receivable/cost items) and the vehicle ones
+CREATE TABLE T_baseReceivableAndCostBalanceItemOK (
+    ItmCode varchar(20) NOT NULL PRIMARY KEY,
+    ItmName varchar(100) NULL,
+    ItmSource char(1) NULL,
+    Rank int NULL
+)
+GO
+
+CREATE TABLE T_baseReceivableAndCostBalanceItemVehicle (
+    ItmCode varchar(20) NOT NULL PRIMARY KEY,
+    ItmName varchar(100) NULL,
+    ItmSource char(1) NULL,
+    Rank int NULL
+)
+GO
+
+-- 调度费用项目 (dispatch fee items per truck type)
+CREATE TABLE T_baseAttemBalanceItem (
+    ItemCode varchar(20) NOT NULL PRIMARY KEY,
+    ItemName varchar(100) NULL,
+    ItmTruckType varchar(50) NULL
+)
+GO
+
+-- 调整: the HK dispatches carried on an adjustment bill
+CREATE VIEW v_T_attemperVehicleMain_HK_tiaozheng
+AS
+SELECT * FROM v_T_attemperVehicleMain_HK WHERE Ref_BillCode IS NOT NULL
+GO
+
+-- 调度费用: the fee lines of each dispatch's payment applications
+CREATE VIEW V_OperationCostMoney
+AS
+SELECT p.AttemperVehicleCode, p.ID, d.SubjectCode AS FreeCode, d.Price AS FreeMoney, p.CurrencyType AS Currency
+FROM T_attemperPayMoneyDetails d
+INNER JOIN T_attemperPayMoneyMain p ON p.ID = d.ID
+GO
+
+-- 运作成本: payment applications with their mainland dispatch (CN_) and its onward HK dispatch (HK_)
+CREATE VIEW V_Balance_ToExcel_OperationCost_All_ct
+AS
+SELECT p.ID, cn.DispatchingCode AS CN_DispatchingCode, hk.DispatchingCode AS HK_DispatchingCode, p.KindName, p.ExpenseAccount,
+    p.Operation_Company_Code, p.ApplyCode, p.RecordDate, p.Remark, p.HappenTime, p.SuppCode, p.SuppName, p.Recorder, p.IsAuditing,
+    cn.ComputeVehicleDate, cn.OperationType,
+    hk.TransportCompanyName AS HK_TransportCompanyName, hk.TransportCompanyCode AS HK_TransportCompanyCode,
+    hk.BalanceCarTpye AS HK_BalanceCarTpye, hk.CarTpye AS HK_CarTpye, hk.FirstCarNumber AS HK_FirstCarNumber,
+    cn.TransportCompanyName AS CN_TransportCompanyName, cn.TransportCompanyCode AS CN_TransportCompanyCode,
+    cn.BalanceCarTpye AS CN_BalanceCarTpye, cn.DispatchingCode, cn.CarTpye AS CN_CarTpye, cn.FirstCarNumber AS CN_FirstCarNumber,
+    p.HappenSite, cn.SecondCarNumber, p.TheirRange, p.BillNO, p.TotalMoney
+FROM T_attemperPayMoneyMain p
+INNER JOIN T_attemperVehicleMain cn ON cn.AttemperVehicleCode = p.AttemperVehicleCode
+LEFT OUTER JOIN T_attemperVehicleMain hk ON hk.AttemperFirstAttemCode = cn.AttemperVehicleCode
+GO
+
+-- 港空式: the ones that go on to Hong Kong
+CREATE VIEW V_Balance_ToExcel_OperationCost_All_HKS_ct
+AS
+SELECT * FROM V_Balance_ToExcel_OperationCost_All_ct WHERE HK_DispatchingCode IS NOT NULL
+GO
+
+-- 零散运作: every dispatch with its orders and payment applications
+CREATE VIEW V_Balance_ToExcel_OperationCost_Scatter
+AS
+SELECT p.ID, v.AttemperVehicleDate, v.AttemperVehicleCode, v.OperationType, p.HappenSite, p.IsCreateShortTranAccount,
+    v.FirstCarNumber, v.Trans_Model, v.RegTrans_Model, o.BusinessCode, o.Piece, o.GrossWeight, o.ShipperName, o.ConsigneeName,
+    o.ShipperCode, o.ConsigneeCode, o.ApplyCheckCode, o.CancelAfterVerificationCode, o.CancelDate, o.CustomsBroker, p.ApplyCode,
+    p.ShortTranshipUnit, p.ShortTranshipCode, p.ShortTranshipLine, p.CompaniedWithWaybill, p.Remark, p.HappenTime, p.RecordDate,
+    v.DispatchingCode, v.Company_Name_CH, p.ShortTranCarType, p.IsCheckCZ_P, v.ComputeVehicleDate, p.IsCreateShortTranAccountRemark,
+    p.Recorder, p.CurrencyType, o.TransFirstBalanceCustomerName, o.Use_Company_Code, p.SuppName, p.Auditor, p.AuditingDate,
+    o.InOrOutStock, o.StockName, o.TradeModel, o.CiqModel, o.CiqType, o.StartWarehouseType, o.EndWarehouseType,
+    o.In_Position_Name, o.Out_Position_Name, o.ApplyNoteCount, o.LianDanCount, o.ChildCode, o.Volume
+FROM T_attemperVehicleMain v
+LEFT OUTER JOIN T_attemperVehicleOrder o ON o.AttemperVehicleCode = v.AttemperVehicleCode
+LEFT OUTER JOIN T_attemperPayMoneyMain p ON p.AttemperVehicleCode = v.AttemperVehicleCode
+GO
+
+-- 短途运作: the short-haul (短驳) payment applications of the same join
+CREATE VIEW V_Balance_ToExcel_OperationCost_Scatter_short
+AS
+SELECT ID, AttemperVehicleDate, AttemperVehicleCode, OperationType, HappenSite, IsCreateShortTranAccount, FirstCarNumber,
+    Trans_Model, RegTrans_Model, BusinessCode, Piece, GrossWeight, ShipperName, ConsigneeName, ShipperCode, ConsigneeCode,
+    ApplyCheckCode, CancelAfterVerificationCode, CancelDate, CustomsBroker, ApplyCode, ShortTranshipUnit, ShortTranshipCode,
+    ShortTranshipLine, CompaniedWithWaybill, Remark, HappenTime, RecordDate, DispatchingCode, Company_Name_CH, ShortTranCarType,
+    IsCheckCZ_P, ComputeVehicleDate, IsCreateShortTranAccountRemark, Recorder, CurrencyType, TransFirstBalanceCustomerName,
+    Use_Company_Code, SuppName, Auditor, AuditingDate
+FROM V_Balance_ToExcel_OperationCost_Scatter
+WHERE ShortTranshipCode IS NOT NULL
+GO
+
+-- 每日运作: each first dispatch with its onward (Tranship) dispatch; the First* places are filled in by the report
+CREATE VIEW V_Balance_ToExcel_OperationEveryday
+AS
+SELECT d.AttemperVehicleCode, d.OperationType, CAST(NULL AS varchar(100)) AS FirstBeginPlace,
+    CAST(NULL AS varchar(100)) AS FirstTransferPlace, CAST(NULL AS varchar(100)) AS FirstEndPlace,
+    d.StartPlaceName, d.TransferPlaceName, d.EndPlaceName, d.ModifyDate, d.Company_Name_CH, d.Vehicle_Kind AS KindName,
+    d.DispatchingCode, d.FirstCarNumber, d.SecondCarNumber, d.Trans_Model, d.BalanceCarTpye AS BalanceType1,
+    d.TransportCompanyName, d.ComputeVehicleDate, d.Operation_Company_Code,
+    t.DispatchingCode AS TranshipDispatchingCode, t.AuditingDate AS TranshipAuditingDate, t.OperationType AS TranshipOperationType,
+    t.EndPlaceName AS TranshipEndPlaceName, t.FirstCarNumber AS TranshipFirstCarNumber, t.SecondCarNumber AS TranshipSecondCarNumber,
+    t.Trans_Model AS TranshipTrans_Model, t.BalanceCarTpye AS BalanceType2, t.TransportCompanyName AS TranshipTransportCompanyName,
+    t.ComputeVehicleDate AS TranshipComputeVehicleDate
+FROM T_attemperVehicleMain d
+LEFT OUTER JOIN T_attemperVehicleMain t ON t.AttemperFirstAttemCode = d.AttemperVehicleCode
+WHERE d.AttemperFirstAttemCode IS NULL
+GO
+
+-- 运费结算: the orders with the dispatch that carries them
+CREATE VIEW V_OrderAndPayMoney
+AS
+SELECT o.ID, o.OrderCode, o.BusinessCode, o.ShipperName, o.ConsigneeName, o.Piece, o.GrossWeight, o.Volume,
+    v.AttemperVehicleCode, v.DispatchingCode, v.FirstCarNumber, v.ComputeVehicleDate, v.TransportCompanyName,
+    v.Operation_Company_Code
+FROM T_attemperVehicleOrder o
+INNER JOIN T_attemperVehicleMain v ON v.AttemperVehicleCode = o.AttemperVehicleCode
+GO
+
+-- 调度费用申请审核: AuditingDate is cleared when the audit is taken back
+CREATE PROCEDURE P_attemperDeal_Check
+    @ID uniqueidentifier,
+    @IsAuditing char(1) = NULL,
+    @Auditor varchar(50) = NULL
+AS
+BEGIN
+    UPDATE T_attemperPayMoneyMain
+    SET IsAuditing = @IsAuditing, Auditor = @Auditor,
+        AuditingDate = CASE WHEN @IsAuditing = 'Y' THEN GETDATE() ELSE NULL END
+    WHERE ID = @ID
 END
 GO
