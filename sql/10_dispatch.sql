@@ -132,7 +132,7 @@ CREATE TABLE T_attemperPayMoneyMain (
     SuppName varchar(100) NULL,
     CurrencyType varchar(20) NULL,
     TotalMoney decimal(18,2) NULL,
-    TheirRange varchar(7) NULL,
+    TheirRange varchar(20) NULL,
     BillNO varchar(20) NULL,
     IsCreateShortTranAccount char(1) NULL,
     IsCreateShortTranAccountRemark varchar(200) NULL,
