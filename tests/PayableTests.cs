@@ -75,7 +75,7 @@ namespace DAL.Tests
         public void RequestsAuditAndPaymentLines()
         {
             fx.Execute("insert into T_Balance_PayableInfoFollow (CustCode, CustName, AmountReceivable) values ('PF45', 'PF45', 500)");
-            decimal father = (decimal)fx.Query("select max(RowID) from T_Balance_PayableInfoFollow where CustCode = 'PF45'").Rows[0][0];
+            decimal father = Convert.ToDecimal(fx.Query("select max(RowID) from T_Balance_PayableInfoFollow where CustCode = 'PF45'").Rows[0][0]);
             DALBalancePayableDetails requests = new DALBalancePayableDetails();
             // a payable without requests: nothing to audit
             Assert.False(requests.AuditBalancePayableDetails(father.ToString(), "Y", "2030-06-30", "li'si"));

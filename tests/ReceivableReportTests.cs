@@ -138,6 +138,7 @@ namespace DAL.Tests
             Assert.Equal(0m, usd["January_Fee"]);
             Assert.Equal(7800m, usd["March_Fee"]);
             Assert.Equal(8187.5m, usd["TotalFee"]);
+            Assert.Equal(500m, info.Select("CustCode = 'R33HKD' and OperationArea = '深圳'").Single()["March_Fee"]);
             Assert.Equal(300m, info.Select("CustCode = 'R33HKD' and OperationArea = '香港'").Single()["April_Fee"]);
             AssertRates(ds);
         }
@@ -197,7 +198,9 @@ namespace DAL.Tests
             Assert.Equal(0m, usd["January_Fee"]);
             Assert.Equal(7800m, usd["March_Fee"]);
             Assert.Equal(387.5m, usd["April_Fee"]);
-            Assert.Equal(800m, Cust(info, "'R33HKD")["TotalFee"]);
+            hkd = Cust(info, "'R33HKD");
+            Assert.Equal(500m, hkd["March_Fee"]);
+            Assert.Equal(800m, hkd["TotalFee"]);
             AssertRates(ds);
         }
 
