@@ -27,7 +27,7 @@ namespace DAL.Tests
         {
             fx.Execute("insert into T_Balance_ReceivableInfoFollow (CustCode, CustName, OperationArea, OperationType, CurrencyType, AmountReceivable, TheirRange, MakeInvoiceCompany) " +
                 "values (@p0, @p0, @p1, @p2, @p3, @p4, @p5, @p6)", cust, area, type, currency, amount, DateTime.Parse(month + "-15"), company);
-            return (decimal)fx.Query("select max(RowID) from T_Balance_ReceivableInfoFollow where CustCode = @p0", cust).Rows[0][0];
+            return Convert.ToDecimal(fx.Query("select max(RowID) from T_Balance_ReceivableInfoFollow where CustCode = @p0", cust).Rows[0][0]);
         }
 
         // J34 + J35: a follow-up row inserted, edited and deleted through UpdateReceivableInfoFollow, read back by RowID
@@ -72,7 +72,8 @@ namespace DAL.Tests
             back.Rows.Add(gone);
             gone.AcceptChanges();
             gone["Remark"] = "x";
-            Assert.ThrowsAny<Exception>(() => dal.UpdateReceivableInfoFollow(back));
+            Exception ex = Assert.ThrowsAny<Exception>(() => dal.UpdateReceivableInfoFollow(back));
+            Assert.Contains("affected 0", ex.Message);
         }
 
         // J34 + J36: collection rows of a follow-up inserted, edited and deleted, read back by FatherRowID
