@@ -50,7 +50,8 @@ namespace DAL.Tests
             Dispatch("J27-B", null, "专线业务", "厢车", d, "深圳", "落马洲");
             Dispatch("J27-BH", "J27-B", "专线业务", "港车", d, "落马洲", "葵涌");
             Dispatch("J27-C", null, "专线业务", "厢车", d, "深圳", "惠州");
-            Pay("J27-A", "J27-1", "人民币", null, "S01", 100m, "S02", 50m, "S01", 25m);
+            Guid a1 = Pay("J27-A", "J27-1", "人民币", null, "S01", 100m, "S02", 50m, "S01", 25m);
+            fx.Execute("UPDATE T_attemperPayMoneyMain SET TheirRange = '2015-06' WHERE ID = @p0", a1);
             Pay("J27-B", "J27-2", "人民币", 300m, "S02", 80m);
             Pay("J27-C", "J27-3", "人民币", null);
 
@@ -61,6 +62,7 @@ namespace DAL.Tests
             Assert.Equal(50m, a["ChargeS02"]);
             Assert.Equal(175m, a["SysTemTotal"]);
             Assert.Equal(175m, a["TotalMoney"]);
+            Assert.Equal(new DateTime(2015, 6, 1), a["TheirRange"]);
             Assert.Equal(0m, b["ChargeS01"]);
             Assert.Equal(80m, b["SysTemTotal"]);
             Assert.Equal(300m, b["TotalMoney"]);
