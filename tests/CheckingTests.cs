@@ -89,15 +89,22 @@ namespace DAL.Tests
             // 另一辆车的明细不盖本单号
             Assert.Equal(DBNull.Value, fx.Query("SELECT AccountCode FROM T_Balance_AccountCheckingOrder_Details WHERE CarNumber = @p0", "粤B99").Rows[0][0]);
 
+            read.Tables[Main].Rows[0]["AccountTotalFee"] = 1550.50m;
             read.Tables[Details].Rows[0]["Fee_One"] = 150m;
             Assert.Null(Save(read));
             read = Read("C13");
+            Assert.Equal(1550.50m, read.Tables[Main].Rows[0]["AccountTotalFee"]);
             Assert.Equal(150m, read.Tables[Details].Rows[0]["Fee_One"]);
 
             read.Tables[Main].Rows[0].Delete();
             Assert.Null(Save(read));
             Assert.Empty(Read("C13").Tables[Main].Rows);
             Assert.Equal(0, fx.Query("SELECT COUNT(*) FROM V_Balance_AccountCheckingOrder_ZGDetails WHERE AccountCode = @p0", code).Rows[0][0]);
+
+            // 已删除的明细再保存: 返回数据
+            read.Tables[Main].Rows[0].RejectChanges();
+            read.Tables[Details].Rows[0]["Fee_One"] = 1m;
+            Assert.NotNull(Save(read));
         }
 
         [Fact]

@@ -87,9 +87,14 @@ namespace DAL.Tests
             Assert.Equal(265m, bills.Tables[Bill].Rows[0]["Bill_Money"]);
             Assert.Equal(2, bills.Tables[Waybills].Select("Bill_Code = '" + code + "'").Length);
 
+            // 删除账单: 运单回到候选
+            bills.Tables[Bill].Rows[0].Delete();
+            Assert.Null(dal.UpdateShortAttemBlanceBill(new RpcParameter { dsData = bills }));
+            Assert.Equal(3, dal.SelectBalanceToExcelOperationCostScatter_short_NEW(candidates).Tables[Waybills].Rows.Count);
+
             // 未闭合的引号: 运单不盖单号, 返回数据
             Assert.NotNull(SaveBill("S17运输", 50m, "'S17-3"));
-            Assert.Single(dal.SelectBalanceToExcelOperationCostScatter_short_NEW(candidates).Tables[Waybills].Rows);
+            Assert.Equal(3, dal.SelectBalanceToExcelOperationCostScatter_short_NEW(candidates).Tables[Waybills].Rows.Count);
         }
 
         [Fact]
