@@ -67,7 +67,15 @@ namespace DAL
         /// <param name="sqlComandUpdate"></param>
         public void AddParameter_Update(SqlCommand sqlComandUpdate)
         {
-           
+            SqlParameterCollection sqlParaUpdate = sqlComandUpdate.Parameters;
+            sqlParaUpdate.Add(new SqlParameter("@RowID", DbType.Decimal));
+            sqlParaUpdate["@RowID"].SourceColumn = "RowID";
+            sqlParaUpdate.Add(new SqlParameter("@InvoiceStartCode", DbType.Decimal));
+            sqlParaUpdate["@InvoiceStartCode"].SourceColumn = "InvoiceStartCode";
+            sqlParaUpdate.Add(new SqlParameter("@InvoiceEndCode", DbType.Decimal));
+            sqlParaUpdate["@InvoiceEndCode"].SourceColumn = "InvoiceEndCode";
+            sqlParaUpdate.Add(new SqlParameter("@IType", DbType.AnsiString));
+            sqlParaUpdate["@IType"].SourceColumn = "IType";
         }
 
 

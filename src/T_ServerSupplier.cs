@@ -208,6 +208,9 @@ namespace DAL
         
         public void AddParameter_Delete(SqlCommand sqlComandDelete)
         {
+                SqlParameterCollection paras = sqlComandDelete.Parameters;
+                                paras.Add(new SqlParameter("@Code", System.Data.DbType.AnsiString));
+                                paras["@Code"].SourceColumn = "Code";
         }
         
         }
