@@ -435,6 +435,71 @@ CREATE TABLE T_CustAptitudesFiles (
 )
 GO
 
+CREATE PROCEDURE P_CustAptitudesFiles_ADD
+    @CustCode varchar(50) = NULL,
+    @InvoiceType varchar(50) = NULL,
+    @ChildCompanyCode varchar(50) = NULL,
+    @IsSign char(1) = NULL,
+    @InfoGatherTab varchar(50) = NULL,
+    @TaxReg datetime = NULL,
+    @License datetime = NULL,
+    @TaxTitle varchar(200) = NULL,
+    @Remrk varchar(500) = NULL,
+    @Operation_Company_Code varchar(50) = NULL,
+    @Sys_Company_Code varchar(50) = NULL,
+    @RecordDate datetime = NULL,
+    @Recorder varchar(50) = NULL,
+    @Modifier varchar(50) = NULL,
+    @ModifyDate datetime = NULL,
+    @InvoiceTax varchar(20) = NULL
+AS
+BEGIN
+    INSERT INTO T_CustAptitudesFiles (CustCode, InvoiceType, ChildCompanyCode, IsSign, InfoGatherTab, TaxReg, License, TaxTitle, Remrk,
+        Operation_Company_Code, Sys_Company_Code, RecordDate, Recorder, Modifier, ModifyDate, InvoiceTax)
+    VALUES (@CustCode, @InvoiceType, @ChildCompanyCode, @IsSign, @InfoGatherTab, @TaxReg, @License, @TaxTitle,
+        @Remrk, @Operation_Company_Code, @Sys_Company_Code, @RecordDate, @Recorder, @Modifier, @ModifyDate,
+        @InvoiceTax)
+END
+GO
+
+CREATE PROCEDURE P_CustAptitudesFiles_Update
+    @RowID decimal(18,0),
+    @CustCode varchar(50) = NULL,
+    @InvoiceType varchar(50) = NULL,
+    @ChildCompanyCode varchar(50) = NULL,
+    @IsSign char(1) = NULL,
+    @InfoGatherTab varchar(50) = NULL,
+    @TaxReg datetime = NULL,
+    @License datetime = NULL,
+    @TaxTitle varchar(200) = NULL,
+    @Remrk varchar(500) = NULL,
+    @Operation_Company_Code varchar(50) = NULL,
+    @Sys_Company_Code varchar(50) = NULL,
+    @RecordDate datetime = NULL,
+    @Recorder varchar(50) = NULL,
+    @Modifier varchar(50) = NULL,
+    @ModifyDate datetime = NULL,
+    @InvoiceTax varchar(20) = NULL
+AS
+BEGIN
+    UPDATE T_CustAptitudesFiles
+    SET CustCode = @CustCode, InvoiceType = @InvoiceType, ChildCompanyCode = @ChildCompanyCode,
+        IsSign = @IsSign, InfoGatherTab = @InfoGatherTab, TaxReg = @TaxReg, License = @License,
+        TaxTitle = @TaxTitle, Remrk = @Remrk, Operation_Company_Code = @Operation_Company_Code,
+        Sys_Company_Code = @Sys_Company_Code, RecordDate = @RecordDate, Recorder = @Recorder,
+        Modifier = @Modifier, ModifyDate = @ModifyDate, InvoiceTax = @InvoiceTax
+    WHERE RowID = @RowID
+END
+GO
+
+CREATE PROCEDURE P_CustAptitudesFiles_Delete
+    @RowID decimal(18,0)
+AS
+BEGIN
+    DELETE FROM T_CustAptitudesFiles WHERE RowID = @RowID
+END
+GO
+
 CREATE VIEW V_CustAptitudesFiles
 AS
 SELECT a.RowID, a.CustCode, c.Cust_Name, c.Cust_Name_Short, a.InvoiceType, a.ChildCompanyCode, s.ChildCompanyName, a.IsSign,
