@@ -111,7 +111,7 @@ CREATE TABLE T_Balance_CancelAfterCerification_CreditFeeDetails (
 )
 GO
 
--- 管理费明细（账单上的扣款项）：税前抵扣社保、安全互助基金不在账单上扣
+-- 管理费明细（账单上的扣款项）
 CREATE VIEW V_CreditFeeDetails
 AS
 SELECT d.RowID, d.FartherRowID, h.CarNumber, h.SecondCarNumber, h.TermDate, d.Subject_Code,
@@ -119,7 +119,6 @@ SELECT d.RowID, d.FartherRowID, h.CarNumber, h.SecondCarNumber, h.TermDate, d.Su
 FROM T_Balance_CancelAfterCerification_CreditFeeDetails d
 INNER JOIN T_Balance_CancelAfterCerification_CreditFee h ON d.FartherRowID = h.RowID
 LEFT OUTER JOIN T_baseBalanceSubject_Info s ON d.Subject_Code = s.Subject_Code
-WHERE ISNULL(ISNULL(s.Subject_Name, d.Subject_Name), '') NOT IN (N'税前抵扣社保', N'安全互助基金')
 GO
 
 -- 司机本人其他费用、车辆附加费、异常情况（按派车单）

@@ -22,6 +22,8 @@ namespace DAL
             sc.Add("@WayBMainCode", SqlDbType.VarChar, 50);
             sc.Add("@CurrencyType", SqlDbType.VarChar, 20);
             sc.Add("@TotalCharge", SqlDbType.Decimal, 18);
+            sc["@TotalCharge"].Precision = 18;
+            sc["@TotalCharge"].Scale = 2;
             sc["@TotalCharge"].Direction = ParameterDirection.Output;
             string key = string.Empty;
             foreach (DataRow row in ds.Tables[0].Rows)

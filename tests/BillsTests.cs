@@ -186,9 +186,9 @@ namespace DAL.Tests
             Assert.Equal(195m, tax["PersonalTax"]);
 
             DataSet lines = b.SelectVehicleMgrFeeSummary(new InputSelectParameter { StrSqlSelectCondition = " AND CarNumber='粤T9001' AND TermDate='2015-06-01'" });
-            DataRow line = lines.Tables["T_Balance_CancelAfterCerification_CreditFeeDetails"].Rows.Cast<DataRow>().Single();
-            Assert.Equal("T9S1", line["Subject_Name"]);
-            Assert.Equal(200m, line["Price"]);
+            DataRow[] feeLines = lines.Tables["T_Balance_CancelAfterCerification_CreditFeeDetails"].Select("", "Price DESC");
+            Assert.Equal(new[] { "T9S1", "税前抵扣社保", "安全互助基金" }, feeLines.Select(r => r["Subject_Name"].ToString()).ToArray());
+            Assert.Equal(200m, feeLines[0]["Price"]);
         }
 
         [Fact]
@@ -328,7 +328,7 @@ namespace DAL.Tests
         public void SelectAccountCheckingOrderOutExcel_GuaKao_ChecksOffTheMonthsCreditFees_OrZeroLinesPerSubject()
         {
             decimal withFees = Affirm("粤T1101", new DateTime(2031, 8, 15));
-            CreditFee("粤T1101", "2031-08-01", "T11S1", 300m, "八月", "税前抵扣社保", 50m, "");
+            CreditFee("粤T1101", "2031-08-01", "T11S1", 300m, "八月", "税前抵扣社保", 50m, "", "安全互助基金", 20m, "");
             CreditFee("粤T1101", "2031-09-01", "T11S1", 999m, "九月");
             DALBlanceBill dal = new DALBlanceBill();
 

@@ -211,8 +211,10 @@ namespace DAL.Tests
         [Fact]
         public void PickUpFeePageAddsValueAddedCharges()
         {
-            fx.Execute("insert into T_GoodsWayBill (WayB_Code, WayB_Date, WayB_Currency, PickUpFee) values ('RV43W1', '2041-08-01', 'HKD', 100), ('RV43W2', '2041-08-02', 'HKD', 50)");
-            fx.Execute("insert into T_GoodsWayBillAddValueCharge (WayB_Code, ChargeName, CurrencyType, Charge) values ('RV43W1', '仓储', 'HKD', 30), ('RV43W1', '装卸', 'HKD', 20), ('RV43W1', '报关', 'USD', 99)");
+            fx.Execute("insert into T_GoodsWayBill (WayB_Code, WayB_Date, WayB_Currency, PickUpFee) values (@p0, @p1, @p2, @p3), (@p4, @p5, @p2, @p6)",
+                "RV43W1", new DateTime(2041, 8, 1), "HKD", 88.00m, "RV43W2", new DateTime(2041, 8, 2), 50m);
+            fx.Execute("insert into T_GoodsWayBillAddValueCharge (WayB_Code, ChargeName, CurrencyType, Charge) values (@p0, @p1, @p2, @p3), (@p0, @p4, @p2, @p5), (@p0, @p6, @p7, @p8)",
+                "RV43W1", "仓储", "HKD", 12.50m, "装卸", 30.25m, "报关", "USD", 99m);
             PageClass page = new PageClass();
             page.TableName = "V_GoodsReceivableInfo";
             page.sqlwhere = " WayB_Code like 'RV43%'";
@@ -222,8 +224,8 @@ namespace DAL.Tests
             Assert.Equal(4, rows.Length);
             foreach (DataRow r in rows.Where(r => (string)r["WayB_Code"] == "RV43W1"))
             {
-                Assert.Equal(50m, Convert.ToDecimal(r["AddValueTotalCharge"]));
-                Assert.Equal(150m, Convert.ToDecimal(r["TotalCharge"]));
+                Assert.Equal(42.75m, Convert.ToDecimal(r["AddValueTotalCharge"]));
+                Assert.Equal(130.75m, Convert.ToDecimal(r["TotalCharge"]));
             }
             DataRow w2 = rows.Single(r => (string)r["WayB_Code"] == "RV43W2");
             Assert.Equal(0m, Convert.ToDecimal(w2["AddValueTotalCharge"]));
