@@ -28,8 +28,8 @@ namespace DAL.Tests
 
         private void Dispatch(string code, string car, string billNo, string refBillCode)
         {
-            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, FirstCarNumber, ComputeVehicleDate, WayB_AccountNo, Ref_BillCode) VALUES (@p0, @p0, @p1, '2015-06-10', @p2, @p3)",
-                code, car, billNo, refBillCode);
+            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, FirstCarNumber, ComputeVehicleDate, WayB_AccountNo, Ref_BillCode) VALUES (@p0, @p0, @p1, @p4, @p2, @p3)",
+                code, car, billNo, refBillCode, new DateTime(2015, 6, 10));
         }
 
         private void Charges(string code, string tables)
@@ -96,9 +96,9 @@ namespace DAL.Tests
             Charges("T6-D3", "T_attemperDriverAnotherCharge,T_attemperVehicleAdditiveCharge");
             decimal june = CreditFee("粤T6001", "2015-06-01", "T6S1", 300m, "六月");
             CreditFee("粤T6001", "2015-05-01", "T6S1", 999m, "五月");
-            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, ToExcel) VALUES (96001, 'T6S1', '车辆管理费', 'Y')");
-            fx.Execute("INSERT INTO T_Commission_Sum (AccountCode, ActualCommission) VALUES ('T6-B1', 150)");
-            fx.Execute("INSERT INTO T_MeetClearing_Sum (AccountCode, BusinessValue) VALUES ('T6-B1', 2000)");
+            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, ToExcel) VALUES (@p0, @p1, @p2, @p3)", 96001, "T6S1", "车辆管理费", "Y");
+            fx.Execute("INSERT INTO T_Commission_Sum (AccountCode, ActualCommission) VALUES (@p0, @p1)", "T6-B1", 150m);
+            fx.Execute("INSERT INTO T_MeetClearing_Sum (AccountCode, BusinessValue) VALUES (@p0, @p1)", "T6-B1", 2000m);
             DALBlanceBill dal = new DALBlanceBill();
 
             DataSetAttemperVehicleMain ds = dal.SelectVehicleMgrFeeAndVehicleMain("T6-B1");
@@ -170,7 +170,8 @@ namespace DAL.Tests
             Dispatch("T9-D1", "粤T9001", null, null);
             Charges("T9-D1", "T_attemperDriverAnotherCharge,T_attemperVehicleAdditiveCharge,T_attemperVehicleUnusual");
             Charges("T9-D2", "T_attemperDriverAnotherCharge,T_attemperVehicleUnusual");
-            fx.Execute("INSERT INTO T_basePersonalIncomeTax (Grade, LowerLimit, UpperLimit, TaxRate, QuickDeduction) VALUES (1, 0, 1500, 0.03, 0), (2, 1500, 4500, 0.10, 105), (3, 4500, NULL, 0.20, 555)");
+            fx.Execute("INSERT INTO T_basePersonalIncomeTax (Grade, LowerLimit, UpperLimit, TaxRate, QuickDeduction) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p2, @p6, @p7, @p8), (@p9, @p6, @p10, @p11, @p12)",
+                1, 0m, 1500m, 0.03m, 0m, 2, 4500m, 0.10m, 105m, 3, null, 0.20m, 555m);
             CreditFee("粤T9001", "2015-06-01", "T9S1", 200m, "管理费", "税前抵扣社保", 50m, "", "安全互助基金", 20m, "");
             CreditFee("粤T9002", "2015-06-01", "T9S1", 70m, "");
             BAttemperBlanceBill b = new BAttemperBlanceBill();
@@ -198,7 +199,7 @@ namespace DAL.Tests
             DataSet_MeetClearing_Sum ds = new DataSet_MeetClearing_Sum();
             Add(ds.T_MeetClearing_Sum, "PaymentCompany", "T10公司", "CarNum", "粤T1001", "BusinessValue", 1000m);
             Assert.Null(b.UpdateMeetClearingSum(ds));
-            decimal rowId = (decimal)fx.Query("SELECT RowID FROM T_MeetClearing_Sum WHERE CarNum='粤T1001'").Rows[0][0];
+            decimal rowId = (decimal)fx.Query("SELECT RowID FROM T_MeetClearing_Sum WHERE CarNum=@p0", "粤T1001").Rows[0][0];
 
             DataTable grid = new DataTable();
             grid.Columns.Add("colRowsID", typeof(string));
@@ -340,10 +341,11 @@ namespace DAL.Tests
             Assert.Equal(new object[] { withFees, "T11S1", 300m, "八月" }, new[] { line["FatherRowID"], line["FeeName"], line["CheckOffFee"], line["Remark"] });
 
             Affirm("粤T1102", new DateTime(2031, 8, 15));
-            fx.Execute("INSERT INTO T_sysBalanceType (SysBalanceType) VALUES ('T11')");
-            fx.Execute("INSERT INTO T_sysFormAndBalanceTypeRelation (Form_Code, SysBalanceType) VALUES ('082700', 'T11')");
-            fx.Execute("INSERT INTO T_baseBalanceSubject_Type (SysBalanceType, Subject_Id) VALUES ('T11', 97001), ('T11', 97002), ('T11', 97003)");
-            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, Rank, ToExcel) VALUES (97001, 'T11A', '油卡费', 2, 'Y'), (97002, 'T11B', 'GPS费', 1, 'Y'), (97003, 'T11C', '不导出', 3, 'N')");
+            fx.Execute("INSERT INTO T_sysBalanceType (SysBalanceType) VALUES (@p0)", "T11");
+            fx.Execute("INSERT INTO T_sysFormAndBalanceTypeRelation (Form_Code, SysBalanceType) VALUES (@p0, @p1)", "082700", "T11");
+            fx.Execute("INSERT INTO T_baseBalanceSubject_Type (SysBalanceType, Subject_Id) VALUES (@p0, @p1), (@p0, @p2), (@p0, @p3)", "T11", 97001, 97002, 97003);
+            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, Rank, ToExcel) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p4), (@p9, @p10, @p11, @p12, @p13)",
+                97001, "T11A", "油卡费", 2, "Y", 97002, "T11B", "GPS费", 1, 97003, "T11C", "不导出", 3, "N");
             ds = dal.SelectAccountCheckingOrderOutExcel_GuaKao(new SelectPaginationParameter { StrSqlSelectCondition = " AND AccountCode='T11-粤T1102'" });
             DataRow[] zero = ds.Tables["T_BalanceCheckOffDetails"].Rows.Cast<DataRow>().ToArray();
             Assert.Equal(new[] { "GPS费", "油卡费" }, zero.Select(r => r["FeeName"].ToString()).ToArray());

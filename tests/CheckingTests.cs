@@ -176,7 +176,8 @@ namespace DAL.Tests
             Assert.Equal(2, Read("S15B").Tables[DB].Rows.Count);
 
             codes.Rows[0]["AccountCode1"] = "DZ-NONE";
-            Assert.ThrowsAny<Exception>(() => bll.SupplementAcountShort(supplement));
+            Exception e = Assert.Throws<Exception>(() => bll.SupplementAcountShort(supplement));
+            Assert.Equal("对账单不存在", e.Message);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using MODEL;
 using MODEL.PublicControl;
 using Xunit;
@@ -21,8 +22,8 @@ namespace DAL.Tests
 
         private void Dispatch(string code, string company, string kind, DateTime date, decimal transCharge)
         {
-            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, TransType, TransportCompanyCode, Vehicle_Kind, Currency, ComputeVehicleDate, beginCityCode, endcityCode, StartAreaCode, EndAreaCode, BalanceCarTpye, AttemperType, TransCharge, BalanceTransCharge) VALUES (@p0, @p0, '公路', @p1, @p2, '人民币', @p3, 'SZ', 'HK', 'FT', 'KC', '10吨', '直送', @p4, 1000)",
-                code, company, kind, date, transCharge);
+            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, TransType, TransportCompanyCode, Vehicle_Kind, Currency, ComputeVehicleDate, beginCityCode, endcityCode, StartAreaCode, EndAreaCode, BalanceCarTpye, AttemperType, TransCharge, BalanceTransCharge) VALUES (@p0, @p0, @p5, @p1, @p2, @p6, @p3, @p7, @p8, @p9, @p10, @p11, @p12, @p4, @p13)",
+                code, company, kind, date, transCharge, "公路", "人民币", "SZ", "HK", "FT", "KC", "10吨", "直送", 1000m);
         }
 
         private DataSetAttemperVehicleMain Read(string condition)
@@ -56,12 +57,13 @@ namespace DAL.Tests
             Dispatch("J2-001", "C2", "厢车", new DateTime(2015, 6, 15), 300);
             Dispatch("J2-002", "C2X", "厢车", new DateTime(2015, 6, 15), 300);
             Dispatch("J2-HK1", "C2", "港车", new DateTime(2015, 6, 15), 300);
-            string insert = "INSERT INTO {0} (TrackCompanyCode, QuoteType, QuoteCcyCode, TransType, AttemperType, CarType, BeginCityCode, EndCityCode, BeginAddrCode, EndAddrCode, RouterAddrCode, PriceMonth, Price) VALUES ('C2', @p0, '人民币', '公路', '直送', '10吨', 'SZ', 'HK', 'FT', 'KC', NULL, @p1, @p2)";
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), "厢车", "2015-01", 1000m);
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), "厢车", "2015-05", 1200m);
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), "厢车", "2015-07", 1500m);
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), "港车", "2015-01", 999m);
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice_HK"), "港车", "2015-06", 800m);
+            string insert = "INSERT INTO {0} (TrackCompanyCode, QuoteType, QuoteCcyCode, TransType, AttemperType, CarType, BeginCityCode, EndCityCode, BeginAddrCode, EndAddrCode, RouterAddrCode, PriceMonth, Price) VALUES (@p3, @p0, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, NULL, @p1, @p2)";
+            object[] route = { "C2", "人民币", "公路", "直送", "10吨", "SZ", "HK", "FT", "KC" };
+            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-01", 1000m }.Concat(route).ToArray());
+            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-05", 1200m }.Concat(route).ToArray());
+            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-07", 1500m }.Concat(route).ToArray());
+            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "港车", "2015-01", 999m }.Concat(route).ToArray());
+            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice_HK"), new object[] { "港车", "2015-06", 800m }.Concat(route).ToArray());
 
             new BAttemperVehicleMain().UpdateFeeInfo(Read(" AND AttemperVehicleCode IN ('J2-001','J2-002')"));
             DataSetAttemperVehicleMain ds = Read(" AND AttemperVehicleCode IN ('J2-001','J2-002') ORDER BY AttemperVehicleCode");
@@ -95,7 +97,8 @@ namespace DAL.Tests
 
             // a dispatch that is not there
             ds.T_attemperVehicleMain.Rows[0]["AttemperVehicleCode"] = "J3-NONE";
-            Assert.ThrowsAny<Exception>(() => new BAttemperVehicleMain().UpdateAttemperVehicleMain(ds));
+            Exception gone = Assert.Throws<Exception>(() => new BAttemperVehicleMain().UpdateAttemperVehicleMain(ds));
+            Assert.StartsWith("Concurrency violation", gone.Message);
             hkds.v_T_attemperVehicleMain_HK.Rows[0]["AttemperVehicleCode"] = "J3-NONE";
             Exception e = Assert.ThrowsAny<Exception>(() => hk.UpdateAttemperVehicleMainHK(hkds));
             Assert.IsNotType<InvalidOperationException>(e);
@@ -105,7 +108,7 @@ namespace DAL.Tests
         public void TransVehicleOutMoney_AuditUnauditAndClear()
         {
             Dispatch("J4-001", "C4", "厢车", new DateTime(2015, 6, 1), 100);
-            fx.Execute("INSERT INTO T_attemperPlantVehicleMain (DispatchingCode, AttemperVehicleCode, CarNumber, isloan, loanfee) VALUES ('J4-001', 'J4-001', '粤B1', 1, 450)");
+            fx.Execute("INSERT INTO T_attemperPlantVehicleMain (DispatchingCode, AttemperVehicleCode, CarNumber, isloan, loanfee) VALUES (@p0, @p0, @p1, @p2, @p3)", "J4-001", "粤B1", true, 450m);
             DAlTransVehicleOutMoney dal = new DAlTransVehicleOutMoney();
             SelectPaginationParameter p = new SelectPaginationParameter { StrSqlSelectCondition = " AND AttemperVehicleCode = 'J4-001'" };
             Assert.Equal(450m, dal.SelectTransVehicle_Out_Money(p).Tables["V_transVehicle_Out_Money"].Rows[0]["LoanFee"]);
@@ -136,10 +139,10 @@ namespace DAL.Tests
             Exception e = Assert.ThrowsAny<Exception>(() => dal.CheckTransVehicle_Out_Money(ds));
             Assert.StartsWith("EX0_HT0024", e.Message);
             row["AttemperVehicleCode"] = "J4-NONE";
-            Assert.ThrowsAny<Exception>(() => dal.CheckTransVehicle_Out_Money(ds));
+            Assert.Throws<DBConcurrencyException>(() => dal.CheckTransVehicle_Out_Money(ds));
 
             dal.CheckTrans("J4-001");
-            DataTable plant = fx.Query("SELECT isloan, loanfee FROM T_attemperPlantVehicleMain WHERE DispatchingCode = 'J4-001'");
+            DataTable plant = fx.Query("SELECT isloan, loanfee FROM T_attemperPlantVehicleMain WHERE DispatchingCode = @p0", "J4-001");
             Assert.Equal(false, plant.Rows[0]["isloan"]);
             Assert.Equal(DBNull.Value, plant.Rows[0]["loanfee"]);
             Assert.Empty(dal.SelectTransVehicle_Out_Money(p).Tables["V_transVehicle_Out_Money"].Rows);

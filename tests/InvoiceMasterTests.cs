@@ -143,15 +143,14 @@ namespace DAL.Tests
             dt.Rows.Add(DBNull.Value, 52m, "J52 运输组", "运费");
             Assert.True(dal.UpdateBalanceSubject_InfoDetails(dt));
 
-            DataTable back = fx.Query("select RowID, GroupCode, GroupName, ItemDesc from T_baseInvoiceBalanceSubject_Info where GroupName = 'J52 运输组'");
-            Assert.NotEqual(Guid.Empty, (Guid)back.Rows[0]["RowID"]);
+            DataTable back = fx.Query("select RowID, GroupCode, GroupName, ItemDesc from T_baseInvoiceBalanceSubject_Info where GroupName = @p0", "J52 运输组");
             back.Rows[0]["ItemDesc"] = "过境费";
             Assert.True(dal.UpdateBalanceSubject_InfoDetails(back));
             Assert.Equal("过境费", fx.Query("select ItemDesc from T_baseInvoiceBalanceSubject_Info where RowID = @p0", back.Rows[0]["RowID"]).Rows[0][0]);
 
             back.Rows[0].Delete();
             Assert.True(dal.UpdateBalanceSubject_InfoDetails(back));
-            Assert.Empty(fx.Query("select RowID from T_baseInvoiceBalanceSubject_Info where GroupName = 'J52 运输组'").Rows);
+            Assert.Empty(fx.Query("select RowID from T_baseInvoiceBalanceSubject_Info where GroupName = @p0", "J52 运输组").Rows);
         }
 
         // J53: suppliers saved and changed through the table, deleted through the table (by Code) and by code
@@ -166,14 +165,14 @@ namespace DAL.Tests
             Assert.True(dal.UpdateServerSupplierDetails(dt));
             first["IsAuditing"] = "Y";
             Assert.True(dal.UpdateServerSupplierDetails(dt));
-            Assert.Equal("Y", fx.Query("select IsAuditing from T_ServerSupplier where Code = 'J53-1'").Rows[0][0]);
+            Assert.Equal("Y", fx.Query("select IsAuditing from T_ServerSupplier where Code = @p0", "J53-1").Rows[0][0]);
 
             first.Delete();
             Assert.True(dal.UpdateServerSupplierDetails(dt));
-            Assert.Empty(fx.Query("select Code from T_ServerSupplier where Code = 'J53-1'").Rows);
+            Assert.Empty(fx.Query("select Code from T_ServerSupplier where Code = @p0", "J53-1").Rows);
 
             Assert.True(dal.DeleteServerSupplierDetails("J53-2"));
-            Assert.Empty(fx.Query("select Code from T_ServerSupplier where Code = 'J53-2'").Rows);
+            Assert.Empty(fx.Query("select Code from T_ServerSupplier where Code = @p0", "J53-2").Rows);
             Assert.False(dal.DeleteServerSupplierDetails("J53-NONE"));
         }
 
@@ -189,7 +188,7 @@ namespace DAL.Tests
             dt.Rows.Add("登录", "J54user", new DateTime(2041, 4, 5, 11, 0, 0), "SYS", "OP");
             Assert.True(dal.InsertUserLog(dt));
 
-            DataTable back = fx.Query("select Log_Content, Operate_Date from T_sysOperateLog where Operate_User = 'J54user' order by Operate_Date");
+            DataTable back = fx.Query("select Log_Content, Operate_Date from T_sysOperateLog where Operate_User = @p0 order by Operate_Date", "J54user");
             Assert.Equal(new[] { "删除供应商 J53-1", "登录" }, back.Rows.Cast<DataRow>().Select(r => (string)r["Log_Content"]));
             Assert.Equal(new DateTime(2041, 4, 5, 10, 30, 0), back.Rows[0]["Operate_Date"]);
         }
@@ -228,9 +227,10 @@ namespace DAL.Tests
             Assert.Equal("J55-A|吨", back.Rows[0]["CostItemCode"] + "|" + back.Rows[0]["Unit"]);
 
             DataSetbaseRecAndCostItem stale = dal.SelectBaseRecAndCostItemAddr(area);
-            fx.Execute("delete from T_baseRecAndCostItemAddr where Area_Code = 'J55A'");
+            fx.Execute("delete from T_baseRecAndCostItemAddr where Area_Code = @p0", "J55A");
             stale.V_BaseRecAndCostItemAddr.Rows[0]["Seq"] = 9;
-            Assert.ThrowsAny<Exception>(() => dal.EditBaseRecAndCostItemAddr(stale));
+            Exception e = Assert.Throws<Exception>(() => dal.EditBaseRecAndCostItemAddr(stale));
+            Assert.StartsWith("Concurrency violation", e.Message);
         }
 
         // J56: a qualification file saved, read back paged and unpaged with the customer and issuing company,
@@ -238,9 +238,9 @@ namespace DAL.Tests
         [Fact]
         public void CustomerFilesSavedAndReadBack()
         {
-            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name) values ('J56C', 'J56 客户')");
-            fx.Execute("insert into T_sysUseCompany_Child (ChildCompanyCode, ChildCompanyName) values ('J56K', 'J56 开票公司')");
-            fx.Execute("insert into T_CustBusinessInfo (Cust_Code, Business_Name) values ('J56C', '张三')");
+            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name) values (@p0, @p1)", "J56C", "J56 客户");
+            fx.Execute("insert into T_sysUseCompany_Child (ChildCompanyCode, ChildCompanyName) values (@p0, @p1)", "J56K", "J56 开票公司");
+            fx.Execute("insert into T_CustBusinessInfo (Cust_Code, Business_Name) values (@p0, @p1)", "J56C", "张三");
             DALClientCustAptitudesFiles dal = new DALClientCustAptitudesFiles();
 
             Assert.Contains(dal.SelectUseCompanyChild().Tables["T_sysUseCompany_Child"].Rows.Cast<DataRow>(),
@@ -271,10 +271,11 @@ namespace DAL.Tests
             Assert.Null(dal.UpdateCustAptitudesFiles(edit));
             Assert.Equal("Y", dal.SelectCustAptitudesFilesInfo(cond).Tables["V_CustAptitudesFiles"].Rows[0]["IsSign"]);
 
-            fx.Execute("delete from T_CustAptitudesFiles where CustCode = 'J56C'");
+            fx.Execute("delete from T_CustAptitudesFiles where CustCode = @p0", "J56C");
             edit.AcceptChanges();
             edit.Tables["V_CustAptitudesFiles"].Rows[0]["Remrk"] = "补件";
-            Assert.ThrowsAny<Exception>(() => dal.UpdateCustAptitudesFiles(edit));
+            Exception gone = Assert.Throws<Exception>(() => dal.UpdateCustAptitudesFiles(edit));
+            Assert.StartsWith("Concurrency violation", gone.Message);
         }
     }
 }

@@ -91,11 +91,12 @@ namespace DAL.Tests
         {
             DataSet ds = JitSet(false, 2013, 4, 4);
 
-            Assert.ThrowsAny<Exception>(() => new BLLJitBill().UpdateJitBill(ds));
+            Exception e = Assert.Throws<Exception>(() => new BLLJitBill().UpdateJitBill(ds));
+            Assert.Contains("T_JitBillDetails", e.Message);
 
             string billNo = ds.Tables["T_JitBillMain"].Rows[0]["BillNo"].ToString();
             Assert.StartsWith("JT" + Month(), billNo);
-            Assert.Equal(0, fx.Query("SELECT BillNo FROM T_JitBillMain WHERE BillNo = @p0 OR Remark = 'JIT2013'", billNo).Rows.Count);
+            Assert.Equal(0, fx.Query("SELECT BillNo FROM T_JitBillMain WHERE BillNo = @p0 OR Remark = @p1", billNo, "JIT2013").Rows.Count);
         }
 
         private static DataTable CostBill(DataSet ds)

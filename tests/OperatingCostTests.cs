@@ -23,15 +23,15 @@ namespace DAL.Tests
 
         private void Dispatch(string code, string first, string operationType, string kind, DateTime date, string start, string end)
         {
-            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, AttemperFirstAttemCode, OperationType, Vehicle_Kind, ComputeVehicleDate, AttemperVehicleDate, StartPlaceName, EndPlaceName, FirstCarNumber, TransportCompanyName, BalanceCarTpye, ModifyDate, AuditingDate, BalanceTransCharge, Currency) VALUES (@p0, 'D' + @p0, @p1, @p2, @p3, @p4, @p4, @p5, @p6, 'CAR' + @p0, 'TC' + @p0, 'BT' + @p0, @p4, @p4, 1000, '港币')",
-                code, first, operationType, kind, date, start, end);
+            fx.Execute("INSERT INTO T_attemperVehicleMain (AttemperVehicleCode, DispatchingCode, AttemperFirstAttemCode, OperationType, Vehicle_Kind, ComputeVehicleDate, AttemperVehicleDate, StartPlaceName, EndPlaceName, FirstCarNumber, TransportCompanyName, BalanceCarTpye, ModifyDate, AuditingDate, BalanceTransCharge, Currency) VALUES (@p0, @p7, @p1, @p2, @p3, @p4, @p4, @p5, @p6, @p8, @p9, @p10, @p4, @p4, @p11, @p12)",
+                code, first, operationType, kind, date, start, end, "D" + code, "CAR" + code, "TC" + code, "BT" + code, 1000m, "港币");
         }
 
         private Guid Pay(string dispatch, string applyCode, string currency, decimal? total, params object[] subjectsAndPrices)
         {
             Guid id = Guid.NewGuid();
-            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, AttemperVehicleCode, ApplyCode, CurrencyType, TotalMoney, HappenSite, SuppCode) VALUES (@p0, @p1, @p2, @p3, @p4, '盐田', 'S1')",
-                id, dispatch, applyCode, currency, total);
+            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, AttemperVehicleCode, ApplyCode, CurrencyType, TotalMoney, HappenSite, SuppCode) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                id, dispatch, applyCode, currency, total, "盐田", "S1");
             for (int i = 0; i < subjectsAndPrices.Length; i += 2)
                 fx.Execute("INSERT INTO T_attemperPayMoneyDetails (ID, SubjectCode, Price) VALUES (@p0, @p1, @p2)", id, subjectsAndPrices[i], subjectsAndPrices[i + 1]);
             return id;
@@ -51,7 +51,7 @@ namespace DAL.Tests
             Dispatch("J27-BH", "J27-B", "专线业务", "港车", d, "落马洲", "葵涌");
             Dispatch("J27-C", null, "专线业务", "厢车", d, "深圳", "惠州");
             Guid a1 = Pay("J27-A", "J27-1", "人民币", null, "S01", 100m, "S02", 50m, "S01", 25m);
-            fx.Execute("UPDATE T_attemperPayMoneyMain SET TheirRange = '2015-06' WHERE ID = @p0", a1);
+            fx.Execute("UPDATE T_attemperPayMoneyMain SET TheirRange = @p1 WHERE ID = @p0", a1, "2015-06");
             Pay("J27-B", "J27-2", "人民币", 300m, "S02", 80m);
             Pay("J27-C", "J27-3", "人民币", null);
 
@@ -78,9 +78,9 @@ namespace DAL.Tests
         {
             Dispatch("J28-A", null, "专线业务", "厢车", new DateTime(2015, 6, 1), "深圳", "东莞");
             Dispatch("J28-B", null, "专线业务", "厢车", new DateTime(2015, 6, 2), "深圳", "东莞");
-            fx.Execute("INSERT INTO T_attemperVehicleOrder (AttemperVehicleCode, OrderCode, BusinessCode, Piece, GrossWeight) VALUES ('J28-A', 'J28-O1', 'B28', 12, 340.5)");
+            fx.Execute("INSERT INTO T_attemperVehicleOrder (AttemperVehicleCode, OrderCode, BusinessCode, Piece, GrossWeight) VALUES (@p0, @p1, @p2, @p3, @p4)", "J28-A", "J28-O1", "B28", 12, 340.5m);
             Guid id = Pay("J28-A", "J28-1", "人民币", null, "S07", 60m);
-            fx.Execute("UPDATE T_attemperPayMoneyMain SET ShortTranshipCode = 'ST28' WHERE ID = @p0", id);
+            fx.Execute("UPDATE T_attemperPayMoneyMain SET ShortTranshipCode = @p1 WHERE ID = @p0", id, "ST28");
 
             DALBalanceToExcelOperationCost dal = new DALBalanceToExcelOperationCost();
             DataTable scatter = dal.SelectBalanceToExcelOperationCostScatter(Where(" AND AttemperVehicleCode LIKE 'J28%'")).Tables["V_Balance_ToExcel_OperationCost_Scatter"];
@@ -136,8 +136,8 @@ namespace DAL.Tests
             Dispatch("J30-PIER", null, "专线业务", "港车", new DateTime(2015, 6, 1), "葵涌", "香港码头");
             Dispatch("J30-X15", null, "专线业务", "港车", new DateTime(2015, 12, 31), "落马洲", "葵涌");
             Dispatch("J30-X16", null, "专线业务", "港车", new DateTime(2016, 1, 5), "落马洲", "葵涌");
-            fx.Execute("UPDATE T_attemperVehicleMain SET StartAreaCode = 'XKY' WHERE AttemperVehicleCode IN ('J30-X15', 'J30-X16')");
-            fx.Execute("UPDATE T_attemperVehicleMain SET Ref_BillCode = 'ADJ30' WHERE AttemperVehicleCode = 'J30-AIR'");
+            fx.Execute("UPDATE T_attemperVehicleMain SET StartAreaCode = @p0 WHERE AttemperVehicleCode IN (@p1, @p2)", "XKY", "J30-X15", "J30-X16");
+            fx.Execute("UPDATE T_attemperVehicleMain SET Ref_BillCode = @p0 WHERE AttemperVehicleCode = @p1", "ADJ30", "J30-AIR");
             Pay("J30-AIR", "J30-1", "人民币", null, "F1", 100m, "F2", 40m);
             Pay("J30-AIR", "J30-2", "港币", null, "F1", 30m);
             Pay("J30-PIER", "J30-3", "美元", null, "F2", 7m);
@@ -166,7 +166,7 @@ namespace DAL.Tests
         {
             Dispatch("J31-A", null, "专线业务", "厢车", new DateTime(2015, 6, 1), "深圳", "东莞");
             Guid id = Guid.NewGuid();
-            fx.Execute("INSERT INTO T_attemperVehicleOrder (ID, AttemperVehicleCode, OrderCode) VALUES (@p0, 'J31-A', 'J31-O1')", id);
+            fx.Execute("INSERT INTO T_attemperVehicleOrder (ID, AttemperVehicleCode, OrderCode) VALUES (@p0, @p1, @p2)", id, "J31-A", "J31-O1");
             object[] lines = { "105", 10m, "251", 5m, "90", 7m, "249", 3m };
             for (int i = 0; i < lines.Length; i += 2)
                 fx.Execute("INSERT INTO T_OrderPayMoneyDetails (ID, SubjectCode, Price) VALUES (@p0, @p1, @p2)", id, lines[i], lines[i + 1]);
@@ -183,13 +183,15 @@ namespace DAL.Tests
         [Fact]
         public void SubjectLookups_ReadTheirItems()
         {
-            fx.Execute("INSERT INTO T_baseReceivableAndCostBalanceItemVehicle (ItmCode, ItmName, Rank) VALUES ('J32V', '车辆费', 1)");
-            fx.Execute("INSERT INTO T_baseReceivableAndCostBalanceItemOK (ItmCode, ItmName, ItmSource, Rank) VALUES ('J32T', '运费', 'T', 1), ('J32B', '仓租', 'B', 5), ('J32X', '其他', 'X', 9)");
-            fx.Execute("INSERT INTO T_baseAttemBalanceItem (ItemCode, ItemName, ItmTruckType) VALUES ('J32H1', '过桥费', '港车'), ('J32H2', '油费', '国内车')");
-            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, Rank, ToExcel) VALUES (3201, 'J32S1', '运费', 1, 'Y'), (3202, 'J32S2', '杂费', 2, 'N')");
-            fx.Execute("INSERT INTO T_sysBalanceType (SysBalanceType) VALUES ('J32BT')");
-            fx.Execute("INSERT INTO T_sysFormAndBalanceTypeRelation (Form_Code, Form_Name, SysBalanceType) VALUES ('J32F', '运费结算', 'J32BT')");
-            fx.Execute("INSERT INTO T_baseBalanceSubject_Type (SysBalanceType, Subject_Id) VALUES ('J32BT', 3201), ('J32BT', 3202)");
+            fx.Execute("INSERT INTO T_baseReceivableAndCostBalanceItemVehicle (ItmCode, ItmName, Rank) VALUES (@p0, @p1, @p2)", "J32V", "车辆费", 1);
+            fx.Execute("INSERT INTO T_baseReceivableAndCostBalanceItemOK (ItmCode, ItmName, ItmSource, Rank) VALUES (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7), (@p8, @p9, @p10, @p11)",
+                "J32T", "运费", "T", 1, "J32B", "仓租", "B", 5, "J32X", "其他", "X", 9);
+            fx.Execute("INSERT INTO T_baseAttemBalanceItem (ItemCode, ItemName, ItmTruckType) VALUES (@p0, @p1, @p2), (@p3, @p4, @p5)", "J32H1", "过桥费", "港车", "J32H2", "油费", "国内车");
+            fx.Execute("INSERT INTO T_baseBalanceSubject_Info (Subject_Id, Subject_Code, Subject_Name, Rank, ToExcel) VALUES (@p0, @p1, @p2, @p3, @p4), (@p5, @p6, @p7, @p8, @p9)",
+                3201, "J32S1", "运费", 1, "Y", 3202, "J32S2", "杂费", 2, "N");
+            fx.Execute("INSERT INTO T_sysBalanceType (SysBalanceType) VALUES (@p0)", "J32BT");
+            fx.Execute("INSERT INTO T_sysFormAndBalanceTypeRelation (Form_Code, Form_Name, SysBalanceType) VALUES (@p0, @p1, @p2)", "J32F", "运费结算", "J32BT");
+            fx.Execute("INSERT INTO T_baseBalanceSubject_Type (SysBalanceType, Subject_Id) VALUES (@p0, @p1), (@p0, @p2)", "J32BT", 3201, 3202);
 
             DALBalanceToExcelOperationCost dal = new DALBalanceToExcelOperationCost();
             Assert.Equal("车辆费", dal.SelectBaseBalanceSubject(new InputSelectParameter { StrSqlSelectCondition = "select * from T_baseReceivableAndCostBalanceItemVehicle where ItmCode = 'J32V'" })

@@ -97,9 +97,9 @@ namespace DAL.Tests
         public void PayBillTypeCStampsPayMoneyMainsById()
         {
             Guid a = Guid.NewGuid(), b = Guid.NewGuid(), other = Guid.NewGuid();
-            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, 'J20CS1')", a);
-            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, 'J20CS1')", b);
-            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, 'J20CS2')", other);
+            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, @p1)", a, "J20CS1");
+            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, @p1)", b, "J20CS1");
+            fx.Execute("INSERT INTO T_attemperPayMoneyMain (ID, SuppCode) VALUES (@p0, @p1)", other, "J20CS2");
             DataSet ds = new DataSet();
             ds.Tables.Add(Bill("T_OperateCostPayAbleBill", "J20CS1", 300m));
             DataTable ct = ds.Tables.Add("V_Balance_ToExcel_OperationCost_All_ct");
@@ -128,10 +128,11 @@ namespace DAL.Tests
             info.Rows.Add("FAILS1");
             ds.ExtendedProperties["BillType"] = "A";
 
-            Assert.ThrowsAny<Exception>(() => Call(billTable, ds));
+            ArgumentException e = Assert.Throws<ArgumentException>(() => Call(billTable, ds));
+            Assert.Equal("Column 'BillCode' does not belong to table " + infoTable + ".", e.Message);
 
             Assert.StartsWith(Prefix(billTable == "T_OperateCostPayAbleBill" ? "YF" : "SF"), bill.Rows[0]["BillNO"].ToString());
-            Assert.Equal(0, fx.Query("SELECT BillNO FROM " + billTable + " WHERE SuppCode = 'FAILS1'").Rows.Count);
+            Assert.Equal(0, fx.Query("SELECT BillNO FROM " + billTable + " WHERE SuppCode = @p0", "FAILS1").Rows.Count);
         }
 
         // J23: the refund bill's number is stamped on the listed charge rows, by BillCode and ItmCode.
@@ -142,7 +143,7 @@ namespace DAL.Tests
         {
             foreach (string itm in new[] { "I1", "I2" })
                 fx.Execute("INSERT INTO " + target + " (BillCode, ItmCode, SuppCode) VALUES (@p0, @p1, @p2)", k + "C1", itm, k + "S");
-            fx.Execute("INSERT INTO " + target + " (BillCode, ItmCode, SuppCode) VALUES (@p0, 'I1', @p1)", k + "C2", k + "S");
+            fx.Execute("INSERT INTO " + target + " (BillCode, ItmCode, SuppCode) VALUES (@p0, @p2, @p1)", k + "C2", k + "S", "I1");
             DataSet ds = new DataSet();
             ds.Tables.Add(Bill(billTable, k + "S", 80m));
             ds.Tables.Add(Source("T_OperateCostCharge", k + "C1", k + "S", k + "C2", k + "S"));
@@ -153,7 +154,7 @@ namespace DAL.Tests
             Assert.Equal(70m, fx.Query("SELECT BillMoney FROM " + billTable + " WHERE BillNO = @p0", billNo).Rows[0][0]);
             DataTable stamped = fx.Query("SELECT BillCode, ItmCode FROM " + target + " WHERE BillNO = @p0 ORDER BY BillCode", billNo);
             Assert.Equal(2, stamped.Rows.Count);
-            Assert.Equal(DBNull.Value, fx.Query("SELECT BillNO FROM " + target + " WHERE BillCode = @p0 AND ItmCode = 'I2'", k + "C1").Rows[0][0]);
+            Assert.Equal(DBNull.Value, fx.Query("SELECT BillNO FROM " + target + " WHERE BillCode = @p0 AND ItmCode = @p1", k + "C1", "I2").Rows[0][0]);
         }
 
         // J21 and the direct saves of J23: add, edit (Recorder stays as inserted), delete; a save of a missing bill fails.
@@ -194,7 +195,8 @@ namespace DAL.Tests
             missing.Rows[0]["BillNO"] = billNo;
             missing.AcceptChanges();
             missing.Rows[0]["Remark"] = "gone";
-            Assert.ThrowsAny<Exception>(() => save(missing));
+            Exception gone = Assert.Throws<Exception>(() => save(missing));
+            Assert.StartsWith("Concurrency violation", gone.Message);
         }
 
         // J22: bills by condition ordered by TheirRange with their lines; the audit stamps the first row's bill.
@@ -206,9 +208,10 @@ namespace DAL.Tests
             late.Rows[0]["TheirRange"] = "2015-07";
             string lateNo = dal.AddOperateCostPayBill(late);
             string earlyNo = dal.AddOperateCostPayBill(Bill("T_SumOperateCostPayAbleBill", "J22S", 100m));
-            fx.Execute("INSERT INTO T_SumOperateCostPayAbleInfo (BillCode, SuppCode, BillNO) VALUES ('J22C1', 'J22S', @p0)", earlyNo);
-            fx.Execute("INSERT INTO T_SumOperateCostPayAbleInfo (BillCode, SuppCode, BillNO) VALUES ('J22C2', 'J22S', @p0)", lateNo);
-            fx.Execute("INSERT INTO T_SumOperateCostPayAbleInfo (BillCode, SuppCode, BillNO) VALUES ('J22C3', 'J22S', 'NOBILL')");
+            string info = "INSERT INTO T_SumOperateCostPayAbleInfo (BillCode, SuppCode, BillNO) VALUES (@p0, @p1, @p2)";
+            fx.Execute(info, "J22C1", "J22S", earlyNo);
+            fx.Execute(info, "J22C2", "J22S", lateNo);
+            fx.Execute(info, "J22C3", "J22S", "NOBILL");
             DALSumOperateCostPayAbleBill sum = new DALSumOperateCostPayAbleBill();
 
             DataSet ds = sum.SelectSumOperateCostPayAbleBill(new SelectPaginationParameter { StrSqlSelectCondition = " AND SuppCode = 'J22S'" });
@@ -219,7 +222,7 @@ namespace DAL.Tests
 
             bills.Rows[0]["IsAuditing"] = "Y"; bills.Rows[0]["AuditingDate"] = "2015-08-01"; bills.Rows[0]["Auditor"] = "aud";
             Assert.Null(sum.CheckSumOperateCostPayAbleBill(ds));
-            DataTable back = fx.Query("SELECT BillNO, IsAuditing, Auditor, AuditingDate FROM T_SumOperateCostPayAbleBill WHERE SuppCode = 'J22S' ORDER BY TheirRange");
+            DataTable back = fx.Query("SELECT BillNO, IsAuditing, Auditor, AuditingDate FROM T_SumOperateCostPayAbleBill WHERE SuppCode = @p0 ORDER BY TheirRange", "J22S");
             Assert.Equal("Y", back.Rows[0]["IsAuditing"]);
             Assert.Equal(new DateTime(2015, 8, 1), back.Rows[0]["AuditingDate"]);
             Assert.Equal(DBNull.Value, back.Rows[1]["IsAuditing"]);

@@ -67,15 +67,16 @@ namespace DAL.Tests
             DataRow gone = dt.Rows.Add(values);
             gone.AcceptChanges();
             gone["Remark"] = "x";
-            Assert.ThrowsAny<Exception>(() => dal.UpdateFollowMain(dt));
+            Exception e = Assert.Throws<Exception>(() => dal.UpdateFollowMain(dt));
+            Assert.StartsWith("Concurrency violation", e.Message);
         }
 
         // J45: requests under a payable saved, audited all at once by FatherRowID, edited and deleted; payment lines likewise
         [Fact]
         public void RequestsAuditAndPaymentLines()
         {
-            fx.Execute("insert into T_Balance_PayableInfoFollow (CustCode, CustName, AmountReceivable) values ('PF45', 'PF45', 500)");
-            decimal father = Convert.ToDecimal(fx.Query("select max(RowID) from T_Balance_PayableInfoFollow where CustCode = 'PF45'").Rows[0][0]);
+            fx.Execute("insert into T_Balance_PayableInfoFollow (CustCode, CustName, AmountReceivable) values (@p0, @p0, @p1)", "PF45", 500m);
+            decimal father = Convert.ToDecimal(fx.Query("select max(RowID) from T_Balance_PayableInfoFollow where CustCode = @p0", "PF45").Rows[0][0]);
             DALBalancePayableDetails requests = new DALBalancePayableDetails();
             // a payable without requests: nothing to audit
             Assert.False(requests.AuditBalancePayableDetails(father.ToString(), "Y", "2030-06-30", "li'si"));
@@ -141,7 +142,7 @@ namespace DAL.Tests
             row["AmountReceivable"] = 1200m;
             row["UnpaidMoney"] = 1200m;
             Assert.True(batches.UpdatePayableInfoOfTrans(dt));
-            DataTable batch = fx.Query("select * from T_Balance_PayableInfoOfTrans where BillNo = 'PT46-01'");
+            DataTable batch = fx.Query("select * from T_Balance_PayableInfoOfTrans where BillNo = @p0", "PT46-01");
             decimal id = (decimal)batch.Rows[0]["RowID"];
             Assert.Equal(1200m, batch.Rows[0]["AmountReceivable"]);
             batch.Rows[0]["UnpaidMoney"] = 700m;
@@ -198,7 +199,7 @@ namespace DAL.Tests
                 if (seeded)
                     return;
                 fx.Execute("insert into T_baseBalanceExchange_Rate (Contract_Currency, Balance_Currency, Exchange_Rate, Rate_Date) " +
-                    "values ('美元', '港币', 7.8, '2034-03'), ('美元', '港币', 7.75, '2034-06'), ('美元', '人民币', 6.5, '2034-05')");
+                    "values (@p0, @p1, @p2, @p3), (@p0, @p1, @p4, @p5), (@p0, @p6, @p7, @p8)", "美元", "港币", 7.8m, "2034-03", 7.75m, "2034-06", "人民币", 6.5m, "2034-05");
                 object[][] bills =
                 {
                     new object[] { "PY-1", "P34USD", "USD", 1000m, 3, 400m },

@@ -32,7 +32,7 @@ namespace DAL.Tests
                 if (seeded)
                     return;
                 fx.Execute("insert into T_baseBalanceExchange_Rate (Contract_Currency, Balance_Currency, Exchange_Rate, Rate_Date) " +
-                    "values ('美元', '港币', 7.8, '2033-03'), ('美元', '港币', 7.75, '2033-04'), ('美元', '人民币', 6.5, '2033-05')");
+                    "values (@p0, @p1, @p2, @p3), (@p0, @p1, @p4, @p5), (@p0, @p6, @p7, @p8)", "美元", "港币", 7.8m, "2033-03", 7.75m, "2033-04", "人民币", 6.5m, "2033-05");
                 object[][] bills =
                 {
                     // CustCode, area, type, currency, amount, billing month, day, credit days, IsAllback, received

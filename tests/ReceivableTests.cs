@@ -19,8 +19,8 @@ namespace DAL.Tests
 
         private void Rate(string currency, decimal rate, string month)
         {
-            fx.Execute("insert into T_baseBalanceExchange_Rate (Contract_Currency, Balance_Currency, Exchange_Rate, Rate_Date) values (@p0, '人民币', @p1, @p2)",
-                currency, rate, month);
+            fx.Execute("insert into T_baseBalanceExchange_Rate (Contract_Currency, Balance_Currency, Exchange_Rate, Rate_Date) values (@p0, @p3, @p1, @p2)",
+                currency, rate, month, "人民币");
         }
 
         private decimal Follow(string cust, string area, string type, string currency, decimal amount, string month, string company = "公司甲")
@@ -117,10 +117,12 @@ namespace DAL.Tests
         [Fact]
         public void LookupsReadCompaniesAndSalesmen()
         {
-            fx.Execute("insert into T_sysUserCompanyPower (User_Name, company_name_ch) values ('rv34u', '公司甲'), ('rv34u', '公司乙'), ('rv34u', '公司甲')");
-            fx.Execute("insert into T_sysUserManage (User_Name, Employee_Name, Employee_Phone, IsSalesMan) values ('rv34s', '业务甲', '123', 'Y'), ('rv34n', '文员乙', '456', 'N')");
-            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, Cust_Area) values ('RV34C', 'RV34 客户', '深圳')");
-            fx.Execute("insert into T_CustBusinessInfo (Cust_Code, Business_Type, BusinessUserName, Business_Name) values ('RV34C', '海运', 'rv34s', '业务甲'), ('RV34C', '空运', 'rv34n', '文员乙')");
+            fx.Execute("insert into T_sysUserCompanyPower (User_Name, company_name_ch) values (@p0, @p1), (@p0, @p2), (@p0, @p1)", "rv34u", "公司甲", "公司乙");
+            fx.Execute("insert into T_sysUserManage (User_Name, Employee_Name, Employee_Phone, IsSalesMan) values (@p0, @p1, @p2, @p3), (@p4, @p5, @p6, @p7)",
+                "rv34s", "业务甲", "123", "Y", "rv34n", "文员乙", "456", "N");
+            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, Cust_Area) values (@p0, @p1, @p2)", "RV34C", "RV34 客户", "深圳");
+            fx.Execute("insert into T_CustBusinessInfo (Cust_Code, Business_Type, BusinessUserName, Business_Name) values (@p0, @p1, @p2, @p3), (@p0, @p4, @p5, @p6)",
+                "RV34C", "海运", "rv34s", "业务甲", "空运", "rv34n", "文员乙");
             DALBalanceFollow dal = new DALBalanceFollow();
 
             DataTable companies = dal.SeleCompanyPower("rv34u").Tables[0];
@@ -141,7 +143,7 @@ namespace DAL.Tests
         public void FollowUpExportConvertsMergesAndTotals()
         {
             Rate("美元", 6.5m, "2041-06");
-            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, CustRegionalCode) values ('RV37A', 'RV37A', 'R1'), ('RV37B', 'RV37B', 'R2')");
+            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, CustRegionalCode) values (@p0, @p0, @p1), (@p2, @p2, @p3)", "RV37A", "R1", "RV37B", "R2");
             Follow("RV37A", "深圳", "海运业务", "RMB", 100m, "2041-06");
             Follow("RV37A", "深圳", "空运业务", "USD", 10m, "2041-06");
             Follow("RV37A", "深圳", "海运业务", "RMB", 50m, "2041-06");
@@ -175,13 +177,14 @@ namespace DAL.Tests
         public void SalesmanCommissionPerSalesman()
         {
             Rate("美元", 6.5m, "2041-07");
-            fx.Execute("insert into T_baseSevicetypeCinCoefficient (OperationTypeCode, OperationType, SevicetypeCinCoefficient) values ('RV38T', '海运业务', 0.5)");
+            fx.Execute("insert into T_baseSevicetypeCinCoefficient (OperationTypeCode, OperationType, SevicetypeCinCoefficient) values (@p0, @p1, @p2)", "RV38T", "海运业务", 0.5m);
             string sql = "insert into T_Balance_ReceivableInfoFollow (CustCode, SalesMan, OperationArea, OperationTypeCode, CurrencyType, AmountReceivable, DeductScale, Weight, TheirRange) " +
-                "values (@p0, @p1, 'RV38A', 'RV38T', @p2, @p3, @p4, @p5, '2041-07-10')";
-            fx.Execute(sql, "RV38C1", "RV38S1", "RMB", 1000m, 0.1m, 10m);
-            fx.Execute(sql, "RV38C2", "RV38S1", "USD", 100m, 0.1m, 5m);
-            fx.Execute(sql, "RV38C3", "RV38S2", "HKD", 200m, 0.2m, null);
-            fx.Execute(sql, "RV38C4", "RV38S2", "RMB", 300m, 0.2m, 1m);
+                "values (@p0, @p1, @p6, @p7, @p2, @p3, @p4, @p5, @p8)";
+            DateTime july = new DateTime(2041, 7, 10);
+            fx.Execute(sql, "RV38C1", "RV38S1", "RMB", 1000m, 0.1m, 10m, "RV38A", "RV38T", july);
+            fx.Execute(sql, "RV38C2", "RV38S1", "USD", 100m, 0.1m, 5m, "RV38A", "RV38T", july);
+            fx.Execute(sql, "RV38C3", "RV38S2", "HKD", 200m, 0.2m, null, "RV38A", "RV38T", july);
+            fx.Execute(sql, "RV38C4", "RV38S2", "RMB", 300m, 0.2m, 1m, "RV38A", "RV38T", july);
 
             SelectPaginationParameter p = new SelectPaginationParameter();
             p.ExtendedProperties["Month"] = "2041-07";

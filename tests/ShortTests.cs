@@ -22,7 +22,7 @@ namespace DAL.Tests
 
         private void Waybill(string billCode, string unit, decimal charge)
         {
-            fx.Execute("INSERT INTO T_ShortTransShipMain (BillCode, Bill_Code, ShortTranshipUnit, TransCharge) VALUES (@p0, 'N', @p1, @p2)", billCode, unit, charge);
+            fx.Execute("INSERT INTO T_ShortTransShipMain (BillCode, Bill_Code, ShortTranshipUnit, TransCharge) VALUES (@p0, @p3, @p1, @p2)", billCode, unit, charge, "N");
         }
 
         private DataSet Bills(string unit)
@@ -120,7 +120,8 @@ namespace DAL.Tests
             Assert.Equal(2, target.Tables[Waybills].Rows.Count);
             Assert.Empty(Bills("S18运输").Tables[Waybills].Rows);
 
-            Assert.ThrowsAny<Exception>(() => dal.SupplementShortAttemBlanceBill(OneRow("Bill_Code1", "DT-NONE", "Bill_Code2", second)));
+            Exception e = Assert.Throws<Exception>(() => dal.SupplementShortAttemBlanceBill(OneRow("Bill_Code1", "DT-NONE", "Bill_Code2", second)));
+            Assert.Equal("短途对账单不存在", e.Message);
         }
 
         [Fact]
