@@ -252,8 +252,8 @@ namespace DAL.Tests
             ds.T_attemperVehicleAdditiveCharge.Rows[0]["BillRate"] = 1.2m;
             DataRow bill = Add(ds.T_AttemBlanceBill, "Bill_Year", "2031", "Bill_Month", "07", "Bill_BalanceCustCode", "粤T7001",
                 "Bill_Currency", "人民币", "Bill_Money", 2000m, "Bill_Type", "C", "Recorder", "开单员T7");
-            Add(ds.T_MeetClearing_Sum, "CarNum", "粤T7001", "BusinessValue", 2000m);
-            Add(ds.T_Commission_Sum, "CarNum", "粤T7001", "ActualCommission", 150m);
+            Add(ds.Tables["T_MeetClearing_Sum"], "CarNum", "粤T7001", "BusinessValue", 2000m);
+            Add(ds.Tables["T_Commission_Sum"], "CarNum", "粤T7001", "ActualCommission", 150m);
             Add(ds.T_BalanceCarValueAffirm, "FirstCarNumber", "粤T7001", "HaveDate", new DateTime(2031, 7, 15), "CheckOffFee", 300m);
             Add(ds.T_BalanceCarValueAffirm_Details, "DispatchingCode", "T7-D1", "EndPlaceName", "深圳", "FinishDate", new DateTime(2031, 7, 11), "TransFee", 1000m);
             Add(ds.T_Balance_DeductCalculation, "PayDeduct", 300m);
@@ -284,7 +284,7 @@ namespace DAL.Tests
             edit.Merge(sums);
             edit.T_AttemBlanceBill.Rows[0]["Bill_Money"] = 2100m;
             edit.T_attemperVehicleMain.Rows[0]["BillCharge"] = 1100m;
-            edit.T_MeetClearing_Sum.Rows[0]["BusinessValue"] = 2100m;
+            edit.Tables["T_MeetClearing_Sum"].Rows[0]["BusinessValue"] = 2100m;
             Assert.Null(dal.UpdateAttemperBalanceBill(edit));
             Assert.Equal(2000m, dal.SelectCommission(code).Tables["T_MeetClearing_Sum"].Rows[0]["BusinessValue"]);
             edit.ExtendedProperties["AddedFee"] = true;

@@ -114,15 +114,5 @@ namespace MODEL
         {
             get { return Tables["T_BalanceReimburseCalculation"] as TypedDataTable; }
         }
-
-        public TypedDataTable T_MeetClearing_Sum
-        {
-            get { return Tables["T_MeetClearing_Sum"] as TypedDataTable; }
-        }
-
-        public TypedDataTable T_Commission_Sum
-        {
-            get { return Tables["T_Commission_Sum"] as TypedDataTable; }
-        }
     }
 }

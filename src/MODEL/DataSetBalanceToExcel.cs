@@ -84,10 +84,5 @@ namespace MODEL
         {
             get { return Tables["V_Balance_ToExcel_OperationCost_Scatter_short"] as TypedDataTable; }
         }
-
-        public TypedDataTable V_Balance_ToExcel_OperationEveryday
-        {
-            get { return Tables["V_Balance_ToExcel_OperationEveryday"] as TypedDataTable; }
-        }
     }
 }

@@ -14,10 +14,5 @@ namespace MODEL
         {
             get { return Tables["V_OrderAndPayMoney"] as TypedDataTable; }
         }
-
-        public TypedDataTable T_OrderPayMoneyDetails
-        {
-            get { return Tables["T_OrderPayMoneyDetails"] as TypedDataTable; }
-        }
     }
 }
