@@ -29,7 +29,7 @@ namespace SqlServerStandIn
     {
         public List<ColumnInfo> Columns;       // null when the statement returns no rows
         public List<object[]> Rows;            // values of the declared types: int, long, decimal, double, string, DateTime, bool, Guid; null = NULL
-        public string Kind;                    // "SELECT", "INSERT", "UPDATE", "DELETE" or "OTHER"
+        public string Kind;                    // "SELECT", "INSERT", "UPDATE" or "DELETE"
         public long RowCount;                  // rows returned or affected
     }
 
@@ -38,7 +38,6 @@ namespace SqlServerStandIn
     {
         public List<StatementResult> Statements = new List<StatementResult>();
         public Dictionary<string, object> OutputValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase); // key with "@"
-        public int? ReturnStatus;
         public SqlError Error;
     }
 

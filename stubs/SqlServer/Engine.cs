@@ -97,28 +97,15 @@ namespace SqlServerStandIn
                     return;
                 case "VIEW":
                 {
-                    string columns = "";
-                    if (t[pos].Is("("))
-                    {
-                        var cols = new List<string>();
-                        for (pos++; !t[pos].Is(")"); pos++) if (!t[pos].Is(",")) cols.Add(TSqlTranslator.QuoteId(t[pos].Text, true));
-                        pos++;
-                        columns = "(" + string.Join(", ", cols) + ")";
-                    }
                     if (!t[pos].Is("AS")) throw new TSqlException(102, "Incorrect syntax near '" + t[pos] + "'.");
                     Translation body = TSqlTranslator.Statement(t, pos + 1, c.End);
-                    session.Exec("CREATE VIEW " + TSqlTranslator.QuoteId(name, true) + columns + " AS " + body.Sql);
+                    session.Exec("CREATE VIEW " + TSqlTranslator.QuoteId(name, true) + " AS " + body.Sql);
                     return;
                 }
                 case "PROCEDURE":
                 {
-                    if (t[pos].Is(";")) pos += 2;   // ;1
                     var proc = new Procedure { Name = name };
-                    bool paren = t[pos].Is("(");
-                    if (paren) pos++;
                     proc.Params = ParseParams(t, pos, out pos);
-                    if (paren && t[pos].Is(")")) pos++;
-                    if (t[pos].Is("WITH")) pos += 2;
                     if (!t[pos].Is("AS")) throw new TSqlException(102, "Incorrect syntax near '" + t[pos] + "'.");
                     proc.Body = StatementParser.Parse(t, pos + 1, c.End);
                     if (!procedures.TryAdd(name, proc))
@@ -143,16 +130,14 @@ namespace SqlServerStandIn
             while (pos < t.Count && t[pos].Kind == TokKind.Var)
             {
                 var p = new ProcParam { Name = t[pos++].Text };
-                if (t[pos].Is("AS")) pos++;
                 string type = t[pos++].Text;
                 if (pos < t.Count && t[pos].Is("("))
                     while (true) { type += t[pos].Text; if (t[pos++].Is(")")) break; }
                 p.Type = SqlType.Parse(type);
-                if (pos < t.Count && t[pos].Is("VARYING")) pos++;
                 if (pos < t.Count && t[pos].Is("="))
                 {
                     int s = ++pos, depth = 0;
-                    while (pos < t.Count && !(depth == 0 && (t[pos].Is(",") || t[pos].Is("OUTPUT") || t[pos].Is("OUT") || t[pos].Is("AS") || t[pos].Is(")"))))
+                    while (pos < t.Count && !(depth == 0 && (t[pos].Is(",") || t[pos].Is("OUTPUT") || t[pos].Is("AS"))))
                     {
                         if (t[pos].Is("(")) depth++;
                         if (t[pos].Is(")")) depth--;
@@ -160,8 +145,7 @@ namespace SqlServerStandIn
                     }
                     p.Default = new Expression { Tokens = t, Start = s, End = pos };
                 }
-                if (pos < t.Count && (t[pos].Is("OUTPUT") || t[pos].Is("OUT"))) { p.Output = true; pos++; }
-                if (pos < t.Count && t[pos].Is("READONLY")) pos++;
+                if (pos < t.Count && t[pos].Is("OUTPUT")) { p.Output = true; pos++; }
                 list.Add(p);
                 if (pos < t.Count && t[pos].Is(",")) pos++;
             }
@@ -178,21 +162,16 @@ namespace SqlServerStandIn
             var constraints = new List<string>();
             List<string> primaryKey = null;
             string identity = null;
-            long seed = 1;
             while (pos < end && !t[pos].Is(")"))
             {
-                if (t[pos].Is("CONSTRAINT")) pos += 2;
-                if (t[pos].Is("PRIMARY") || t[pos].Is("UNIQUE") || t[pos].Is("FOREIGN") || t[pos].Is("CHECK"))
+                if (t[pos].Is("PRIMARY"))
                 {
-                    string kind = t[pos].Upper;
                     var cols = new List<string>();
                     while (!t[pos].Is("(")) pos++;
                     for (pos++; !t[pos].Is(")"); pos++)
-                        if (!t[pos].Is(",") && !t[pos].Is("ASC") && !t[pos].Is("DESC")) cols.Add(t[pos].Text);
+                        if (!t[pos].Is(",")) cols.Add(t[pos].Text);
                     pos++;
-                    if (kind == "PRIMARY") primaryKey = cols;
-                    else if (kind == "UNIQUE") constraints.Add("UNIQUE (" + string.Join(", ", cols.Select(x => TSqlTranslator.QuoteId(x, true))) + ")");
-                    SkipToComma(t, ref pos, end);   // FOREIGN KEY … REFERENCES …, CHECK: not kept
+                    primaryKey = cols;
                     if (t[pos].Is(",")) pos++;
                     continue;
                 }
@@ -212,23 +191,20 @@ namespace SqlServerStandIn
                     {
                         identity = col;
                         pos++;
-                        if (t[pos].Is("(")) { seed = long.Parse(t[pos + 1].Text); while (!t[pos].Is(")")) pos++; pos++; }
+                        if (t[pos].Is("(")) { while (!t[pos].Is(")")) pos++; pos++; }   // (1,1)
                     }
                     else if (k.Is("NOT") && t[pos + 1].Is("NULL")) { rest += " NOT NULL"; pos += 2; }
                     else if (k.Is("PRIMARY")) { pk = true; pos += 2; }
                     else if (k.Is("UNIQUE")) { rest += " UNIQUE"; pos++; }
-                    else if (k.Is("CONSTRAINT") || k.Is("COLLATE")) pos += 2;
                     else if (k.Is("DEFAULT"))
                     {
                         int s = ++pos;
-                        if (t[pos].Is("-")) pos++;
                         if (t[pos].Kind == TokKind.Word && t[pos + 1].Is("(")) pos++;
                         if (t[pos].Is("(")) SkipParens(t, ref pos);
                         else pos++;
                         rest += " DEFAULT (" + TSqlTranslator.Expression(t, s, pos).Sql + ")";
                     }
-                    else if (k.Is("CHECK") || k.Is("REFERENCES")) { SkipToComma(t, ref pos, end); }
-                    else pos++;   // NULL, CLUSTERED, ROWGUIDCOL …
+                    else pos++;   // NULL
                 }
                 if (pk && identity != col) primaryKey = new List<string> { col };
                 def.Append(identity == col ? "INTEGER PRIMARY KEY AUTOINCREMENT" : type.SqliteType).Append(rest);
@@ -238,14 +214,11 @@ namespace SqlServerStandIn
             if (primaryKey != null && !(primaryKey.Count == 1 && primaryKey[0].Equals(identity, StringComparison.OrdinalIgnoreCase)))
                 constraints.Insert(0, (identity != null ? "UNIQUE (" : "PRIMARY KEY (") + string.Join(", ", primaryKey.Select(x => TSqlTranslator.QuoteId(x, true))) + ")");
             string q = TSqlTranslator.QuoteId(name, true);
-            bool temp = name.StartsWith("#");
-            var sql = new StringBuilder("CREATE " + (temp ? "TEMP " : "") + "TABLE " + q + " (" + string.Join(", ", defs.Concat(constraints)) + ");");
-            if (identity != null && seed != 1)
-                sql.Append(" INSERT INTO sqlite_sequence(name, seq) VALUES (" + TSqlTranslator.Literal(name) + ", " + (seed - 1) + ");");
+            var sql = new StringBuilder("CREATE TABLE " + q + " (" + string.Join(", ", defs.Concat(constraints)) + ");");
             // values are kept as T-SQL keeps them: 'true'/'false' in a bit column → 1/0, dates as 'yyyy-MM-dd HH:mm:ss.fff', decimals rounded
             var stored = columns.Where(x => x.Key != identity && (x.Value.Name == "bit" || x.Value.IsDate || x.Value.IsExact || x.Value.Name == "uniqueidentifier"))
                 .Select(x => TSqlTranslator.QuoteId(x.Key, true) + " = tsql_store('" + TypeText(x.Value) + "', " + TSqlTranslator.QuoteId(x.Key, true) + ")").ToList();
-            if (stored.Count > 0 && !temp)
+            if (stored.Count > 0)
                 foreach (string ev in new[] { "INSERT", "UPDATE" })
                     sql.Append(" CREATE TRIGGER " + TSqlTranslator.QuoteId(name + "__store_" + ev, true) + " AFTER " + ev + " ON " + q
                         + " BEGIN UPDATE " + q + " SET " + string.Join(", ", stored) + " WHERE rowid = NEW.rowid; END;");
@@ -264,17 +237,6 @@ namespace SqlServerStandIn
                 if (t[pos].Is(")")) depth--;
                 pos++;
             } while (depth > 0);
-        }
-
-        private static void SkipToComma(List<Token> t, ref int pos, int end)
-        {
-            int depth = 0;
-            while (pos < end && !(depth == 0 && (t[pos].Is(",") || t[pos].Is(")"))))
-            {
-                if (t[pos].Is("(")) depth++;
-                if (t[pos].Is(")")) depth--;
-                pos++;
-            }
         }
 
         public void Dispose() { SqliteConnection.ClearAllPools(); }

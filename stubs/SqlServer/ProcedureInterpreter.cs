@@ -1,5 +1,5 @@
 // Stand-in for Microsoft SQL Server, there to run this library where no SQL Server can run.
-// Splits T-SQL batches and procedure bodies into statements and runs them (variables, IF/WHILE, EXEC, RETURN …).
+// Splits T-SQL batches and procedure bodies into statements and runs them (variables, IF, EXEC, RETURN …).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,23 +16,18 @@ namespace SqlServerStandIn
         public Translation Translation { get { return translation ?? (translation = TSqlTranslator.Statement(Tokens, Start, End)); } }
     }
 
-    public sealed class DeclareStmt : Stmt { public List<Tuple<string, SqlType, Expression>> Items = new List<Tuple<string, SqlType, Expression>>(); }
-    public sealed class SetVarStmt : Stmt { public string Name; public string Op; public Expression Value; }
-    public sealed class SetOptionStmt : Stmt { public string Option; public bool On; }
-    public sealed class IfStmt : Stmt { public Expression Condition; public Stmt Then, Else; }
-    public sealed class WhileStmt : Stmt { public Expression Condition; public Stmt Body; }
+    public sealed class DeclareStmt : Stmt { public List<Tuple<string, SqlType>> Items = new List<Tuple<string, SqlType>>(); }
+    public sealed class SetVarStmt : Stmt { public string Name; public Expression Value; }
+    public sealed class IfStmt : Stmt { public Expression Condition; public Stmt Then; }
     public sealed class BlockStmt : Stmt { public List<Stmt> Items = new List<Stmt>(); }
-    public sealed class ReturnStmt : Stmt { public Expression Value; }
+    public sealed class ReturnStmt : Stmt { }
     public sealed class RaiserrorStmt : Stmt { public List<Expression> Args = new List<Expression>(); }
-    public sealed class TranStmt : Stmt { public string Op; }
-    public sealed class FlowStmt : Stmt { public string Op; }          // BREAK, CONTINUE
-    public sealed class NoopStmt : Stmt { }                            // PRINT
     public sealed class CreateStmt : Stmt { public string What; public List<Token> Tokens; public int Start, End; }
 
-    public sealed class ExecArg { public string Name; public Expression Value; public bool IsDefault; public bool Output; }
+    public sealed class ExecArg { public string Name; public Expression Value; public bool Output; }
     public sealed class ExecStmt : Stmt
     {
-        public string Procedure; public string ReturnVar; public Expression Dynamic;
+        public string Procedure;
         public List<ExecArg> Args = new List<ExecArg>();
     }
 
@@ -54,8 +49,7 @@ namespace SqlServerStandIn
     {
         private static readonly HashSet<string> Starts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "ELSE", "BEGIN", "END", "WHILE", "RETURN", "EXEC",
-            "EXECUTE", "RAISERROR", "PRINT", "COMMIT", "ROLLBACK", "CREATE", "DROP", "ALTER", "TRUNCATE", "BREAK", "CONTINUE", "SAVE",
+            "SELECT", "INSERT", "UPDATE", "DELETE", "DECLARE", "SET", "IF", "BEGIN", "END", "RETURN", "EXEC", "RAISERROR", "CREATE",
         };
 
         private readonly List<Token> t;
@@ -87,15 +81,14 @@ namespace SqlServerStandIn
             if (k.Kind != TokKind.Word) throw Syntax();
             switch (k.Upper)
             {
-                case "SELECT": case "INSERT": case "UPDATE": case "DELETE": case "WITH":
+                case "SELECT": case "INSERT": case "UPDATE": case "DELETE":
                 {
                     int s = pos, e = FindEnd(pos, k.Upper);
                     pos = e;
-                    return new SqlStmt { Tokens = t, Start = s, End = e, Kind = k.Upper == "WITH" ? "SELECT" : k.Upper };
+                    return new SqlStmt { Tokens = t, Start = s, End = e, Kind = k.Upper };
                 }
                 case "BEGIN":
                     pos++;
-                    if (At("TRAN") || At("TRANSACTION")) { SkipTranName(); return new TranStmt { Op = "BEGIN" }; }
                     var block = new BlockStmt();
                     while (true)
                     {
@@ -105,16 +98,10 @@ namespace SqlServerStandIn
                         block.Items.Add(One());
                     }
                 case "IF":
-                case "WHILE":
                 {
                     pos++;
                     Expression cond = Expr("");
-                    Stmt body = One();
-                    while (At(";")) pos++;
-                    if (k.Upper == "WHILE") return new WhileStmt { Condition = cond, Body = body };
-                    var st = new IfStmt { Condition = cond, Then = body };
-                    if (At("ELSE")) { pos++; st.Else = One(); }
-                    return st;
+                    return new IfStmt { Condition = cond, Then = One() };
                 }
                 case "DECLARE":
                 {
@@ -126,39 +113,25 @@ namespace SqlServerStandIn
                         if (Cur == null || Cur.Kind != TokKind.Var) throw Syntax();
                         string name = Cur.Text.ToLowerInvariant();
                         pos++;
-                        if (At("AS")) pos++;
                         if (At("TABLE")) throw new TSqlException(102, "Table variables are not supported by the stand-in.");
-                        SqlType type = TypeName();
-                        Expression init = null;
-                        if (At("=")) { pos++; init = Expr(","); }
-                        st.Items.Add(Tuple.Create(name, type, init));
+                        st.Items.Add(Tuple.Create(name, TypeName()));
                     } while (At(","));
                     return st;
                 }
                 case "SET":
+                {
                     pos++;
-                    if (Cur != null && Cur.Kind == TokKind.Var)
-                    {
-                        string name = Cur.Text.ToLowerInvariant();
-                        pos++;
-                        string op = Cur != null ? Cur.Text : "";
-                        if (op != "=" && op != "+=" && op != "-=" && op != "*=" && op != "/=") throw Syntax();
-                        pos++;
-                        return new SetVarStmt { Name = name, Op = op, Value = Expr("") };
-                    }
-                    else
-                    {
-                        string option = Cur.Upper;
-                        int e = FindEnd(pos, "SET");
-                        bool on = t[e - 1].Is("ON");
-                        pos = e;
-                        return new SetOptionStmt { Option = option, On = on };
-                    }
+                    if (Cur == null || Cur.Kind != TokKind.Var) throw Syntax();
+                    string name = Cur.Text.ToLowerInvariant();
+                    pos++;
+                    if (!At("=")) throw Syntax();
+                    pos++;
+                    return new SetVarStmt { Name = name, Value = Expr("") };
+                }
                 case "RETURN":
                     pos++;
-                    if (Cur == null || At(";") || (Cur.Kind == TokKind.Word && Starts.Contains(Cur.Text))) return new ReturnStmt();
-                    return new ReturnStmt { Value = Expr("") };
-                case "EXEC": case "EXECUTE":
+                    return new ReturnStmt();
+                case "EXEC":
                     return Exec();
                 case "RAISERROR":
                 {
@@ -174,20 +147,8 @@ namespace SqlServerStandIn
                         pos++;
                         break;
                     }
-                    if (At("WITH")) pos += 2;
                     return st;
                 }
-                case "PRINT":
-                    pos++;
-                    Expr("");
-                    return new NoopStmt();
-                case "COMMIT": case "ROLLBACK":
-                    pos++;
-                    SkipTranName();
-                    return new TranStmt { Op = k.Upper };
-                case "BREAK": case "CONTINUE":
-                    pos++;
-                    return new FlowStmt { Op = k.Upper };
                 case "CREATE":
                 {
                     string what = pos + 1 < end ? t[pos + 1].Upper : "";
@@ -201,9 +162,7 @@ namespace SqlServerStandIn
                             else if (t[e].Is(")") && --depth == 0) break;
                         }
                         e++;
-                        if (e < end && t[e].Is("ON")) e += 2;
                     }
-                    else if (what == "PROC") what = "PROCEDURE";
                     pos = e;
                     return new CreateStmt { What = what, Tokens = t, Start = s, End = e };
                 }
@@ -211,29 +170,10 @@ namespace SqlServerStandIn
             throw Syntax();
         }
 
-        private void SkipTranName()
-        {
-            if (At("TRAN") || At("TRANSACTION") || At("WORK")) pos++;
-            if (Cur != null && (Cur.Kind == TokKind.Var || (Cur.Kind == TokKind.Word && !Starts.Contains(Cur.Text)))) pos++;
-        }
-
         private Stmt Exec()
         {
             pos++;
             var st = new ExecStmt();
-            if (At("("))
-            {
-                int s = pos, depth = 0;
-                do
-                {
-                    if (At("(")) depth++;
-                    if (At(")")) depth--;
-                    pos++;
-                } while (depth > 0 && Cur != null);
-                st.Dynamic = new Expression { Tokens = t, Start = s, End = pos };
-                return st;
-            }
-            if (Cur != null && Cur.Kind == TokKind.Var && AtAt(1, "=")) { st.ReturnVar = Cur.Text.ToLowerInvariant(); pos += 2; }
             string name = "";
             while (Cur != null && (Cur.Kind == TokKind.Word || Cur.Kind == TokKind.QuotedId))
             {
@@ -250,20 +190,16 @@ namespace SqlServerStandIn
             {
                 var arg = new ExecArg();
                 if (Cur.Kind == TokKind.Var && AtAt(1, "=")) { arg.Name = Cur.Text.ToLowerInvariant(); pos += 2; }
-                if (At("DEFAULT")) { arg.IsDefault = true; pos++; }
-                else
+                int s = pos;
+                int depth = 0;
+                while (pos < e && !(depth == 0 && (At(",") || At("OUTPUT"))))
                 {
-                    int s = pos;
-                    int depth = 0;
-                    while (pos < e && !(depth == 0 && (At(",") || At("OUTPUT") || At("OUT"))))
-                    {
-                        if (At("(")) depth++;
-                        if (At(")")) depth--;
-                        pos++;
-                    }
-                    arg.Value = new Expression { Tokens = t, Start = s, End = pos };
+                    if (At("(")) depth++;
+                    if (At(")")) depth--;
+                    pos++;
                 }
-                if (At("OUTPUT") || At("OUT")) { arg.Output = true; pos++; }
+                arg.Value = new Expression { Tokens = t, Start = s, End = pos };
+                if (At("OUTPUT")) { arg.Output = true; pos++; }
                 st.Args.Add(arg);
                 if (At(",")) pos++;
             }
@@ -311,10 +247,8 @@ namespace SqlServerStandIn
                 if (k.Upper == "END" && cases > 0) { cases--; continue; }
                 if (cases > 0 || !Starts.Contains(k.Text)) { if (k.Upper == "VALUES") seenSelect = true; continue; }
                 Token prev = t[i - 1];
-                if (k.Upper == "SELECT" && (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT")
-                    || ((kind == "INSERT" || kind == "WITH") && !seenSelect))) { seenSelect = true; continue; }
+                if (k.Upper == "SELECT" && (prev.Is("UNION") || prev.Is("ALL") || (kind == "INSERT" && !seenSelect))) { seenSelect = true; continue; }
                 if (k.Upper == "SET" && kind == "UPDATE" && !seenSet) { seenSet = true; continue; }
-                if (kind == "WITH" && !seenSelect && (k.Upper == "INSERT" || k.Upper == "UPDATE" || k.Upper == "DELETE")) { seenSelect = true; continue; }
                 return i;
             }
             return end;
@@ -328,7 +262,6 @@ namespace SqlServerStandIn
     {
         public readonly Dictionary<string, Variable> Vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
         public string Procedure = "";
-        public bool NoCount;
 
         public void Declare(string name, SqlType type, object value) { Vars[name] = new Variable { Type = type, Value = type.ToStorage(value) }; }
 
@@ -340,7 +273,7 @@ namespace SqlServerStandIn
         }
     }
 
-    public enum Flow { Normal, Return, Break, Continue }
+    public enum Flow { Normal, Return }
 
     /// <summary>Runs statements for one session; results go to the ExecutionResult being built.</summary>
     public sealed class Interpreter
@@ -348,8 +281,6 @@ namespace SqlServerStandIn
         private readonly Session session;
         private readonly Engine engine;
         public readonly ExecutionResult Result;
-        public long RowCount;                // @@ROWCOUNT
-        public int? ReturnValue;
 
         public Interpreter(Session session, Engine engine, ExecutionResult result) { this.session = session; this.engine = engine; Result = result; }
 
@@ -365,47 +296,23 @@ namespace SqlServerStandIn
                     }
                     return Flow.Normal;
                 case SqlStmt q:
-                    RowCount = session.RunStatement(q, sc, this);
+                    session.RunStatement(q, sc, this);
                     return Flow.Normal;
                 case DeclareStmt d:
-                    foreach (var item in d.Items) sc.Declare(item.Item1, item.Item2, item.Item3 == null ? null : Eval(item.Item3, sc));
+                    foreach (var item in d.Items) sc.Declare(item.Item1, item.Item2, null);
                     return Flow.Normal;
                 case SetVarStmt set:
                 {
                     Variable v = sc.Get(set.Name);
-                    object value = Eval(set.Value, sc);
-                    if (set.Op != "=") value = session.Scalar("SELECT " + (set.Op == "+=" ? "tsql_add(@a, @b)" : "@a " + set.Op[0] + " @b"), new[] { "@a", "@b" }, new[] { v.Value, value });
-                    v.Value = v.Type.ToStorage(value);
+                    v.Value = v.Type.ToStorage(Eval(set.Value, sc));
                     return Flow.Normal;
                 }
-                case SetOptionStmt o:
-                    if (o.Option == "NOCOUNT") sc.NoCount = o.On;
-                    return Flow.Normal;
                 case IfStmt i:
-                    if (Test(i.Condition, sc)) return Run(i.Then, sc);
-                    return i.Else != null ? Run(i.Else, sc) : Flow.Normal;
-                case WhileStmt w:
-                    while (Test(w.Condition, sc))
-                    {
-                        Flow f = Run(w.Body, sc);
-                        if (f == Flow.Return) return f;
-                        if (f == Flow.Break) break;
-                    }
-                    return Flow.Normal;
-                case FlowStmt fl:
-                    return fl.Op == "BREAK" ? Flow.Break : Flow.Continue;
-                case ReturnStmt r:
-                    ReturnValue = r.Value == null ? 0 : Convert.ToInt32(SqlValues.ToDouble(Eval(r.Value, sc)));
+                    return Test(i.Condition, sc) ? Run(i.Then, sc) : Flow.Normal;
+                case ReturnStmt _:
                     return Flow.Return;
                 case RaiserrorStmt re:
                     Raiserror(re, sc);
-                    return Flow.Normal;
-                case TranStmt tr:
-                    if (tr.Op == "BEGIN") session.BeginTransaction();
-                    else if (tr.Op == "COMMIT") session.CommitTransaction();
-                    else session.RollbackTransaction();
-                    return Flow.Normal;
-                case NoopStmt _:
                     return Flow.Normal;
                 case ExecStmt e:
                     Exec(e, sc);
@@ -435,7 +342,7 @@ namespace SqlServerStandIn
         {
             var values = new object[vars.Count];
             for (int i = 0; i < vars.Count; i++)
-                values[i] = vars[i] == "@__rowcount" ? RowCount : vars[i] == "@__trancount" ? (object)(long)session.TranCount : sc.Get(vars[i]).Value;
+                values[i] = sc.Get(vars[i]).Value;
             return values;
         }
 
@@ -445,30 +352,15 @@ namespace SqlServerStandIn
             int severity = re.Args.Count > 1 ? (int)SqlValues.ToDouble(Eval(re.Args[1], sc)) : 16;
             int state = re.Args.Count > 2 ? (int)SqlValues.ToDouble(Eval(re.Args[2], sc)) : 1;
             string text = SqlValues.ToText(msg);
-            for (int i = 3; i < re.Args.Count; i++)
-            {
-                int p = text.IndexOf('%');
-                while (p >= 0 && p + 1 < text.Length && "sdiu".IndexOf(text[p + 1]) < 0) p = text.IndexOf('%', p + 1);
-                if (p < 0 || p + 1 >= text.Length) break;
-                object a = Eval(re.Args[i], sc);
-                text = text.Substring(0, p) + (a == null ? "(null)" : SqlValues.ToText(a)) + text.Substring(p + 2);
-            }
-            if (severity <= 10) return;   // informational: like PRINT
             throw new TSqlException(new SqlError { Number = 50000, Class = (byte)severity, State = (byte)state, Message = text, Procedure = sc.Procedure });
         }
 
         private void Exec(ExecStmt e, Scope sc)
         {
-            if (e.Dynamic != null)
-            {
-                string sql = SqlValues.ToText(Eval(e.Dynamic, sc));
-                RunBatch(sql, new Scope { NoCount = sc.NoCount });
-                return;
-            }
             var args = new List<RpcParameter>();
             foreach (ExecArg a in e.Args)
-                args.Add(new RpcParameter { Name = a.Name ?? "", Value = a.IsDefault ? DefaultMarker : a.Value == null ? null : Eval(a.Value, sc), IsOutput = a.Output });
-            Dictionary<string, object> outputs = Call(e.Procedure, args, sc.NoCount, out int status);
+                args.Add(new RpcParameter { Name = a.Name ?? "", Value = Eval(a.Value, sc), IsOutput = a.Output });
+            Dictionary<string, object> outputs = Call(e.Procedure, args);
             for (int i = 0; i < e.Args.Count; i++)
             {
                 if (!e.Args[i].Output || !e.Args[i].Value.IsVariable) continue;
@@ -479,10 +371,7 @@ namespace SqlServerStandIn
                     v.Value = v.Type.ToStorage(value);
                 }
             }
-            if (e.ReturnVar != null) { Variable rv = sc.Get(e.ReturnVar); rv.Value = rv.Type.ToStorage(status); }
         }
-
-        public static readonly object DefaultMarker = new object();
 
         /// <summary>Runs T-SQL text in the given scope.</summary>
         public void RunBatch(string sql, Scope sc)
@@ -492,16 +381,13 @@ namespace SqlServerStandIn
         }
 
         /// <summary>Calls a procedure (or sp_executesql); returns its output values by parameter name (or "#i" for positional ones).</summary>
-        public Dictionary<string, object> Call(string name, IReadOnlyList<RpcParameter> args, bool noCount, out int status)
+        public Dictionary<string, object> Call(string name, IReadOnlyList<RpcParameter> args)
         {
             var outputs = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
             string key = Engine.NormalizeName(name);
-            int? savedReturn = ReturnValue;
-            ReturnValue = null;
-            status = 0;
             if (key.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
-                var sc = new Scope { NoCount = noCount };
+                var sc = new Scope();
                 var declared = new List<ProcParam>();
                 if (args.Count > 1 && args[1].Value != null) declared = Engine.ParseParams(Tokenizer.Tokenize(SqlValues.ToText(args[1].Value)), 0, out int _);
                 foreach (ProcParam p in declared) sc.Declare(p.Name, p.Type, null);
@@ -519,12 +405,11 @@ namespace SqlServerStandIn
                         Variable v = sc.Get(pn);
                         outputs[string.IsNullOrEmpty(args[i].Name) ? "#" + i : pn] = v.Type.ToClr(v.Value);
                     }
-                ReturnValue = savedReturn;
                 return outputs;
             }
             Procedure proc = engine.FindProcedure(key);
             if (proc == null) throw new TSqlException(2812, "Could not find stored procedure '" + name + "'.");
-            var scope = new Scope { Procedure = proc.Name, NoCount = noCount };
+            var scope = new Scope { Procedure = proc.Name };
             var given = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < args.Count; i++)
             {
@@ -541,7 +426,6 @@ namespace SqlServerStandIn
                 }
                 if (args[i].IsOutput && !p.Output)
                     throw new TSqlException(8162, "The formal parameter \"" + p.Name + "\" was not declared as an OUTPUT parameter, but the actual parameter passed in requested output.");
-                if (args[i].Value == DefaultMarker) continue;
                 scope.Declare(p.Name, p.Type, args[i].Value);
                 given[p.Name] = i;
             }
@@ -561,8 +445,6 @@ namespace SqlServerStandIn
                 if (ex.Error.Procedure == "") ex.Error.Procedure = proc.Name;
                 throw;
             }
-            status = ReturnValue ?? 0;
-            ReturnValue = savedReturn;
             foreach (var g in given)
                 if (args[g.Value].IsOutput)
                     outputs[string.IsNullOrEmpty(args[g.Value].Name) ? "#" + g.Value : g.Key] = scope.Vars[g.Key].Type.ToClr(scope.Vars[g.Key].Value);

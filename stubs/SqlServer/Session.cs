@@ -13,7 +13,6 @@ namespace SqlServerStandIn
         private readonly Engine engine;
         private readonly SqliteConnection conn;
         private int tranCount;
-        private bool noCount;
 
         internal Session(Engine engine)
         {
@@ -22,14 +21,11 @@ namespace SqlServerStandIn
         }
 
         public bool InTransaction { get { return tranCount > 0; } }
-        public int TranCount { get { return tranCount; } }
 
         public ExecutionResult ExecuteBatch(string sql)
         {
             var result = new ExecutionResult();
-            var scope = new Scope { NoCount = noCount };
-            Guard(result, () => new Interpreter(this, engine, result).RunBatch(sql, scope));
-            noCount = scope.NoCount;   // SET NOCOUNT in a batch holds for the session
+            Guard(result, () => new Interpreter(this, engine, result).RunBatch(sql, new Scope()));
             return result;
         }
 
@@ -39,10 +35,8 @@ namespace SqlServerStandIn
             var result = new ExecutionResult();
             Guard(result, () =>
             {
-                int status;
-                foreach (var kv in new Interpreter(this, engine, result).Call(procedureName, parameters, noCount, out status))
+                foreach (var kv in new Interpreter(this, engine, result).Call(procedureName, parameters))
                     result.OutputValues[kv.Key] = kv.Value;
-                if (!Engine.NormalizeName(procedureName).Equals("sp_executesql", StringComparison.OrdinalIgnoreCase)) result.ReturnStatus = status;
             });
             return result;
         }
@@ -77,7 +71,6 @@ namespace SqlServerStandIn
         public void Reset()
         {
             if (tranCount > 0) RollbackTransaction();
-            noCount = false;
         }
 
         public void Dispose()
@@ -122,8 +115,8 @@ namespace SqlServerStandIn
             catch (SqliteException e) { throw new TSqlException(50000, e.Message); }
         }
 
-        /// <summary>Runs a SELECT/INSERT/UPDATE/DELETE; adds its result; returns @@ROWCOUNT.</summary>
-        internal long RunStatement(SqlStmt q, Scope sc, Interpreter it)
+        /// <summary>Runs a SELECT/INSERT/UPDATE/DELETE; adds its result.</summary>
+        internal void RunStatement(SqlStmt q, Scope sc, Interpreter it)
         {
             Translation tr = q.Translation;
             try
@@ -133,31 +126,25 @@ namespace SqlServerStandIn
                     if (tr.AssignTargets.Count > 0)
                     {
                         // SELECT @a = …: every row assigns, the last one wins; no row leaves the variables as they were
-                        long rows = 0;
                         using (SqliteDataReader r = cmd.ExecuteReader())
                             while (r.Read())
                             {
-                                rows++;
                                 for (int i = 0; i < tr.AssignTargets.Count; i++)
                                 {
                                     Variable v = sc.Get(tr.AssignTargets[i]);
                                     v.Value = v.Type.ToStorage(r.IsDBNull(i) ? null : r.GetValue(i));
                                 }
                             }
-                        return rows;
+                        return;
                     }
                     if (q.Kind == "SELECT")
                     {
                         using (SqliteDataReader r = cmd.ExecuteReader())
-                        {
-                            StatementResult res = Read(r, tr, sc);
-                            it.Result.Statements.Add(res);
-                            return res.RowCount;
-                        }
+                            it.Result.Statements.Add(Read(r, tr, sc));
+                        return;
                     }
                     int n = cmd.ExecuteNonQuery();
-                    it.Result.Statements.Add(new StatementResult { Kind = sc.NoCount ? "OTHER" : q.Kind, RowCount = n });
-                    return n;
+                    it.Result.Statements.Add(new StatementResult { Kind = q.Kind, RowCount = n });
                 }
             }
             catch (SqliteException e) { throw new TSqlException(50000, e.Message); }

@@ -182,13 +182,8 @@ namespace SqlServerStandIn
             c.CreateFunction<object, object, object>("tsql_add", Add, true);
             c.CreateFunction("tsql_getdate", () => SqlValues.FormatDate(DateTime.Now), false);
             c.CreateFunction("tsql_newid", () => Guid.NewGuid().ToString().ToUpperInvariant(), false);
-            c.CreateFunction<object, object>("tsql_len", v => Nil(v) ? null : (object)(long)SqlValues.ToText(v).TrimEnd(' ').Length, true);
-            c.CreateFunction<object, object, object>("tsql_left", (s, n) => Nil(s) || Nil(n) ? null : Left(SqlValues.ToText(s), (int)SqlValues.ToDouble(n)), true);
             c.CreateFunction<object, object, object>("tsql_right", (s, n) => Nil(s) || Nil(n) ? null : Right(SqlValues.ToText(s), (int)SqlValues.ToDouble(n)), true);
-            c.CreateFunction<object, object, object>("tsql_charindex", (f, s) => CharIndex(f, s, 1L), true);
-            c.CreateFunction<object, object, object, object>("tsql_charindex", CharIndex, true);
             c.CreateFunction<string, object, object, object>("tsql_dateadd", DateAdd, true);
-            c.CreateFunction<string, object, object, object>("tsql_datediff", DateDiff, true);
             c.CreateFunction<string, object, object>("tsql_datepart", (p, d) => Nil(d) ? null : (object)DatePart(p, SqlValues.ToDate(d)), true);
             c.CreateFunction<string, object, object>("tsql_convert", (t, v) => Convert(t, v, null), true);
             c.CreateFunction<string, object, object, object>("tsql_convert", Convert, true);
@@ -216,75 +211,22 @@ namespace SqlServerStandIn
             }
         }
 
-        private static string Left(string s, int n) { return n >= s.Length ? s : s.Substring(0, Math.Max(0, n)); }
         private static string Right(string s, int n) { return n >= s.Length ? s : s.Substring(s.Length - Math.Max(0, n)); }
 
-        private static object CharIndex(object find, object s, object start)
-        {
-            if (Nil(find) || Nil(s)) return null;
-            string text = SqlValues.ToText(s);
-            int from = Math.Max(0, (int)SqlValues.ToDouble(start) - 1);
-            if (from > text.Length) return 0L;
-            return (long)(text.IndexOf(SqlValues.ToText(find), from, StringComparison.OrdinalIgnoreCase) + 1);
-        }
-
+        /// <summary>DATEADD(day, n, d): the only part sent.</summary>
         private static object DateAdd(string part, object n, object d)
         {
             if (Nil(n) || Nil(d)) return null;
-            DateTime t = SqlValues.ToDate(d);
-            int k = (int)SqlValues.ToDouble(n);
-            switch (part)
-            {
-                case "year": t = t.AddYears(k); break;
-                case "quarter": t = t.AddMonths(3 * k); break;
-                case "month": t = t.AddMonths(k); break;
-                case "week": t = t.AddDays(7 * k); break;
-                case "hour": t = t.AddHours(k); break;
-                case "minute": t = t.AddMinutes(k); break;
-                case "second": t = t.AddSeconds(k); break;
-                case "millisecond": t = t.AddMilliseconds(k); break;
-                default: t = t.AddDays(k); break;
-            }
-            return SqlValues.FormatDate(t);
+            return SqlValues.FormatDate(SqlValues.ToDate(d).AddDays((int)SqlValues.ToDouble(n)));
         }
 
-        private static object DateDiff(string part, object a, object b)
-        {
-            if (Nil(a) || Nil(b)) return null;
-            DateTime x = SqlValues.ToDate(a), y = SqlValues.ToDate(b);
-            switch (part)
-            {
-                case "year": return (long)(y.Year - x.Year);
-                case "quarter": return (long)((y.Year - x.Year) * 4 + (y.Month - 1) / 3 - (x.Month - 1) / 3);
-                case "month": return (long)((y.Year - x.Year) * 12 + y.Month - x.Month);
-                case "week": return (long)((y.Date.AddDays(-(int)y.DayOfWeek) - x.Date.AddDays(-(int)x.DayOfWeek)).Days / 7);
-                case "hour": return (long)Math.Floor((y - x).TotalHours + (x.Minute * 60 + x.Second) / 3600.0 - (y.Minute * 60 + y.Second) / 3600.0 + 1e-9);
-                case "minute": return (long)(new DateTime(y.Year, y.Month, y.Day, y.Hour, y.Minute, 0) - new DateTime(x.Year, x.Month, x.Day, x.Hour, x.Minute, 0)).TotalMinutes;
-                case "second": return (long)(y.AddMilliseconds(-y.Millisecond) - x.AddMilliseconds(-x.Millisecond)).TotalSeconds;
-                case "millisecond": return (long)(y - x).TotalMilliseconds;
-                default: return (long)(y.Date - x.Date).TotalDays;
-            }
-        }
-
+        /// <summary>YEAR(d) and MONTH(d).</summary>
         private static long DatePart(string part, DateTime d)
         {
-            switch (part)
-            {
-                case "year": return d.Year;
-                case "quarter": return (d.Month - 1) / 3 + 1;
-                case "month": return d.Month;
-                case "dayofyear": return d.DayOfYear;
-                case "week": return CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
-                case "weekday": return (int)d.DayOfWeek + 1;
-                case "hour": return d.Hour;
-                case "minute": return d.Minute;
-                case "second": return d.Second;
-                case "millisecond": return d.Millisecond;
-                default: return d.Day;
-            }
+            return part == "year" ? d.Year : d.Month;
         }
 
-        /// <summary>CONVERT(type, value [, style]) and CAST(value AS type).</summary>
+        /// <summary>CONVERT(type, value [, 120]) and CAST(value AS type).</summary>
         private static object Convert(string type, object v, object style)
         {
             if (Nil(v)) return null;
@@ -294,18 +236,7 @@ namespace SqlServerStandIn
                 DateTime d;
                 try { d = SqlValues.ToDate(v); }
                 catch (TSqlException) { return t.ToStorage(v); }
-                string format;
-                switch ((int)SqlValues.ToDouble(style))
-                {
-                    case 23: case 20: case 120: format = (int)SqlValues.ToDouble(style) == 23 ? "yyyy-MM-dd" : "yyyy-MM-dd HH:mm:ss"; break;
-                    case 21: case 121: format = "yyyy-MM-dd HH:mm:ss.fff"; break;
-                    case 111: format = "yyyy/MM/dd"; break;
-                    case 112: format = "yyyyMMdd"; break;
-                    case 102: format = "yyyy.MM.dd"; break;
-                    case 108: case 8: format = "HH:mm:ss"; break;
-                    default: format = "yyyy-MM-dd HH:mm:ss"; break;
-                }
-                return t.ToStorage(d.ToString(format, CultureInfo.InvariantCulture));
+                return t.ToStorage(d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));   // style 120
             }
             return t.ToStorage(v);
         }

@@ -8,12 +8,12 @@ using System.Text;
 
 namespace SqlServerStandIn
 {
-    public enum TokKind { Word, QuotedId, String, Number, Var, Global, Op }
+    public enum TokKind { Word, QuotedId, String, Number, Var, Op }
 
     public sealed class Token
     {
         public TokKind Kind;
-        public string Text;        // Word/Op/Number: as written; QuotedId/String: the content; Var/Global: with @ / @@
+        public string Text;        // Word/Op/Number: as written; QuotedId/String: the content; Var: with @
         public string Upper;
 
         public bool Is(string word) { return (Kind == TokKind.Word || Kind == TokKind.Op) && Upper == word; }
@@ -38,17 +38,6 @@ namespace SqlServerStandIn
                 char c = sql[i];
                 if (char.IsWhiteSpace(c)) { i++; continue; }
                 if (c == '-' && i + 1 < n && sql[i + 1] == '-') { while (i < n && sql[i] != '\n') i++; continue; }
-                if (c == '/' && i + 1 < n && sql[i + 1] == '*')
-                {
-                    int depth = 0;
-                    do
-                    {
-                        if (sql[i] == '/' && i + 1 < n && sql[i + 1] == '*') { depth++; i += 2; }
-                        else if (sql[i] == '*' && i + 1 < n && sql[i + 1] == '/') { depth--; i += 2; }
-                        else i++;
-                    } while (depth > 0 && i < n);
-                    continue;
-                }
                 int start = i;
                 if (c == '\'' || ((c == 'N' || c == 'n') && i + 1 < n && sql[i + 1] == '\''))
                 {
@@ -56,32 +45,22 @@ namespace SqlServerStandIn
                     list.Add(Make(TokKind.String, ReadQuoted(sql, ref i, '\'', '\'')));
                 }
                 else if (c == '[') list.Add(Make(TokKind.QuotedId, ReadQuoted(sql, ref i, '[', ']')));
-                else if (c == '"') list.Add(Make(TokKind.QuotedId, ReadQuoted(sql, ref i, '"', '"')));
                 else if (char.IsDigit(c) || (c == '.' && i + 1 < n && char.IsDigit(sql[i + 1])))
                 {
-                    if (c == '0' && i + 1 < n && (sql[i + 1] == 'x' || sql[i + 1] == 'X')) { i += 2; while (i < n && Uri.IsHexDigit(sql[i])) i++; }
-                    else
-                    {
-                        while (i < n && (char.IsDigit(sql[i]) || sql[i] == '.')) i++;
-                        if (i < n && (sql[i] == 'e' || sql[i] == 'E') && i + 1 < n && (char.IsDigit(sql[i + 1]) || sql[i + 1] == '-' || sql[i + 1] == '+'))
-                        {
-                            i += 2;
-                            while (i < n && char.IsDigit(sql[i])) i++;
-                        }
-                    }
+                    while (i < n && (char.IsDigit(sql[i]) || sql[i] == '.')) i++;
                     list.Add(Make(TokKind.Number, sql.Substring(start, i - start)));
                 }
-                else if (c == '@' || char.IsLetter(c) || c == '_' || c == '#')
+                else if (c == '@' || char.IsLetter(c) || c == '_')
                 {
                     TokKind kind = TokKind.Word;
-                    if (c == '@') { kind = i + 1 < n && sql[i + 1] == '@' ? TokKind.Global : TokKind.Var; i += kind == TokKind.Global ? 2 : 1; }
-                    while (i < n && (char.IsLetterOrDigit(sql[i]) || sql[i] == '_' || sql[i] == '#' || sql[i] == '$' || sql[i] == '@')) i++;
+                    if (c == '@') { kind = TokKind.Var; i++; }
+                    while (i < n && (char.IsLetterOrDigit(sql[i]) || sql[i] == '_' || sql[i] == '$' || sql[i] == '@')) i++;
                     list.Add(Make(kind, sql.Substring(start, i - start)));
                 }
                 else
                 {
                     string two = i + 1 < n ? sql.Substring(i, 2) : "";
-                    if (two == "<>" || two == "!=" || two == ">=" || two == "<=" || two == "!<" || two == "!>" || two == "+=" || two == "-=" || two == "*=" || two == "/=")
+                    if (two == "<>" || two == ">=" || two == "<=")
                         i += 2;
                     else i++;
                     list.Add(Make(TokKind.Op, sql.Substring(start, i - start)));
@@ -131,11 +110,10 @@ namespace SqlServerStandIn
         private static readonly HashSet<string> Keywords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             "SELECT", "FROM", "WHERE", "GROUP", "ORDER", "BY", "HAVING", "AS", "ON", "JOIN", "INNER", "LEFT", "RIGHT", "OUTER",
-            "FULL", "CROSS", "UNION", "ALL", "EXCEPT", "INTERSECT", "AND", "OR", "NOT", "IN", "IS", "LIKE", "BETWEEN", "CASE",
+            "FULL", "CROSS", "UNION", "ALL", "AND", "OR", "NOT", "IN", "IS", "LIKE", "BETWEEN", "CASE",
             "WHEN", "THEN", "ELSE", "END", "INTO", "VALUES", "SET", "INSERT", "UPDATE", "DELETE", "EXISTS", "DISTINCT", "TOP",
-            "ASC", "DESC", "WITH", "OVER", "PARTITION", "OFFSET", "FETCH", "ROWS", "ROW", "ONLY", "NEXT", "ESCAPE", "NULL",
-            "DEFAULT", "PERCENT", "TIES", "COLLATE", "IF", "BEGIN", "DECLARE", "EXEC", "EXECUTE", "RETURN", "WHILE", "PRINT",
-            "RAISERROR", "COMMIT", "ROLLBACK", "CREATE", "DROP", "ALTER", "TABLE", "VIEW", "PROCEDURE", "PROC", "OUTPUT", "OUT",
+            "ASC", "DESC", "OVER", "PARTITION", "OFFSET", "FETCH", "ROWS", "ROW", "ONLY", "NEXT", "NULL",
+            "DEFAULT", "IF", "BEGIN", "DECLARE", "EXEC", "RETURN", "RAISERROR", "CREATE", "TABLE", "VIEW", "PROCEDURE", "OUTPUT",
         };
 
         // SQLite words that an identifier must not be written as bare.
@@ -164,17 +142,10 @@ namespace SqlServerStandIn
             ["GETDATE"] = new Function { Emit = a => "tsql_getdate()", Type = "datetime" },
             ["NEWID"] = new Function { Emit = a => "tsql_newid()", Type = "uniqueidentifier" },
             ["SCOPE_IDENTITY"] = new Function { Emit = a => "last_insert_rowid()", Type = "decimal(38,0)" },
-            ["LEN"] = Rename("tsql_len"),
-            ["CHARINDEX"] = Rename("tsql_charindex"),
-            ["LEFT"] = Rename("tsql_left"),
             ["RIGHT"] = Rename("tsql_right"),
-            ["SUBSTRING"] = Rename("substr"),
             ["DATEADD"] = new Function { Emit = a => "tsql_dateadd(" + string.Join(", ", a) + ")", Type = "datetime", DatePartFirst = true },
-            ["DATEDIFF"] = new Function { Emit = a => "tsql_datediff(" + string.Join(", ", a) + ")", Type = "int", DatePartFirst = true },
-            ["DATEPART"] = new Function { Emit = a => "tsql_datepart(" + string.Join(", ", a) + ")", Type = "int", DatePartFirst = true },
             ["YEAR"] = new Function { Emit = a => "tsql_datepart('year', " + a[0] + ")", Type = "int" },
             ["MONTH"] = new Function { Emit = a => "tsql_datepart('month', " + a[0] + ")", Type = "int" },
-            ["DAY"] = new Function { Emit = a => "tsql_datepart('day', " + a[0] + ")", Type = "int" },
             ["COUNT"] = new Function { Emit = a => "count(" + string.Join(", ", a) + ")", Type = "int" },
             ["ROW_NUMBER"] = new Function { Emit = a => "row_number()", Type = "bigint" },
         };
@@ -240,9 +211,9 @@ namespace SqlServerStandIn
                 case TokKind.Word:
                     if (!Keywords.Contains(t.Text)) return true;
                     return t.Upper == "CASE" || t.Upper == "NOT" || t.Upper == "NULL" || t.Upper == "EXISTS"
-                        || ((t.Upper == "LEFT" || t.Upper == "RIGHT") && Peek(1) != null && Peek(1).Is("("));
+                        || (t.Upper == "RIGHT" && Peek(1) != null && Peek(1).Is("("));
                 case TokKind.Op:
-                    return t.Text == "(" || t.Text == "-" || t.Text == "+" || t.Text == "*" || t.Text == "~";
+                    return t.Text == "(" || t.Text == "-" || t.Text == "+" || t.Text == "*";
                 default:
                     return true;
             }
@@ -256,7 +227,7 @@ namespace SqlServerStandIn
                 Token t = Cur;
                 if (t.Is(")")) return;
                 if (t.Is(";")) { pos++; continue; }
-                if (stopAtSetOp && (t.Is("UNION") || t.Is("EXCEPT") || t.Is("INTERSECT"))) return;
+                if (stopAtSetOp && t.Is("UNION")) return;
                 if (t.Kind == TokKind.Word && Keywords.Contains(t.Text) && !StartsExpr(t))
                 {
                     Keyword(sb, t);
@@ -306,14 +277,6 @@ namespace SqlServerStandIn
                     pos++;
                     if (!At("FROM")) sb.Append(" FROM");
                     return;
-                case "WITH":
-                    if (Peek(1) != null && Peek(1).Is("("))   // table hints such as WITH (NOLOCK)
-                    {
-                        while (pos < end && !At(")")) pos++;
-                        pos++;
-                        return;
-                    }
-                    break;
                 case "OFFSET":
                     pos++;
                     Expr offset = ParseExpr();
@@ -328,7 +291,7 @@ namespace SqlServerStandIn
                     }
                     sb.Append(" LIMIT ").Append(limit).Append(" OFFSET ").Append(offset.Text);
                     return;
-                case "FROM": case "WHERE": case "GROUP": case "ORDER": case "HAVING": case "INTO": case "UNION": case "EXCEPT": case "INTERSECT":
+                case "FROM": case "WHERE": case "GROUP": case "ORDER": case "HAVING": case "INTO": case "UNION":
                     inTopSelectList = false;
                     break;
             }
@@ -340,14 +303,12 @@ namespace SqlServerStandIn
         {
             pos++;
             sb.Append(" SELECT");
-            if (At("DISTINCT") || At("ALL")) { sb.Append(' ').Append(Cur.Upper); pos++; }
+            if (At("DISTINCT")) { sb.Append(' ').Append(Cur.Upper); pos++; }
             string limit = null;
             if (At("TOP"))
             {
                 pos++;
                 limit = ParsePrimary().Text;
-                if (At("PERCENT")) { pos++; limit = null; }   // TOP 100 PERCENT of designer views
-                if (At("WITH") && Peek(1) != null && Peek(1).Is("TIES")) pos += 2;
             }
             bool top = selectDepth == 0;
             selectDepth++;
@@ -395,21 +356,18 @@ namespace SqlServerStandIn
             Expr l = ParseAdditive();
             Token t = Cur;
             if (t == null) return l;
-            if (t.Kind == TokKind.Op && (t.Text == "=" || t.Text == "<>" || t.Text == "!=" || t.Text == "<" || t.Text == ">" || t.Text == "<=" || t.Text == ">=" || t.Text == "!<" || t.Text == "!>"))
+            if (t.Kind == TokKind.Op && (t.Text == "=" || t.Text == "<>" || t.Text == "<" || t.Text == ">" || t.Text == "<=" || t.Text == ">="))
             {
                 pos++;
-                string op = t.Text == "!=" ? "<>" : t.Text == "!<" ? ">=" : t.Text == "!>" ? "<=" : t.Text;
                 Expr r = ParseAdditive();
-                return new Expr(DateText(l, r) + " " + op + " " + DateText(r, l));
+                return new Expr(DateText(l, r) + " " + t.Text + " " + DateText(r, l));
             }
             string not = "";
             if (At("NOT") && Peek(1) != null && (Peek(1).Is("LIKE") || Peek(1).Is("IN") || Peek(1).Is("BETWEEN"))) { not = " NOT"; pos++; }
             if (At("LIKE"))
             {
                 pos++;
-                string s = l.Text + not + " LIKE " + ParseAdditive().Text;
-                if (At("ESCAPE")) { pos++; s += " ESCAPE " + ParsePrimary().Text; }
-                return new Expr(s);
+                return new Expr(l.Text + not + " LIKE " + ParseAdditive().Text);
             }
             if (At("IN"))
             {
@@ -436,7 +394,7 @@ namespace SqlServerStandIn
         private Expr ParseAdditive()
         {
             Expr l = ParseMultiplicative();
-            while (Cur != null && Cur.Kind == TokKind.Op && (Cur.Text == "+" || Cur.Text == "-" || Cur.Text == "&" || Cur.Text == "|" || Cur.Text == "^"))
+            while (Cur != null && Cur.Kind == TokKind.Op && (Cur.Text == "+" || Cur.Text == "-"))
             {
                 string op = Cur.Text;
                 pos++;
@@ -450,7 +408,7 @@ namespace SqlServerStandIn
         private Expr ParseMultiplicative()
         {
             Expr l = ParseUnary();
-            while (Cur != null && Cur.Kind == TokKind.Op && (Cur.Text == "*" || Cur.Text == "/" || Cur.Text == "%"))
+            while (Cur != null && Cur.Kind == TokKind.Op && (Cur.Text == "*" || Cur.Text == "/"))
             {
                 string op = Cur.Text;
                 pos++;
@@ -463,10 +421,7 @@ namespace SqlServerStandIn
         {
             if (At("-")) { pos++; Expr e = ParseUnary(); return new Expr("-" + e.Text, e.Hint); }
             if (At("+")) { pos++; return ParseUnary(); }
-            if (At("~")) { pos++; return new Expr("~" + ParseUnary().Text); }
-            Expr p = ParsePrimary();
-            if (At("COLLATE")) pos += 2;
-            return p;
+            return ParsePrimary();
         }
 
         private Expr ParsePrimary()
@@ -484,21 +439,11 @@ namespace SqlServerStandIn
                 case TokKind.Var:
                     pos++;
                     return new Expr(Variable(t.Text), t.Text.ToLowerInvariant());   // typed by the variable's declaration
-                case TokKind.Global:
-                    pos++;
-                    switch (t.Upper)
-                    {
-                        case "@@ROWCOUNT": return new Expr(Variable("@__rowcount"), "int");
-                        case "@@TRANCOUNT": return new Expr(Variable("@__trancount"), "int");
-                        case "@@IDENTITY": return new Expr("last_insert_rowid()", "decimal(38,0)");
-                        case "@@ERROR": return new Expr("0", "int");
-                    }
-                    throw new TSqlException(137, "Must declare the scalar variable \"" + t.Text + "\".");
                 case TokKind.Op:
                     if (t.Text == "*") { pos++; return new Expr("*"); }
                     if (t.Text != "(") throw Syntax();
                     pos++;
-                    if (At("SELECT") || At("WITH"))
+                    if (At("SELECT"))
                     {
                         return new Expr("(" + Nested() + ")");
                     }
@@ -540,9 +485,9 @@ namespace SqlServerStandIn
                         return new Expr("tsql_convert('" + type + "', " + value.Text + style + ")", type);
                     }
                 }
-                if (Peek(1) != null && Peek(1).Is("(") && !(Peek(2) != null && Peek(2).Is("NOLOCK")))
+                if (Peek(1) != null && Peek(1).Is("("))
                     return ParseCall();
-                if (Keywords.Contains(t.Text) && !(t.Upper == "LEFT" || t.Upper == "RIGHT")) throw Syntax();
+                if (Keywords.Contains(t.Text) && t.Upper != "RIGHT") throw Syntax();
             }
             if (t.Kind != TokKind.Word && t.Kind != TokKind.QuotedId) throw Syntax();
             return Chain();
@@ -576,7 +521,6 @@ namespace SqlServerStandIn
                 break;
             }
             if (parts.Count > 1 && parts[0].Trim('"').Equals("dbo", StringComparison.OrdinalIgnoreCase)) parts.RemoveAt(0);
-            if (At("(") && Peek(1) != null && Peek(1).Is("NOLOCK")) pos += 3;   // table hint (nolock)
             return new Expr(string.Join(".", parts), null, parts[parts.Count - 1] != "*");
         }
 
@@ -594,8 +538,6 @@ namespace SqlServerStandIn
                 pos++;
                 if (!At(")")) Expect(",");
             }
-            string distinct = "";
-            if (At("DISTINCT")) { pos++; distinct = "DISTINCT "; }
             if (At("*")) { pos++; args.Add("*"); }
             while (!At(")"))
             {
@@ -605,7 +547,6 @@ namespace SqlServerStandIn
                 if (!At(")")) Expect(",");
             }
             pos++;
-            if (distinct != "") args[0] = distinct + args[0];
             string text = f != null ? f.Emit(args) : name.Text.ToLowerInvariant() + "(" + string.Join(", ", args) + ")";
             string hint = f != null ? f.Type : null;
             if (name.Upper == "ISNULL") hint = firstHint;
@@ -682,20 +623,7 @@ namespace SqlServerStandIn
 
         public static string DatePart(string word)
         {
-            switch (word.ToLowerInvariant())
-            {
-                case "year": case "yy": case "yyyy": return "year";
-                case "quarter": case "qq": case "q": return "quarter";
-                case "month": case "mm": case "m": return "month";
-                case "dayofyear": case "dy": case "y": return "dayofyear";
-                case "day": case "dd": case "d": return "day";
-                case "week": case "wk": case "ww": return "week";
-                case "weekday": case "dw": return "weekday";
-                case "hour": case "hh": return "hour";
-                case "minute": case "mi": case "n": return "minute";
-                case "second": case "ss": case "s": return "second";
-                case "millisecond": case "ms": return "millisecond";
-            }
+            if (word.Equals("day", StringComparison.OrdinalIgnoreCase)) return "day";   // DATEADD(day, …), the only part sent
             throw new TSqlException(155, "'" + word + "' is not a recognized datepart option.");
         }
     }

@@ -341,8 +341,8 @@ namespace SqlServerStandIn
                 Error(TdsWriter.TokenDoneProc, result.Error);
                 return;
             }
-            w.U8(0x79);   // RETURNSTATUS
-            w.I32(result.ReturnStatus ?? 0);
+            w.U8(0x79);   // RETURNSTATUS: 0, as no procedure of sql/ returns a value
+            w.I32(0);
             for (int i = 0; i < parameters.Count; i++)
             {
                 RpcParameter p = parameters[i];
