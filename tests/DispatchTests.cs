@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Linq;
 using MODEL;
 using MODEL.PublicControl;
 using Xunit;
@@ -57,13 +56,14 @@ namespace DAL.Tests
             Dispatch("J2-001", "C2", "厢车", new DateTime(2015, 6, 15), 300);
             Dispatch("J2-002", "C2X", "厢车", new DateTime(2015, 6, 15), 300);
             Dispatch("J2-HK1", "C2", "港车", new DateTime(2015, 6, 15), 300);
-            string insert = "INSERT INTO {0} (TrackCompanyCode, QuoteType, QuoteCcyCode, TransType, AttemperType, CarType, BeginCityCode, EndCityCode, BeginAddrCode, EndAddrCode, RouterAddrCode, PriceMonth, Price) VALUES (@p3, @p0, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, NULL, @p1, @p2)";
-            object[] route = { "C2", "人民币", "公路", "直送", "10吨", "SZ", "HK", "FT", "KC" };
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-01", 1000m }.Concat(route).ToArray());
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-05", 1200m }.Concat(route).ToArray());
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "厢车", "2015-07", 1500m }.Concat(route).ToArray());
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice"), new object[] { "港车", "2015-01", 999m }.Concat(route).ToArray());
-            fx.Execute(string.Format(insert, "T_baseTruckMonthPrice_HK"), new object[] { "港车", "2015-06", 800m }.Concat(route).ToArray());
+            void Price(string table, string quoteType, string month, decimal price) =>
+                fx.Execute("INSERT INTO " + table + " (TrackCompanyCode, QuoteType, QuoteCcyCode, TransType, AttemperType, CarType, BeginCityCode, EndCityCode, BeginAddrCode, EndAddrCode, RouterAddrCode, PriceMonth, Price) VALUES (@p3, @p0, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11, NULL, @p1, @p2)",
+                    quoteType, month, price, "C2", "人民币", "公路", "直送", "10吨", "SZ", "HK", "FT", "KC");
+            Price("T_baseTruckMonthPrice", "厢车", "2015-01", 1000m);
+            Price("T_baseTruckMonthPrice", "厢车", "2015-05", 1200m);
+            Price("T_baseTruckMonthPrice", "厢车", "2015-07", 1500m);
+            Price("T_baseTruckMonthPrice", "港车", "2015-01", 999m);
+            Price("T_baseTruckMonthPrice_HK", "港车", "2015-06", 800m);
 
             new BAttemperVehicleMain().UpdateFeeInfo(Read(" AND AttemperVehicleCode IN ('J2-001','J2-002')"));
             DataSetAttemperVehicleMain ds = Read(" AND AttemperVehicleCode IN ('J2-001','J2-002') ORDER BY AttemperVehicleCode");

@@ -178,13 +178,13 @@ namespace DAL.Tests
         {
             Rate("美元", 6.5m, "2041-07");
             fx.Execute("insert into T_baseSevicetypeCinCoefficient (OperationTypeCode, OperationType, SevicetypeCinCoefficient) values (@p0, @p1, @p2)", "RV38T", "海运业务", 0.5m);
-            string sql = "insert into T_Balance_ReceivableInfoFollow (CustCode, SalesMan, OperationArea, OperationTypeCode, CurrencyType, AmountReceivable, DeductScale, Weight, TheirRange) " +
-                "values (@p0, @p1, @p6, @p7, @p2, @p3, @p4, @p5, @p8)";
-            DateTime july = new DateTime(2041, 7, 10);
-            fx.Execute(sql, "RV38C1", "RV38S1", "RMB", 1000m, 0.1m, 10m, "RV38A", "RV38T", july);
-            fx.Execute(sql, "RV38C2", "RV38S1", "USD", 100m, 0.1m, 5m, "RV38A", "RV38T", july);
-            fx.Execute(sql, "RV38C3", "RV38S2", "HKD", 200m, 0.2m, null, "RV38A", "RV38T", july);
-            fx.Execute(sql, "RV38C4", "RV38S2", "RMB", 300m, 0.2m, 1m, "RV38A", "RV38T", july);
+            void Add(string cust, string salesMan, string currency, decimal amount, decimal deductScale, decimal? weight) =>
+                fx.Execute("insert into T_Balance_ReceivableInfoFollow (CustCode, SalesMan, OperationArea, OperationTypeCode, CurrencyType, AmountReceivable, DeductScale, Weight, TheirRange) " +
+                    "values (@p0, @p1, @p6, @p7, @p2, @p3, @p4, @p5, @p8)", cust, salesMan, currency, amount, deductScale, weight, "RV38A", "RV38T", new DateTime(2041, 7, 10));
+            Add("RV38C1", "RV38S1", "RMB", 1000m, 0.1m, 10m);
+            Add("RV38C2", "RV38S1", "USD", 100m, 0.1m, 5m);
+            Add("RV38C3", "RV38S2", "HKD", 200m, 0.2m, null);
+            Add("RV38C4", "RV38S2", "RMB", 300m, 0.2m, 1m);
 
             SelectPaginationParameter p = new SelectPaginationParameter();
             p.ExtendedProperties["Month"] = "2041-07";
