@@ -119,6 +119,7 @@ WHERE FartherRowID IN(SELECT RowID FROM T_Balance_CancelAfterCerification_Credit
             {
                 return ds;
             }
+            finally { sqlConnect.Close(); }
             return null;
         }
 
@@ -307,6 +308,7 @@ WHERE FartherRowID IN(SELECT RowID FROM T_Balance_CancelAfterCerification_Credit
                     else
                     {
                         sqlTran.Rollback();
+                        return dsCIQBill;
                     }
                 }
                 return null;
@@ -316,6 +318,7 @@ WHERE FartherRowID IN(SELECT RowID FROM T_Balance_CancelAfterCerification_Credit
                 if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 return dsCIQBill;
             }
+            finally { if (sqlConnectionLocal != null) sqlConnectionLocal.Close(); }
         }
     }
 }
