@@ -164,6 +164,7 @@ namespace DAL
             }
             catch (Exception)
             {
+                throw;
             }
             return ds;
         }
@@ -198,7 +199,7 @@ namespace DAL
                     switch (dr.RowState)
                     {
                         case DataRowState.Added:
-                            if (AccountCheckingOrderMain.AddCheckingOrderMain(ds.T_Balance_AccountCheckingOrder_Main).Length < 0)
+                            if (AccountCheckingOrderMain.AddCheckingOrderMain(ds.T_Balance_AccountCheckingOrder_Main).Length < 1)
                             {
                                 throw new Exception("EX0_HT0021:更新操作失败！");
                             }
@@ -401,6 +402,10 @@ namespace DAL
             {
                 return ds;
             }
+            finally
+            {
+                conn.Close();
+            }
             return null;
         }
 
@@ -449,6 +454,10 @@ namespace DAL
             catch (Exception)
             {
                 return ds;
+            }
+            finally
+            {
+                conn.Close();
             }
             return null;
         }
