@@ -10,8 +10,8 @@ namespace DAL
         //新增JIT账单
         public string UpdateJitBill(DataSet ds)
         {
-            // Stays null until BeginTransaction runs, so the catch block relies on the connection
-            // having opened.
+            // Stays null until BeginTransaction runs, so the catch block checks it before
+            // rolling back.
             SqlTransaction objSqlTransaction = null;//声明事务变量
             SqlConnection objSqlConnection = null;
             string sReturnCode = "";
@@ -58,8 +58,18 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null && objSqlTransaction.Connection != null)
+                {
+                    objSqlTransaction.Rollback();
+                }
                 throw ex;
+            }
+            finally
+            {
+                if (objSqlConnection != null)
+                {
+                    objSqlConnection.Dispose();
+                }
             }
             return sReturnCode;
         }
@@ -108,8 +118,18 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null && objSqlTransaction.Connection != null)
+                {
+                    objSqlTransaction.Rollback();
+                }
                 throw ex;
+            }
+            finally
+            {
+                if (objSqlConnection != null)
+                {
+                    objSqlConnection.Dispose();
+                }
             }
             return sReturnCode;
         }
