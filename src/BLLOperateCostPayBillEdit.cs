@@ -74,8 +74,18 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                objSqlTransaction.Rollback();
+                if (objSqlTransaction != null && objSqlTransaction.Connection != null)
+                {
+                    objSqlTransaction.Rollback();
+                }
                 throw ex;
+            }
+            finally
+            {
+                if (objSqlConnection != null)
+                {
+                    objSqlConnection.Dispose();
+                }
             }
             return sResult;
         }
