@@ -196,6 +196,10 @@ namespace DAL
                 if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 return false;
             }
+            finally
+            {
+                if (sqlConnectionLocal != null) sqlConnectionLocal.Dispose();
+            }
 
             return true;
         }
