@@ -45,7 +45,7 @@ namespace DAL
             }
             catch (Exception e)
             {
-                
+                throw e;
             }
             return dataSet;
         }   
@@ -166,6 +166,7 @@ namespace DAL
             }
             catch (Exception e)
             {
+                throw e;
             }
             return dataSet;
         }
@@ -460,6 +461,7 @@ WHERE   ( OperationType <> '普货业务' ) {1} ", parameter.ExtendedProperties[
             }
             catch
             {
+                throw;
             }
             return dataSet;
         }
@@ -789,7 +791,7 @@ WHERE   ( OperationType <> '普货业务' ) {1} ", parameter.ExtendedProperties[
             }
             catch (Exception e)
             {
-
+                throw e;
             }
             return dataSet;
         }
