@@ -61,7 +61,7 @@ namespace DAL
             }
             catch (Exception)
             {
-
+                throw;
             }
             return ds;
         }
@@ -108,6 +108,13 @@ namespace DAL
             {
                 throw ex;
             }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Close();
+                }
+            }
         }
         #endregion
         #region 短途结算
@@ -138,7 +145,7 @@ namespace DAL
                         case DataRowState.Added:
                             {
                                 CompleteOrderCode = this.AddCheckingOrderMain(dsInsertOrUpdate.T_ShortAttemBlanceBill);
-                                if (CompleteOrderCode.Length < 0)
+                                if (CompleteOrderCode.Length == 0)
                                 {
                                     throw new Exception("EX0_HT0021:更新操作失败！");
                                 }
@@ -460,6 +467,13 @@ FROM T_ShortAttemBlanceBill where 1=1 ";
             {
                 throw ex;
             }
+            finally
+            {
+                if (sqlConn != null)
+                {
+                    sqlConn.Close();
+                }
+            }
             return null;
         }
 
@@ -511,6 +525,13 @@ FROM T_ShortAttemBlanceBill where 1=1 ";
             catch (Exception ex)
             {
                 throw ex;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Close();
+                }
             }
         }
         #endregion
