@@ -436,7 +436,7 @@ WHERE FartherRowID IN({0})", strRowIDs.Replace("'',", "").Replace(",''", ""));
             }
             catch (Exception)
             {
-                if (startTransaction != null) startTransaction.Rollback();
+                if (startTransaction != null && startTransaction.Connection != null) startTransaction.Rollback();
                 return dsMain;
             }
             finally
@@ -626,7 +626,7 @@ WHERE FartherRowID IN({0})", strRowIDs.Replace("'',", "").Replace(",''", ""));
             }
             catch (Exception)
             {
-                if (startTransaction != null) startTransaction.Rollback();
+                if (startTransaction != null && startTransaction.Connection != null) startTransaction.Rollback();
                 return null;
             }
             finally
