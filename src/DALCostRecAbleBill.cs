@@ -56,6 +56,10 @@ namespace DAL
                 if (sqlTran != null && sqlTran.Connection != null) sqlTran.Rollback();
                 throw ex;
             }
+            finally
+            {
+                if (sqlConnectionLocal != null) sqlConnectionLocal.Dispose();
+            }
 
             return TruckBalanceOperationRowID;
 
