@@ -195,7 +195,7 @@ namespace DAL
 				new SqlParameter("@CN_UnLoadGoods",SqlDbType.Decimal, 5),
 				new SqlParameter("@HK_LoadGoods", SqlDbType.Decimal, 5),
 				new SqlParameter("@HK_UnLoadGoods",SqlDbType.Decimal, 5),
-				new SqlParameter("@Remark", SqlDbType.VarChar, 1), 
+				new SqlParameter("@Remark", SqlDbType.VarChar, -1), 
 				new SqlParameter("@HK_DispatchingCode",SqlDbType.VarChar, 20),
 				new SqlParameter("@daybal",SqlDbType.VarChar, 2),
 				new SqlParameter("@DCheRemark",SqlDbType.VarChar, 4000),

@@ -127,18 +127,20 @@ namespace DAL.Tests
                 lines.Rows[i]["CN_Trans"] = 1200.5m + i;
                 lines.Rows[i]["CN_CarTpye"] = "5T";
                 lines.Rows[i]["ChildCode"] = i + 1;
+                lines.Rows[i]["Remark"] = "六月第" + (i + 1) + "趟";
             }
 
             string billNo = new DALCostRecAbleBill().insertCostRecAbleBill(ds);
 
             Assert.Matches("^DZ" + Month() + "[0-9]{4}$", billNo);
             Assert.Equal("J25C", fx.Query("SELECT CustCode FROM T_CostRecAbleBill WHERE BillNO = @p0", billNo).Rows[0][0]);
-            DataTable back = fx.Query("SELECT CN_DispatchingCode, CN_Trans, ChildCode, ComputeVehicleDate FROM T_CostRecAbleBillDetail WHERE BillNO = @p0 ORDER BY CN_DispatchingCode", billNo);
+            DataTable back = fx.Query("SELECT CN_DispatchingCode, CN_Trans, ChildCode, ComputeVehicleDate, Remark FROM T_CostRecAbleBillDetail WHERE BillNO = @p0 ORDER BY CN_DispatchingCode", billNo);
             Assert.Equal(2, back.Rows.Count);
             Assert.Equal("J25D1", back.Rows[1]["CN_DispatchingCode"]);
             Assert.Equal(1201.5m, back.Rows[1]["CN_Trans"]);
             Assert.Equal(2, back.Rows[1]["ChildCode"]);
             Assert.Equal(new DateTime(2015, 6, 11), back.Rows[1]["ComputeVehicleDate"]);
+            Assert.Equal("六月第2趟", back.Rows[1]["Remark"]);
 
             bill.Rows[0].Delete();
             Assert.True(new DALCostRecAbleBill().UpdateCostRecAbleBill_ADD(bill));
