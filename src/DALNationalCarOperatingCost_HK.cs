@@ -157,7 +157,7 @@ namespace DAL
                     {
                         if (vrow["StartAreaCode"].ToString() == "XKY" || vrow["EndAreaCode"].ToString() == "XKY")
                         {
-                            newrow["BalanceTransCharge"] = Convert.ToDecimal(vrow["BalanceTransCharge"]) + 50;
+                            newrow["BalanceTransCharge"] = Convert.ToDecimal(newrow["BalanceTransCharge"]) + 50;
                         }
                     }
 
@@ -263,7 +263,7 @@ namespace DAL
                 ds.Merge(ExecuteDataSet(strSelect, "T_baseAttemBalanceItem"));
             }
             catch (Exception ex)
-            { }
+            { throw; }
             return ds;
         }
        #endregion
@@ -293,7 +293,7 @@ namespace DAL
            }
            catch (Exception ex)
            {
-               tran.Rollback();
+               if (tran.Connection != null) tran.Rollback();
                throw ex;
            }
            finally

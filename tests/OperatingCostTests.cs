@@ -136,7 +136,8 @@ namespace DAL.Tests
             Dispatch("J30-PIER", null, "专线业务", "港车", new DateTime(2015, 6, 1), "葵涌", "香港码头");
             Dispatch("J30-X15", null, "专线业务", "港车", new DateTime(2015, 12, 31), "落马洲", "葵涌");
             Dispatch("J30-X16", null, "专线业务", "港车", new DateTime(2016, 1, 5), "落马洲", "葵涌");
-            fx.Execute("UPDATE T_attemperVehicleMain SET StartAreaCode = @p0 WHERE AttemperVehicleCode IN (@p1, @p2)", "XKY", "J30-X15", "J30-X16");
+            Dispatch("J30-XAIR", null, "专线业务", "港车", new DateTime(2016, 1, 5), "落马洲", "香港机场");
+            fx.Execute("UPDATE T_attemperVehicleMain SET StartAreaCode = @p0 WHERE AttemperVehicleCode IN (@p1, @p2, @p3)", "XKY", "J30-X15", "J30-X16", "J30-XAIR");
             fx.Execute("UPDATE T_attemperVehicleMain SET Ref_BillCode = @p0 WHERE AttemperVehicleCode = @p1", "ADJ30", "J30-AIR");
             Pay("J30-AIR", "J30-1", "人民币", null, "F1", 100m, "F2", 40m);
             Pay("J30-AIR", "J30-2", "港币", null, "F1", 30m);
@@ -144,12 +145,14 @@ namespace DAL.Tests
 
             DALNationalCarOperatingCost_HK dal = new DALNationalCarOperatingCost_HK();
             DataTable t = dal.SelectBalanceOperationCostScatterHK(Where(" AND AttemperVehicleCode LIKE 'J30-%'")).Tables["v_T_attemperVehicleMain_HK"];
-            Assert.Equal(4, t.Rows.Count);
-            DataRow air = t.Rows[0], pier = t.Rows[1], x15 = t.Rows[2], x16 = t.Rows[3];
+            Assert.Equal(5, t.Rows.Count);
+            DataRow air = t.Rows[0], pier = t.Rows[1], x15 = t.Rows[2], x16 = t.Rows[3], xair = t.Rows[4];
             Assert.Equal(1150m, air["BalanceTransCharge"]);
             Assert.Equal(1050m, pier["BalanceTransCharge"]);
             Assert.Equal(1000m, x15["BalanceTransCharge"]);
             Assert.Equal(1050m, x16["BalanceTransCharge"]);
+            // from 2016 the XKY surcharge comes on top of the airport one
+            Assert.Equal(1200m, xair["BalanceTransCharge"]);
             Assert.Equal(130m, air["ChargeF1"]);
             Assert.Equal(140m, air["TotalFee"]);
             Assert.Equal(30m, air["TotalFeeHK"]);
