@@ -38,7 +38,7 @@ WHERE     (dbo.T_baseBalanceSubject_Info.ToExcel = 'Y') ";
                 ds.Merge(this.ExecuteDataSet(strSelect, "T_baseBalanceSubject_Info"));
             }
             catch (Exception)
-            { }
+            { throw; }
             return ds;
         }
 
@@ -112,7 +112,7 @@ WHERE     (dbo.T_baseBalanceSubject_Info.ToExcel = 'Y') ";
 
             }
             catch (Exception)
-            { }
+            { throw; }
             return ds;
         }
 
@@ -135,7 +135,7 @@ WHERE     (dbo.T_baseBalanceSubject_Info.ToExcel = 'Y') ";
 
             }
             catch (Exception)
-            { }
+            { throw; }
             return ds;
         }
     }

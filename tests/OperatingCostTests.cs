@@ -181,6 +181,8 @@ namespace DAL.Tests
             Assert.Equal(10m, t.Rows[0]["Charge90"]);
             Assert.False(t.Columns.Contains("Charge251"));
             Assert.Equal(4, dal.SelectAttemperPayMoneyDetails(Where(" AND ID = '" + id + "'")).T_OrderPayMoneyDetails.Rows.Count);
+            // a condition the view cannot run is reported, not answered with an empty settlement
+            Assert.Throws<System.Data.SqlClient.SqlException>(() => dal.SelectOrderPayMoney(Where(" AND NoSuchColumn = 1")));
         }
 
         [Fact]
