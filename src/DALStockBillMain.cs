@@ -183,13 +183,22 @@ namespace DAL
                 using (sqlTran)
                 {
                     strBalanceBillCode = this.UpdateStockBillMainBillCode(dsStockBill.T_StockBillMain);
+                    if (string.IsNullOrEmpty(strBalanceBillCode))
+                    {
+                        sqlTran.Rollback();
+                        return dsStockBill;
+                    }
 
                     foreach (DataRow dr in dsStockBill.T_StockBillDetails.Rows)
                     {
                         dr["BillCode"] = strBalanceBillCode;
                     }
                     DALStockBillDetails dal = new DALStockBillDetails();
-                    dal.UpdateUpdateStockBillDetail(dsStockBill.T_StockBillDetails);
+                    if (!dal.UpdateUpdateStockBillDetail(dsStockBill.T_StockBillDetails))
+                    {
+                        sqlTran.Rollback();
+                        return dsStockBill;
+                    }
 
                     sqlTran.Commit();
                 }
