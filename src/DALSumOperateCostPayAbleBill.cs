@@ -80,6 +80,10 @@ namespace DAL
                 throw ex;
 
             }
+            finally
+            {
+                conn.Dispose();
+            }
 
             return null;
         }
