@@ -50,11 +50,11 @@ namespace DAL
             MODEL.DataSetTransVehicleOutMoney ds = new MODEL.DataSetTransVehicleOutMoney();
             try
             {
-                string strSql = "UPDATE T_attemperPlantVehicleMain SET isloan='false',loanfee=null where DispatchingCode like '%' + @DispatchingCode + '%'";
+                string strSql = "UPDATE T_attemperPlantVehicleMain SET isloan='false',loanfee=null where DispatchingCode = @DispatchingCode";
                 System.Data.SqlClient.SqlCommand selectCommand = new SqlCommand();
                 selectCommand.CommandText = strSql;
                 selectCommand.CommandType = CommandType.Text;
-                selectCommand.Parameters.AddWithValue("@DispatchingCode", (object)dispatchingCode ?? string.Empty);
+                selectCommand.Parameters.AddWithValue("@DispatchingCode", (object)dispatchingCode ?? DBNull.Value);
                 string[] srcTables = new string[] { "T_attemperPlantVehicleMain" };
                 ds.Merge(DALL.SelectDataSet(selectCommand, srcTables));
 
@@ -114,6 +114,10 @@ namespace DAL
             {
 
                 throw ex;
+            }
+            finally
+            {
+                myConnection.Close();
             }
             return null;
 

@@ -109,6 +109,7 @@ namespace DAL.Tests
         {
             Dispatch("J4-001", "C4", "厢车", new DateTime(2015, 6, 1), 100);
             fx.Execute("INSERT INTO T_attemperPlantVehicleMain (DispatchingCode, AttemperVehicleCode, CarNumber, isloan, loanfee) VALUES (@p0, @p0, @p1, @p2, @p3)", "J4-001", "粤B1", true, 450m);
+            fx.Execute("INSERT INTO T_attemperPlantVehicleMain (DispatchingCode, AttemperVehicleCode, CarNumber, isloan, loanfee) VALUES (@p0, @p0, @p1, @p2, @p3)", "J4-0010", "粤B2", true, 300m);
             DAlTransVehicleOutMoney dal = new DAlTransVehicleOutMoney();
             SelectPaginationParameter p = new SelectPaginationParameter { StrSqlSelectCondition = " AND AttemperVehicleCode = 'J4-001'" };
             Assert.Equal(450m, dal.SelectTransVehicle_Out_Money(p).Tables["V_transVehicle_Out_Money"].Rows[0]["LoanFee"]);
@@ -145,6 +146,10 @@ namespace DAL.Tests
             DataTable plant = fx.Query("SELECT isloan, loanfee FROM T_attemperPlantVehicleMain WHERE DispatchingCode = @p0", "J4-001");
             Assert.Equal(false, plant.Rows[0]["isloan"]);
             Assert.Equal(DBNull.Value, plant.Rows[0]["loanfee"]);
+            // a dispatch whose code merely contains the cleared one keeps its mark and fee
+            plant = fx.Query("SELECT isloan, loanfee FROM T_attemperPlantVehicleMain WHERE DispatchingCode = @p0", "J4-0010");
+            Assert.Equal(true, plant.Rows[0]["isloan"]);
+            Assert.Equal(300m, plant.Rows[0]["loanfee"]);
             Assert.Empty(dal.SelectTransVehicle_Out_Money(p).Tables["V_transVehicle_Out_Money"].Rows);
         }
     }
