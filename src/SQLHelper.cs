@@ -133,7 +133,7 @@ namespace DAL
             catch (Exception e)
             {
                 //自主事务时发生错误就回滚
-                if (mIsAutonomy)
+                if (mIsAutonomy && mTran != null && mTran.Connection != null)
                 {
                     mTran.Rollback();
                 }
@@ -377,6 +377,13 @@ namespace DAL
             {
                 sqlConn.Open();
             }
+            //非自主事务时使用外部事务，不关闭连接
+            if (!mIsAutonomy && mTran != null)
+            {
+                sqlCmd.Connection = sqlConn;
+                sqlCmd.Transaction = mTran;
+                return sqlCmd.ExecuteNonQuery();
+            }
             using (System.Data.SqlClient.SqlTransaction commTran = sqlConn.BeginTransaction())
             {
                 try
@@ -418,6 +425,13 @@ namespace DAL
             if (sqlConn != null && sqlConn.State != ConnectionState.Open)
             {
                 sqlConn.Open();
+            }
+            //非自主事务时使用外部事务，不关闭连接
+            if (!mIsAutonomy && mTran != null)
+            {
+                sqlCmd.Transaction = mTran;
+                sqlCmd.ExecuteNonQuery();
+                return string.IsNullOrEmpty(OutParameterName) ? strValueInt : sqlCmd.Parameters[OutParameterName].Value.ToString();
             }
             //使用事务机制处理数据
             using (System.Data.SqlClient.SqlTransaction commTran = sqlConn.BeginTransaction())
@@ -503,8 +517,8 @@ namespace DAL
                         if (sqlConn != null && sqlConn.State != ConnectionState.Open)
                         {
                             sqlConn.Open();
-                            selectCommand.Connection = sqlConn;
                         }
+                        selectCommand.Connection = sqlConn;
                     }
 
                     object obj = selectCommand.ExecuteScalar();
@@ -620,8 +634,8 @@ namespace DAL
                     if (sqlConn != null && sqlConn.State != ConnectionState.Open)
                     {
                         sqlConn.Open();
-                        selectCommand.Connection = sqlConn;
                     }
+                    selectCommand.Connection = sqlConn;
                 }
 
                 object obj = selectCommand.ExecuteScalar();
@@ -646,7 +660,7 @@ namespace DAL
                         {
                             parameter.StrDsTablename = parameter.StrTableName;
                         }
-                        ds.Merge(ExecuteDataSet(cmdSqlQuerySentence, parameter.StrTableName));
+                        ds.Merge(ExecuteDataSet(cmdSqlQuerySentence, parameter.StrDsTablename));
                         if (ds.Tables[parameter.StrDsTablename].Rows.Count > 0)
                         {
                             ds.Tables[parameter.StrDsTablename].Rows[0].RowError = selectRowCount.ToString();

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using DAL;
 using MODEL.PublicControl;
 using Xunit;
@@ -85,6 +86,11 @@ namespace DAL.Tests
             p.StrSqlSelectCondition = "AND Recorder = 'nobody'";
             Assert.Empty(common.SelectPagination(p).Tables["Rates"].Rows);
 
+            // the paging by SQL text also hands the page back under the caller's table name
+            p.IntPageIndex = 1;
+            p.StrSqlSelectCondition = " AND Recorder = 'J57'";
+            Assert.Equal(2, new SQLHelper().SelectPagination_By_Sql(p).Tables["Rates"].Rows.Count);
+
             p.StrTableName = null;
             p.StrDsTablename = null;
             Assert.Equal("表名不能为空", Assert.Throws<Exception>(() => common.SelectPagination(p)).Message);
@@ -113,6 +119,19 @@ namespace DAL.Tests
             Assert.Single(divided.Tables["T_baseAttem_Area"].Rows);
 
             Assert.Equal("香港", common.Selectcity("沙田"));
+
+            // inside a caller's transaction a command joins it and goes with its rollback
+            using (SqlConnection conn = new SqlConnection(SQLHelper.SQLConnectionString))
+            {
+                conn.Open();
+                SqlTransaction tran = conn.BeginTransaction();
+                SqlCommand insert = new SqlCommand("INSERT INTO T_baseAttem_Area (Area_Name, City_Name) VALUES (@Area, @City)");
+                insert.Parameters.AddWithValue("@Area", "屯门");
+                insert.Parameters.AddWithValue("@City", "香港");
+                new DALJitBill(false, tran, conn).ExecuteNonQuery(insert);
+                tran.Rollback();
+            }
+            Assert.Empty(fx.Query("SELECT Area_Name FROM T_baseAttem_Area WHERE Area_Name = @p0", "屯门").Rows);
         }
 
         [Fact]
