@@ -1,4 +1,4 @@
--- 调度单 (dispatch records) and the dispatch's payment applications: tables, views, procedures (issues 4, 11)
+-- 调度单 (dispatch records) and the dispatch's payment applications: tables, views, procedures
 
 CREATE TABLE T_attemperVehicleMain (
     AttemperVehicleCode varchar(20) NOT NULL PRIMARY KEY,
