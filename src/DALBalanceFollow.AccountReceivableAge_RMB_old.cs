@@ -454,7 +454,7 @@ namespace DAL
             foreach (DataRow DelRow in deleteRowList)
                 DelRow.Delete();
             UDs_Balance.T_OutExcelMonth_Info.AcceptChanges();
-            TmpSet.Merge((DataSet)UDs_Balance);
+            TmpSet.Merge(UDs_Balance);
             return TmpSet;
 
 

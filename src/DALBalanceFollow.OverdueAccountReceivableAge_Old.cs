@@ -33,7 +33,7 @@ namespace DAL
 
             do_data.Merge(ExecuteDataSet(sqlCount, "T_baseBalanceExchange_Rate"));
 
-            DataRow ExcelRateRow = ((DataTable)ds.T_OutExcelMonth_ExchangeRate).NewRow();//表格标题行
+            DataRow ExcelRateRow = ds.T_OutExcelMonth_ExchangeRate.NewRow();//表格标题行
             for (int i = 1; i < 13; i++)
             {
                 DataRow[] rateRow = null;
@@ -100,9 +100,9 @@ namespace DAL
                 //递增取值并判断没有的话创建新row，有的话取出相对应的row
                 foreach (DataRow drSum in do_dataForMonth.Tables["V_Balance_ReceivableInfo_ToExcel_HKD_RMB"].Rows)
                 {
-                    if (((DataTable)ds.T_OutExcelMonth_Info).Rows.Count < 1 && i == 1)//如果一月第一次取数据那么新建row存请求的数据，否则查看是否有相对应的row，有则修改值，没有则新建row
+                    if (ds.T_OutExcelMonth_Info.Rows.Count < 1 && i == 1)//如果一月第一次取数据那么新建row存请求的数据，否则查看是否有相对应的row，有则修改值，没有则新建row
                     {
-                        DataRow newRow = ((DataTable)ds.T_OutExcelMonth_Info).NewRow();
+                        DataRow newRow = ds.T_OutExcelMonth_Info.NewRow();
 
                         newRow["CustCode"] = drSum["CustCode"];
                         newRow["CustName"] = drSum["CustName"];
@@ -158,7 +158,7 @@ namespace DAL
                         newRow["TotalRealFee"] = Convert.ToDecimal(newRow["January_RealFee"]) + Convert.ToDecimal(newRow["February_RealFee"]) + Convert.ToDecimal(newRow["March_RealFee"]) + Convert.ToDecimal(newRow["April_RealFee"]) + Convert.ToDecimal(newRow["May_RealFee"]) + Convert.ToDecimal(newRow["June_RealFee"]) + Convert.ToDecimal(newRow["July_RealFee"]) + Convert.ToDecimal(newRow["August_RealFee"]) + Convert.ToDecimal(newRow["September_RealFee"]) + Convert.ToDecimal(newRow["October_RealFee"]) + Convert.ToDecimal(newRow["November_RealFee"]) + Convert.ToDecimal(newRow["December_RealFee"]);
                         newRow["TotalBalance"] = Convert.ToDecimal(newRow["TotalFee"]) - Convert.ToDecimal(newRow["TotalRealFee"]);
 
-                        ((DataTable)ds.T_OutExcelMonth_Info).Rows.Add(newRow);
+                        ds.T_OutExcelMonth_Info.Rows.Add(newRow);
                     }
                     else
                     {
@@ -170,7 +170,7 @@ namespace DAL
                         else {
                             sonType = "陆运业务";
                         }
-                        DataRow[] findrow = ((DataTable)ds.T_OutExcelMonth_Info).Select("CustCode = '" + drSum["CustCode"].ToString().Replace("'", "''") + "'" + "AND OperationArea = '" + drSum["OperationArea"].ToString().Replace("'", "''") + "'" + "AND OperationType = '" + sonType + "'");
+                        DataRow[] findrow = ds.T_OutExcelMonth_Info.Select("CustCode = '" + drSum["CustCode"].ToString().Replace("'", "''") + "'" + "AND OperationArea = '" + drSum["OperationArea"].ToString().Replace("'", "''") + "'" + "AND OperationType = '" + sonType + "'");
 
                         if (findrow.Length > 0)//findrow不为空则循环修改原先存在表数据
                         {
@@ -667,7 +667,7 @@ namespace DAL
                         }
                         else//如果原先表不存在相对应的数据，那么存进去
                         {
-                            DataRow newRow = ((DataTable)ds.T_OutExcelMonth_Info).NewRow();
+                            DataRow newRow = ds.T_OutExcelMonth_Info.NewRow();
                             newRow["CustCode"] = drSum["CustCode"];
                             newRow["CustName"] = drSum["CustName"];
                             newRow["RowID"] = drSum["RowID"];
@@ -1142,80 +1142,80 @@ namespace DAL
                             newRow["TotalRealFee"] = Convert.ToDecimal(newRow["January_RealFee"]) + Convert.ToDecimal(newRow["February_RealFee"]) + Convert.ToDecimal(newRow["March_RealFee"]) + Convert.ToDecimal(newRow["April_RealFee"]) + Convert.ToDecimal(newRow["May_RealFee"]) + Convert.ToDecimal(newRow["June_RealFee"]) + Convert.ToDecimal(newRow["July_RealFee"]) + Convert.ToDecimal(newRow["August_RealFee"]) + Convert.ToDecimal(newRow["September_RealFee"]) + Convert.ToDecimal(newRow["October_RealFee"]) + Convert.ToDecimal(newRow["November_RealFee"]) + Convert.ToDecimal(newRow["December_RealFee"]);
                             newRow["TotalBalance"] = Convert.ToDecimal(newRow["TotalFee"]) - Convert.ToDecimal(newRow["TotalRealFee"]);
 
-                            ((DataTable)ds.T_OutExcelMonth_Info).Rows.Add(newRow);
+                            ds.T_OutExcelMonth_Info.Rows.Add(newRow);
                         }
                     }
                 }
             }
-            ((DataTable)ds.T_OutExcelMonth_ExchangeRate).Rows.Add(ExcelRateRow);
+            ds.T_OutExcelMonth_ExchangeRate.Rows.Add(ExcelRateRow);
 
             do_data.Clear();
-            ((DataTable)ds.T_OutExcelMonth_Info).AcceptChanges();
+            ds.T_OutExcelMonth_Info.AcceptChanges();
             //去重
             List<string> CheckStr = new List<string>();
             string strId = "-1";
-            foreach (DataRow drSum in ((DataTable)ds.T_OutExcelMonth_Info).Rows)
+            foreach (DataRow drSum in ds.T_OutExcelMonth_Info.Rows)
             {
                 if (CheckStr.IndexOf(drSum["CustCode"].ToString() + drSum["OperationType"].ToString().Trim()) == -1)
                 {
                     CheckStr.Add(drSum["CustCode"].ToString() + drSum["OperationType"].ToString().Trim());
                     sqlCount = "CustCode = '" + drSum["CustCode"].ToString().Replace("'", "''") + "' and OperationType = '" + drSum["OperationType"].ToString().Trim().Replace("'", "''") + "'";
-                    drSum["January_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(January_Fee)", sqlCount);
-                    drSum["February_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(February_Fee)", sqlCount);
-                    drSum["March_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(March_Fee)", sqlCount);
-                    drSum["April_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(April_Fee)", sqlCount);
-                    drSum["May_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(May_Fee)", sqlCount);
-                    drSum["June_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(June_Fee)", sqlCount);
-                    drSum["July_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(July_Fee)", sqlCount);
-                    drSum["August_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(August_Fee)", sqlCount);
-                    drSum["September_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(September_Fee)", sqlCount);
-                    drSum["October_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(October_Fee)", sqlCount);
-                    drSum["November_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(November_Fee)", sqlCount);
-                    drSum["December_Fee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(December_Fee)", sqlCount);
+                    drSum["January_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(January_Fee)", sqlCount);
+                    drSum["February_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(February_Fee)", sqlCount);
+                    drSum["March_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(March_Fee)", sqlCount);
+                    drSum["April_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(April_Fee)", sqlCount);
+                    drSum["May_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(May_Fee)", sqlCount);
+                    drSum["June_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(June_Fee)", sqlCount);
+                    drSum["July_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(July_Fee)", sqlCount);
+                    drSum["August_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(August_Fee)", sqlCount);
+                    drSum["September_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(September_Fee)", sqlCount);
+                    drSum["October_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(October_Fee)", sqlCount);
+                    drSum["November_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(November_Fee)", sqlCount);
+                    drSum["December_Fee"] = ds.T_OutExcelMonth_Info.Compute("sum(December_Fee)", sqlCount);
 
-                    drSum["January_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(January_RealFee)", sqlCount);
-                    drSum["February_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(February_RealFee)", sqlCount);
-                    drSum["March_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(March_RealFee)", sqlCount);
-                    drSum["April_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(April_RealFee)", sqlCount);
-                    drSum["May_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(May_RealFee)", sqlCount);
-                    drSum["June_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(June_RealFee)", sqlCount);
-                    drSum["July_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(July_RealFee)", sqlCount);
-                    drSum["August_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(August_RealFee)", sqlCount);
-                    drSum["September_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(September_RealFee)", sqlCount);
-                    drSum["October_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(October_RealFee)", sqlCount);
-                    drSum["November_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(November_RealFee)", sqlCount);
-                    drSum["December_RealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(December_RealFee)", sqlCount);
+                    drSum["January_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(January_RealFee)", sqlCount);
+                    drSum["February_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(February_RealFee)", sqlCount);
+                    drSum["March_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(March_RealFee)", sqlCount);
+                    drSum["April_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(April_RealFee)", sqlCount);
+                    drSum["May_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(May_RealFee)", sqlCount);
+                    drSum["June_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(June_RealFee)", sqlCount);
+                    drSum["July_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(July_RealFee)", sqlCount);
+                    drSum["August_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(August_RealFee)", sqlCount);
+                    drSum["September_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(September_RealFee)", sqlCount);
+                    drSum["October_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(October_RealFee)", sqlCount);
+                    drSum["November_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(November_RealFee)", sqlCount);
+                    drSum["December_RealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(December_RealFee)", sqlCount);
 
-                    drSum["January_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(January_Balance)", sqlCount);
-                    drSum["February_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(February_Balance)", sqlCount);
-                    drSum["March_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(March_Balance)", sqlCount);
-                    drSum["April_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(April_Balance)", sqlCount);
-                    drSum["May_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(May_Balance)", sqlCount);
-                    drSum["June_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(June_Balance)", sqlCount);
-                    drSum["July_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(July_Balance)", sqlCount);
-                    drSum["August_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(August_Balance)", sqlCount);
-                    drSum["September_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(September_Balance)", sqlCount);
-                    drSum["October_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(October_Balance)", sqlCount);
-                    drSum["November_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(November_Balance)", sqlCount);
-                    drSum["December_Balance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(December_Balance)", sqlCount);
+                    drSum["January_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(January_Balance)", sqlCount);
+                    drSum["February_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(February_Balance)", sqlCount);
+                    drSum["March_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(March_Balance)", sqlCount);
+                    drSum["April_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(April_Balance)", sqlCount);
+                    drSum["May_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(May_Balance)", sqlCount);
+                    drSum["June_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(June_Balance)", sqlCount);
+                    drSum["July_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(July_Balance)", sqlCount);
+                    drSum["August_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(August_Balance)", sqlCount);
+                    drSum["September_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(September_Balance)", sqlCount);
+                    drSum["October_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(October_Balance)", sqlCount);
+                    drSum["November_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(November_Balance)", sqlCount);
+                    drSum["December_Balance"] = ds.T_OutExcelMonth_Info.Compute("sum(December_Balance)", sqlCount);
 
-                    drSum["TotalFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(TotalFee)", sqlCount);
-                    drSum["TotalRealFee"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(TotalRealFee)", sqlCount);
-                    drSum["TotalBalance"] = ((DataTable)ds.T_OutExcelMonth_Info).Compute("sum(TotalBalance)", sqlCount);
+                    drSum["TotalFee"] = ds.T_OutExcelMonth_Info.Compute("sum(TotalFee)", sqlCount);
+                    drSum["TotalRealFee"] = ds.T_OutExcelMonth_Info.Compute("sum(TotalRealFee)", sqlCount);
+                    drSum["TotalBalance"] = ds.T_OutExcelMonth_Info.Compute("sum(TotalBalance)", sqlCount);
 
-                    DataRow[] rows = ((DataTable)ds.T_OutExcelMonth_Info).Select(sqlCount + " and RowID <> " + drSum["RowID"].ToString().Trim());
+                    DataRow[] rows = ds.T_OutExcelMonth_Info.Select(sqlCount + " and RowID <> " + drSum["RowID"].ToString().Trim());
 
                     foreach (DataRow drCID in rows)
                         strId += "," + drCID["RowID"].ToString();
                 }
             }
-            DataRow[] inrows = ((DataTable)ds.T_OutExcelMonth_Info).Select("RowID in (" + strId + ")");
+            DataRow[] inrows = ds.T_OutExcelMonth_Info.Select("RowID in (" + strId + ")");
 
             foreach (DataRow inrow in inrows)
                 inrow.Delete();
 
 
-            ((DataTable)ds.T_OutExcelMonth_Info).AcceptChanges();
+            ds.T_OutExcelMonth_Info.AcceptChanges();
 
             // 合并表记录
             do_data.Merge(ds);

@@ -306,7 +306,7 @@ namespace DAL
             dsAnn.Merge(this.ExecuteDataSet(sqlExchange, "T_baseBalanceExchange_Rate"));
             // A single rate row is filled month by month inside the loop and added to its table
             // only once, after all twelve months are processed.
-            DataRow rowMonthInfo = ((DataTable)myMonthDataSet.T_OutExcelMonth_ExchangeRate).NewRow();
+            DataRow rowMonthInfo = myMonthDataSet.T_OutExcelMonth_ExchangeRate.NewRow();
             // Months run from 1 to 12. Each pass reads that month's rate and that month's payable
             // rows, then merges them into the customer rows.
             for (int iMonth = 1; iMonth < 13; iMonth++)
@@ -368,9 +368,9 @@ namespace DAL
                     // Runs only for the very first payable row of January, when the customer
                     // table is still empty. This branch writes the amounts into the January
                     // columns; a first row of a later month is added by that month's branch below.
-                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1 && iMonth == 1)
+                    if (myMonthDataSet.T_OutExcelMonth_Info.Rows.Count < 1 && iMonth == 1)
                     {
-                        DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
+                        DataRow rowMonthInfoTrans = myMonthDataSet.T_OutExcelMonth_Info.NewRow();
                         rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
                         rowMonthInfoTrans["CustName"] = rowBalanceInfo["CustName"];
                         rowMonthInfoTrans["RowID"] = rowBalanceInfo["RowID"];
@@ -462,14 +462,14 @@ namespace DAL
                         // up the month balances. Both give the same figure as long as each month
                         // balance equals its fee minus its amount paid.
                         rowMonthInfoTrans["TotalBalance"] = Convert.ToDecimal(rowMonthInfoTrans["TotalFee"]) - Convert.ToDecimal(rowMonthInfoTrans["TotalRealFee"]);
-                        ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Add(rowMonthInfoTrans);
+                        myMonthDataSet.T_OutExcelMonth_Info.Rows.Add(rowMonthInfoTrans);
                     }
                     else
                     {
                         // Looks for an existing row of the same customer. The customer code is
                         // pasted into the filter text, so a code containing a single quote would
                         // break the filter expression.
-                        DataRow[] rowMonthInfoT = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select("CustCode = '" + rowBalanceInfo["CustCode"].ToString() + "'");
+                        DataRow[] rowMonthInfoT = myMonthDataSet.T_OutExcelMonth_Info.Select("CustCode = '" + rowBalanceInfo["CustCode"].ToString() + "'");
                         // When the customer already has a row, this month's amounts are added onto
                         // it. Only the first matching row, rowMonthInfoT[0], is updated.
                         if (rowMonthInfoT.Length > 0)
@@ -1066,7 +1066,7 @@ namespace DAL
                             // No row exists yet for this customer, so a new one is started. Only
                             // the current month's columns are filled here, and the other months
                             // keep their defaults.
-                            DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
+                            DataRow rowMonthInfoTrans = myMonthDataSet.T_OutExcelMonth_Info.NewRow();
                             rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
                             rowMonthInfoTrans["CustName"] = rowBalanceInfo["CustName"];
                             // RowID is taken from the first payable row of the customer. It is
@@ -1611,7 +1611,7 @@ namespace DAL
 
 
                             rowMonthInfoTrans["TotalBalance"] = Convert.ToDecimal(rowMonthInfoTrans["TotalFee"]) - Convert.ToDecimal(rowMonthInfoTrans["TotalRealFee"]);
-                            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Add(rowMonthInfoTrans);
+                            myMonthDataSet.T_OutExcelMonth_Info.Rows.Add(rowMonthInfoTrans);
                         }
                     }
 
@@ -1620,12 +1620,12 @@ namespace DAL
 
 
             }
-            ((DataTable)myMonthDataSet.T_OutExcelMonth_ExchangeRate).Rows.Add(rowMonthInfo);
+            myMonthDataSet.T_OutExcelMonth_ExchangeRate.Rows.Add(rowMonthInfo);
             // Removes the rate rows from dsAnn so that only the typed tables are merged into it
             // below.
             dsAnn.Clear();
             //将数据进行去重
-            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).AcceptChanges();
+            myMonthDataSet.T_OutExcelMonth_Info.AcceptChanges();
             // Customers already merged. A row whose customer appears in this list is one of the
             // extra rows to be removed, and it is skipped.
             List<string> lstCust = new List<string>();
@@ -1635,7 +1635,7 @@ namespace DAL
             string sumIDS = "-1";
             // The first row met for each customer is the one kept. It receives the sums of all
             // rows of that customer.
-            foreach (DataRow rowCust in ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows)
+            foreach (DataRow rowCust in myMonthDataSet.T_OutExcelMonth_Info.Rows)
             {
                 if (lstCust.IndexOf(rowCust["CustCode"].ToString()) != -1)
                 {
@@ -1647,64 +1647,64 @@ namespace DAL
                 string custCode = "CustCode = '" + rowCust["CustCode"].ToString() + "'";
                 // Compute adds up the column over every row of this customer, the kept row
                 // included. A customer with a single row keeps the same values.
-                rowCust["January_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_Fee)", custCode);
-                rowCust["February_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_Fee)", custCode);
-                rowCust["March_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_Fee)", custCode);
-                rowCust["April_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_Fee)", custCode);
-                rowCust["May_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_Fee)", custCode);
-                rowCust["June_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_Fee)", custCode);
-                rowCust["July_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_Fee)", custCode);
-                rowCust["August_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_Fee)", custCode);
-                rowCust["September_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_Fee)", custCode);
-                rowCust["October_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_Fee)", custCode);
-                rowCust["November_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_Fee)", custCode);
-                rowCust["December_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_Fee)", custCode);
+                rowCust["January_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_Fee)", custCode);
+                rowCust["February_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_Fee)", custCode);
+                rowCust["March_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_Fee)", custCode);
+                rowCust["April_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_Fee)", custCode);
+                rowCust["May_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_Fee)", custCode);
+                rowCust["June_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_Fee)", custCode);
+                rowCust["July_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_Fee)", custCode);
+                rowCust["August_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_Fee)", custCode);
+                rowCust["September_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_Fee)", custCode);
+                rowCust["October_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_Fee)", custCode);
+                rowCust["November_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_Fee)", custCode);
+                rowCust["December_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_Fee)", custCode);
 
-                rowCust["January_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_RealFee)", custCode);
-                rowCust["February_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_RealFee)", custCode);
-                rowCust["March_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_RealFee)", custCode);
-                rowCust["April_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_RealFee)", custCode);
-                rowCust["May_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_RealFee)", custCode);
-                rowCust["June_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_RealFee)", custCode);
-                rowCust["July_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_RealFee)", custCode);
-                rowCust["August_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_RealFee)", custCode);
-                rowCust["September_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_RealFee)", custCode);
-                rowCust["October_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_RealFee)", custCode);
-                rowCust["November_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_RealFee)", custCode);
-                rowCust["December_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_RealFee)", custCode);
+                rowCust["January_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_RealFee)", custCode);
+                rowCust["February_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_RealFee)", custCode);
+                rowCust["March_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_RealFee)", custCode);
+                rowCust["April_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_RealFee)", custCode);
+                rowCust["May_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_RealFee)", custCode);
+                rowCust["June_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_RealFee)", custCode);
+                rowCust["July_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_RealFee)", custCode);
+                rowCust["August_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_RealFee)", custCode);
+                rowCust["September_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_RealFee)", custCode);
+                rowCust["October_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_RealFee)", custCode);
+                rowCust["November_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_RealFee)", custCode);
+                rowCust["December_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_RealFee)", custCode);
 
-                rowCust["January_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_Balance)", custCode);
-                rowCust["February_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_Balance)", custCode);
-                rowCust["March_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_Balance)", custCode);
-                rowCust["April_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_Balance)", custCode);
-                rowCust["May_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_Balance)", custCode);
-                rowCust["June_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_Balance)", custCode);
-                rowCust["July_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_Balance)", custCode);
-                rowCust["August_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_Balance)", custCode);
-                rowCust["September_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_Balance)", custCode);
-                rowCust["October_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_Balance)", custCode);
-                rowCust["November_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_Balance)", custCode);
-                rowCust["December_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_Balance)", custCode);
+                rowCust["January_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_Balance)", custCode);
+                rowCust["February_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_Balance)", custCode);
+                rowCust["March_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_Balance)", custCode);
+                rowCust["April_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_Balance)", custCode);
+                rowCust["May_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_Balance)", custCode);
+                rowCust["June_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_Balance)", custCode);
+                rowCust["July_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_Balance)", custCode);
+                rowCust["August_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_Balance)", custCode);
+                rowCust["September_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_Balance)", custCode);
+                rowCust["October_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_Balance)", custCode);
+                rowCust["November_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_Balance)", custCode);
+                rowCust["December_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_Balance)", custCode);
 
                 // Totals are summed the same way as the months, so the kept row holds the
                 // customer's figures for the whole year.
-                rowCust["TotalFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalFee)", custCode);
-                rowCust["TotalRealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalRealFee)", custCode);
-                rowCust["TotalBalance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalBalance)", custCode);
+                rowCust["TotalFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalFee)", custCode);
+                rowCust["TotalRealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalRealFee)", custCode);
+                rowCust["TotalBalance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalBalance)", custCode);
 
                 // Collects the other rows of this customer by RowID. This relies on RowID being
                 // different for every row of the table.
-                DataRow[] rowOldCust = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select(custCode + " and RowID <> " + rowCust["RowID"].ToString().Trim());
+                DataRow[] rowOldCust = myMonthDataSet.T_OutExcelMonth_Info.Select(custCode + " and RowID <> " + rowCust["RowID"].ToString().Trim());
                 foreach (DataRow rowT in rowOldCust)
                     sumIDS = sumIDS + "," + rowT["RowID"].ToString();
 
             }
             // All extra rows of every customer are selected in one filter and deleted, leaving one
             // row per customer.
-            DataRow[] rows = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select("RowID in (" + sumIDS + ")");
+            DataRow[] rows = myMonthDataSet.T_OutExcelMonth_Info.Select("RowID in (" + sumIDS + ")");
             foreach (DataRow rowT in rows)
                 rowT.Delete();
-            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).AcceptChanges();
+            myMonthDataSet.T_OutExcelMonth_Info.AcceptChanges();
 
 
             // The merge copies both typed tables, including the single rate row, into the data set
@@ -1746,9 +1746,9 @@ namespace DAL
                 {
                     // Runs only for the first payable row of January, when the table is still
                     // empty. The amounts go into the January columns.
-                    if (((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Count < 1 && iMonth == 1)
+                    if (myMonthDataSet.T_OutExcelMonth_Info.Rows.Count < 1 && iMonth == 1)
                     {
-                        DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
+                        DataRow rowMonthInfoTrans = myMonthDataSet.T_OutExcelMonth_Info.NewRow();
                         rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
                         rowMonthInfoTrans["CustName"] = rowBalanceInfo["CustName"];
                         rowMonthInfoTrans["RowID"] = rowBalanceInfo["RowID"];
@@ -1795,13 +1795,13 @@ namespace DAL
                                                           Convert.ToDecimal(rowMonthInfoTrans["December_RealFee"]);
 
                         rowMonthInfoTrans["TotalBalance"] = Convert.ToDecimal(rowMonthInfoTrans["TotalFee"]) - Convert.ToDecimal(rowMonthInfoTrans["TotalRealFee"]);
-                        ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Add(rowMonthInfoTrans);
+                        myMonthDataSet.T_OutExcelMonth_Info.Rows.Add(rowMonthInfoTrans);
                     }
                     else
                     {
                         // Finds this customer's existing row by code. The code is pasted into the
                         // filter text.
-                        DataRow[] rowMonthInfoT = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select("CustCode = '" + rowBalanceInfo["CustCode"].ToString() + "'");
+                        DataRow[] rowMonthInfoT = myMonthDataSet.T_OutExcelMonth_Info.Select("CustCode = '" + rowBalanceInfo["CustCode"].ToString() + "'");
                         if (rowMonthInfoT.Length > 0)
                         {
                             // Adds this row's amounts onto the customer's row, in the columns of
@@ -2041,7 +2041,7 @@ namespace DAL
                         {
 
                             // A new customer row. Only the current month is assigned here.
-                            DataRow rowMonthInfoTrans = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).NewRow();
+                            DataRow rowMonthInfoTrans = myMonthDataSet.T_OutExcelMonth_Info.NewRow();
                             rowMonthInfoTrans["CustCode"] = rowBalanceInfo["CustCode"];
                             rowMonthInfoTrans["CustName"] = rowBalanceInfo["CustName"];
                             rowMonthInfoTrans["RowID"] = rowBalanceInfo["RowID"];
@@ -2235,7 +2235,7 @@ namespace DAL
 
 
                             rowMonthInfoTrans["TotalBalance"] = Convert.ToDecimal(rowMonthInfoTrans["TotalFee"]) - Convert.ToDecimal(rowMonthInfoTrans["TotalRealFee"]);
-                            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows.Add(rowMonthInfoTrans);
+                            myMonthDataSet.T_OutExcelMonth_Info.Rows.Add(rowMonthInfoTrans);
                         }
                     }
 
@@ -2246,13 +2246,13 @@ namespace DAL
             // merge.
             dsAnn.Clear();
             //将数据进行去重
-            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).AcceptChanges();
+            myMonthDataSet.T_OutExcelMonth_Info.AcceptChanges();
             List<string> lstCust = new List<string>();
             // Seeded with -1 so the IN list below is never empty.
             string sumIDS = "-1";
             // Keeps the first row per customer and gives it the sums of all that customer's rows.
             // The others are collected for deletion.
-            foreach (DataRow rowCust in ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Rows)
+            foreach (DataRow rowCust in myMonthDataSet.T_OutExcelMonth_Info.Rows)
             {
                 if (lstCust.IndexOf(rowCust["CustCode"].ToString()) != -1)
                 {
@@ -2261,62 +2261,62 @@ namespace DAL
                 lstCust.Add(rowCust["CustCode"].ToString());
                 string custCode = "CustCode = '" + rowCust["CustCode"].ToString() + "'";
                 // Compute sums the month over every row of this customer, the kept row included.
-                rowCust["January_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_Fee)", custCode);
-                rowCust["February_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_Fee)", custCode);
-                rowCust["March_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_Fee)", custCode);
-                rowCust["April_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_Fee)", custCode);
-                rowCust["May_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_Fee)", custCode);
-                rowCust["June_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_Fee)", custCode);
-                rowCust["July_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_Fee)", custCode);
-                rowCust["August_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_Fee)", custCode);
-                rowCust["September_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_Fee)", custCode);
-                rowCust["October_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_Fee)", custCode);
-                rowCust["November_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_Fee)", custCode);
-                rowCust["December_Fee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_Fee)", custCode);
+                rowCust["January_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_Fee)", custCode);
+                rowCust["February_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_Fee)", custCode);
+                rowCust["March_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_Fee)", custCode);
+                rowCust["April_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_Fee)", custCode);
+                rowCust["May_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_Fee)", custCode);
+                rowCust["June_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_Fee)", custCode);
+                rowCust["July_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_Fee)", custCode);
+                rowCust["August_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_Fee)", custCode);
+                rowCust["September_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_Fee)", custCode);
+                rowCust["October_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_Fee)", custCode);
+                rowCust["November_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_Fee)", custCode);
+                rowCust["December_Fee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_Fee)", custCode);
 
-                rowCust["January_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_RealFee)", custCode);
-                rowCust["February_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_RealFee)", custCode);
-                rowCust["March_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_RealFee)", custCode);
-                rowCust["April_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_RealFee)", custCode);
-                rowCust["May_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_RealFee)", custCode);
-                rowCust["June_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_RealFee)", custCode);
-                rowCust["July_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_RealFee)", custCode);
-                rowCust["August_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_RealFee)", custCode);
-                rowCust["September_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_RealFee)", custCode);
-                rowCust["October_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_RealFee)", custCode);
-                rowCust["November_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_RealFee)", custCode);
-                rowCust["December_RealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_RealFee)", custCode);
+                rowCust["January_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_RealFee)", custCode);
+                rowCust["February_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_RealFee)", custCode);
+                rowCust["March_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_RealFee)", custCode);
+                rowCust["April_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_RealFee)", custCode);
+                rowCust["May_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_RealFee)", custCode);
+                rowCust["June_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_RealFee)", custCode);
+                rowCust["July_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_RealFee)", custCode);
+                rowCust["August_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_RealFee)", custCode);
+                rowCust["September_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_RealFee)", custCode);
+                rowCust["October_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_RealFee)", custCode);
+                rowCust["November_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_RealFee)", custCode);
+                rowCust["December_RealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_RealFee)", custCode);
 
-                rowCust["January_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(January_Balance)", custCode);
-                rowCust["February_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(February_Balance)", custCode);
-                rowCust["March_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(March_Balance)", custCode);
-                rowCust["April_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(April_Balance)", custCode);
-                rowCust["May_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(May_Balance)", custCode);
-                rowCust["June_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(June_Balance)", custCode);
-                rowCust["July_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(July_Balance)", custCode);
-                rowCust["August_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(August_Balance)", custCode);
-                rowCust["September_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(September_Balance)", custCode);
-                rowCust["October_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(October_Balance)", custCode);
-                rowCust["November_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(November_Balance)", custCode);
-                rowCust["December_Balance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(December_Balance)", custCode);
+                rowCust["January_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(January_Balance)", custCode);
+                rowCust["February_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(February_Balance)", custCode);
+                rowCust["March_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(March_Balance)", custCode);
+                rowCust["April_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(April_Balance)", custCode);
+                rowCust["May_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(May_Balance)", custCode);
+                rowCust["June_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(June_Balance)", custCode);
+                rowCust["July_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(July_Balance)", custCode);
+                rowCust["August_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(August_Balance)", custCode);
+                rowCust["September_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(September_Balance)", custCode);
+                rowCust["October_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(October_Balance)", custCode);
+                rowCust["November_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(November_Balance)", custCode);
+                rowCust["December_Balance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(December_Balance)", custCode);
 
                 // Year totals are summed across the customer's rows, the same way as the months.
-                rowCust["TotalFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalFee)", custCode);
-                rowCust["TotalRealFee"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalRealFee)", custCode);
-                rowCust["TotalBalance"] = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Compute("sum(TotalBalance)", custCode);
+                rowCust["TotalFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalFee)", custCode);
+                rowCust["TotalRealFee"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalRealFee)", custCode);
+                rowCust["TotalBalance"] = myMonthDataSet.T_OutExcelMonth_Info.Compute("sum(TotalBalance)", custCode);
 
                 // The other rows of the customer are found by RowID, which must be different for
                 // every row.
-                DataRow[] rowOldCust = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select(custCode + " and RowID <> " + rowCust["RowID"].ToString().Trim());
+                DataRow[] rowOldCust = myMonthDataSet.T_OutExcelMonth_Info.Select(custCode + " and RowID <> " + rowCust["RowID"].ToString().Trim());
                 foreach (DataRow rowT in rowOldCust)
                     sumIDS = sumIDS + "," + rowT["RowID"].ToString();
 
             }
             // Deletes all collected extra rows at once, leaving one row per customer.
-            DataRow[] rows = ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).Select("RowID in (" + sumIDS + ")");
+            DataRow[] rows = myMonthDataSet.T_OutExcelMonth_Info.Select("RowID in (" + sumIDS + ")");
             foreach (DataRow rowT in rows)
                 rowT.Delete();
-            ((DataTable)myMonthDataSet.T_OutExcelMonth_Info).AcceptChanges();
+            myMonthDataSet.T_OutExcelMonth_Info.AcceptChanges();
 
 
             // Copies both typed tables into the returned data set. The rate table here has no

@@ -330,9 +330,9 @@ namespace DAL
                 cmd.CommandText = "P_attemperDeal_Check";
                 cmd.CommandType = CommandType.StoredProcedure;
                 SqlParameter[] cmdParms = new SqlParameter[3];
-                cmdParms[0] = new SqlParameter("@ID", (object)ID);
-                cmdParms[1] = new SqlParameter("@IsAuditing", (object)IsAuditing);
-                cmdParms[2] = new SqlParameter("@Auditor", (object)Auditor);
+                cmdParms[0] = new SqlParameter("@ID", ID);
+                cmdParms[1] = new SqlParameter("@IsAuditing", IsAuditing);
+                cmdParms[2] = new SqlParameter("@Auditor", Auditor);
                 cmd.Parameters.AddRange(cmdParms);
                 int i = cmd.ExecuteNonQuery();
                 if (i > 0)
@@ -625,26 +625,26 @@ WHERE   ( OperationType <> '普货业务' ) {1} ", parameter.ExtendedProperties[
         {
             DataSetBalanceToExcel dataSet = new DataSetBalanceToExcel();
             string strID = "";
-            if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("ShipperCode"))
+            if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("ShipperCode"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("ShipperCode");
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("ShipperCode");
             }
-            if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("ConsigneeCode"))
+            if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("ConsigneeCode"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("ConsigneeCode");
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("ConsigneeCode");
             }
-            if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("IsCreateShortTranAccount"))
+            if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("IsCreateShortTranAccount"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("IsCreateShortTranAccount");
-            }if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("AttemperVehicleCode"))
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("IsCreateShortTranAccount");
+            }if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("AttemperVehicleCode"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("AttemperVehicleCode");
-            }if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("ComputeVehicleDate"))
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("AttemperVehicleCode");
+            }if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("ComputeVehicleDate"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("ComputeVehicleDate");
-            }if (!((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Contains("IsCreateShortTranAccountRemark"))
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("ComputeVehicleDate");
+            }if (!dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Contains("IsCreateShortTranAccountRemark"))
             {
-                ((DataTable)dataSet.V_Balance_ToExcel_OperationCost_Scatter_short).Columns.Add("IsCreateShortTranAccountRemark");
+                dataSet.V_Balance_ToExcel_OperationCost_Scatter_short.Columns.Add("IsCreateShortTranAccountRemark");
             }
             try
             {

@@ -646,7 +646,7 @@ namespace DAL
                     {
                         int iFrom = 1;
                         int iTo = 100000000;
-                        iFrom = (parameter.IntPageIndex - 1) * (int)parameter.IntPageSize + 1;
+                        iFrom = (parameter.IntPageIndex - 1) * parameter.IntPageSize + 1;
                         iTo = iFrom + parameter.IntPageSize-1;
                         if (iFrom > selectRowCount)
                         {
