@@ -568,8 +568,8 @@ namespace DAL
                             {
                                 tableName = parameter.StrTableName;
                             }
-                            DataTable tableXx = new DataTable(tableName);
-                            ds.Tables.Add(tableXx);
+                            DataTable emptyTable = new DataTable(tableName);
+                            ds.Tables.Add(emptyTable);
                             ds.AcceptChanges();
                         }
                     }
@@ -674,8 +674,8 @@ namespace DAL
                         {
                             tableName = parameter.StrTableName;
                         }
-                        DataTable tableXx = new DataTable(tableName);
-                        ds.Tables.Add(tableXx);
+                        DataTable emptyTable = new DataTable(tableName);
+                        ds.Tables.Add(emptyTable);
                         ds.AcceptChanges();
                     }
                 }
