@@ -199,7 +199,7 @@ namespace DAL
                     switch (dr.RowState)
                     {
                         case DataRowState.Added:
-                            if (AccountCheckingOrderMain.AddCheckingOrderMain(ds.T_Balance_AccountCheckingOrder_Main).Length < 1)
+                            if (AccountCheckingOrderMain.AddCheckingOrderMain(ds.T_Balance_AccountCheckingOrder_Main).Length == 0)
                             {
                                 throw new Exception("EX0_HT0021:更新操作失败！");
                             }
