@@ -20,7 +20,7 @@ namespace DAL
             {
                 strSql += param.StrSqlSelectCondition;
             }
-            strSql += " Order by CustRegionalCode,OperationArea ";
+            strSql += " Order by OperationArea,CustRegionalCode ";
             sqlCom.CommandText = strSql;
             sqlCom.CommandType = CommandType.Text;
             DS.Merge(ExecuteDataSet(strSql, "T_Balance_ReceivableInfoFollow"));

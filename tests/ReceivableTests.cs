@@ -138,18 +138,20 @@ namespace DAL.Tests
             Assert.Equal(new[] { "文员乙", "业务甲" }, men.AsEnumerable().Select(r => r.Field<string>("Business_Name")));
         }
 
-        // J37: RMB and USD rows of two customers in two areas merged per customer into business-type columns, area subtotals, total
+        // J37: RMB and USD rows of three customers in two areas merged per customer into business-type columns, area subtotals, total;
+        // an area with customers of two regions gets one subtotal
         [Fact]
         public void FollowUpExportConvertsMergesAndTotals()
         {
             Rate("美元", 6.5m, "2041-06");
-            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, CustRegionalCode) values (@p0, @p0, @p1), (@p2, @p2, @p3)", "RV37A", "R1", "RV37B", "R2");
+            fx.Execute("insert into T_custExisting (Cust_Code, Cust_Name, CustRegionalCode) values (@p0, @p0, @p1), (@p2, @p2, @p3), (@p4, @p4, @p5)", "RV37A", "R1", "RV37B", "R2", "RV37C", "R3");
             Follow("RV37A", "深圳", "海运业务", "RMB", 100m, "2041-06");
             Follow("RV37A", "深圳", "空运业务", "USD", 10m, "2041-06");
             Follow("RV37A", "深圳", "海运业务", "RMB", 50m, "2041-06");
             Follow("RV37A", "深圳", "往来业务", "RMB", 999m, "2041-06");
             Follow("RV37B", "香港", "中港整车", "HKD", 200m, "2041-06");
             Follow("RV37B", "香港", "快递业务", "USD", 2m, "2041-06");
+            Follow("RV37C", "深圳", "海运业务", "RMB", 10m, "2041-06");
 
             SelectPaginationParameter p = new SelectPaginationParameter();
             p.StrSqlSelectCondition = " AND TheirRange >= '2041-06-01' AND TheirRange < '2041-07-01' AND Cust_Code LIKE 'RV37%'";
@@ -158,17 +160,17 @@ namespace DAL.Tests
 
             Assert.Equal(65m, ds.Tables["T_Balance_ReceivableInfoFollow"].Select("OperationType = '空运业务'")[0]["AmountReceivable"]);
             DataRow[] rows = ds.Tables["T_OutExcel"].Select();
-            Assert.Equal(new[] { "RV37A", "小计：", "RV37B", "小计：", "总计：" }, rows.Select(r => r["CustName"].ToString()));
+            Assert.Equal(new[] { "RV37A", "RV37C", "小计：", "RV37B", "小计：", "总计：" }, rows.Select(r => r["CustName"].ToString()));
             Assert.Equal(150m, rows[0]["HY_Operate"]);
             Assert.Equal(65m, rows[0]["KY_Operate"]);
             Assert.Equal(215m, rows[0]["Total"]);
-            Assert.Equal(215m, rows[1]["Total"]);
-            Assert.Equal("深圳", rows[1]["OperationArea"]);
-            Assert.Equal(200m, rows[2]["ZG_Operate"]);   // no HKD rate for the month: left unconverted
-            Assert.Equal(13m, rows[2]["Other_Operate"]);
-            Assert.Equal(213m, rows[3]["Total"]);
-            Assert.Equal(428m, Convert.ToDecimal(rows[4]["Total"]));
-            Assert.Equal(150m, Convert.ToDecimal(rows[4]["HY_Operate"]));
+            Assert.Equal(225m, rows[2]["Total"]);
+            Assert.Equal("深圳", rows[2]["OperationArea"]);
+            Assert.Equal(200m, rows[3]["ZG_Operate"]);   // no HKD rate for the month: left unconverted
+            Assert.Equal(13m, rows[3]["Other_Operate"]);
+            Assert.Equal(213m, rows[4]["Total"]);
+            Assert.Equal(438m, Convert.ToDecimal(rows[5]["Total"]));
+            Assert.Equal(160m, Convert.ToDecimal(rows[5]["HY_Operate"]));
             Assert.NotNull(ds.Tables["T_Balance_ReceivableInfoFollow_OutExcelCompare"]);
         }
 
