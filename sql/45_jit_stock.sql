@@ -119,12 +119,13 @@ BEGIN
 END
 GO
 
--- 删除只收到 @Date（DALJit*Details 只传日期）
+-- 删除按明细行的键：单号与日期
 CREATE PROCEDURE P_JitBillDetails_Delete
-    @Date datetime
+    @Date datetime,
+    @BillNo varchar(20)
 AS
 BEGIN
-    DELETE FROM T_JitBillDetails WHERE [Date] = @Date
+    DELETE FROM T_JitBillDetails WHERE BillNo = @BillNo AND [Date] = @Date
 END
 GO
 
@@ -246,12 +247,13 @@ BEGIN
 END
 GO
 
--- 删除只收到 @Date（DALJit*Details 只传日期）
+-- 删除按明细行的键：单号与日期
 CREATE PROCEDURE P_JitTransBillDetails_Delete
-    @Date datetime
+    @Date datetime,
+    @BillNo varchar(20)
 AS
 BEGIN
-    DELETE FROM T_JitTransBillDetails WHERE [Date] = @Date
+    DELETE FROM T_JitTransBillDetails WHERE BillNo = @BillNo AND [Date] = @Date
 END
 GO
 

@@ -71,8 +71,7 @@ namespace DAL
             dbParams["@TheirRange"].SourceColumn = "TheirRange";
         }
         /// <summary>
-        /// Delete sends Date alone, with no BillNo, so the procedure gets nothing but the date to
-        /// find the row.
+        /// Delete sends Date and BillNo, the row's key, so only that bill's day is removed.
         /// </summary>
         private void AddParameter_Delete(SqlCommand command)
         {
@@ -81,6 +80,8 @@ namespace DAL
             SqlParameterCollection dbParams = command.Parameters;
             dbParams.Add(new SqlParameter("@Date", DbType.DateTime));
             dbParams["@Date"].SourceColumn = "Date";
+            dbParams.Add(new SqlParameter("@BillNo", DbType.AnsiString));
+            dbParams["@BillNo"].SourceColumn = "BillNo";
         }
         /// <summary>
         /// Update sends the full row with Date first, the same set as insert.

@@ -71,7 +71,7 @@ namespace DAL
             dbParams["@TheirRange"].SourceColumn = "TheirRange";
         }
         /// <summary>
-        /// Delete sends only Date and no BillNo, so the date alone is what the procedure receives.
+        /// Delete sends Date and BillNo, the row's key, so only that bill's day is removed.
         /// </summary>
         private void AddParameter_Delete(SqlCommand command)
         {
@@ -80,6 +80,8 @@ namespace DAL
             SqlParameterCollection dbParams = command.Parameters;
             dbParams.Add(new SqlParameter("@Date", DbType.DateTime));
             dbParams["@Date"].SourceColumn = "Date";
+            dbParams.Add(new SqlParameter("@BillNo", DbType.AnsiString));
+            dbParams["@BillNo"].SourceColumn = "BillNo";
         }
         /// <summary>
         /// Update sends every column, Date first, matching the insert set.

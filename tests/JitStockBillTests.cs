@@ -52,7 +52,8 @@ namespace DAL.Tests
             return ds;
         }
 
-        // J24: BillNo and the header's TheirRange reach every day; then the direct saves edit the header, edit a day, delete a day.
+        // J24: BillNo and the header's TheirRange reach every day; then the direct saves edit the header, edit a day, delete a day
+        // (another bill's row for that day stays).
         [Theory]
         [InlineData(false, 2011)]
         [InlineData(true, 2012)]
@@ -71,6 +72,7 @@ namespace DAL.Tests
             Assert.Equal(new DateTime(year, 6, 3), back.Rows[2]["Date"]);
             Assert.Equal(40m, back.Rows[2]["BalanceMoney"]);
 
+            string otherNo = trans ? new BLLJitBill().UpdateJitTransBill(JitSet(trans, year, 3)) : new BLLJitBill().UpdateJitBill(JitSet(trans, year, 3));
             ds.Tables[mainTable].Rows[0]["IsAuditing"] = "Y";
             ds.Tables[mainTable].Rows[0]["Auditor"] = "aud";
             DataTable det = ds.Tables[detTable];
@@ -83,6 +85,7 @@ namespace DAL.Tests
             back = fx.Query("SELECT InPlate FROM " + detTable + " WHERE BillNo = @p0 ORDER BY [Date]", billNo);
             Assert.Equal(2, back.Rows.Count);
             Assert.Equal(9, back.Rows[0]["InPlate"]);
+            Assert.Single(fx.Query("SELECT [Date] FROM " + detTable + " WHERE BillNo = @p0", otherNo).Rows);
         }
 
         // J24: a day saved twice breaks the detail insert inside the shared transaction, and the header goes with it.
