@@ -872,11 +872,12 @@ BEGIN
 END
 GO
 
--- 删除只收到 @BillCode（DALStockBillDetails 只传结算单号）：删去该单的明细
+-- 删除与更新一样，以结算单号与订单号找到明细行
 CREATE PROCEDURE P_StockBillDetails_Delete
-    @BillCode varchar(50)
+    @BillCode varchar(50),
+    @OrderCode varchar(20)
 AS
 BEGIN
-    DELETE FROM T_StockBillDetails WHERE BillCode = @BillCode
+    DELETE FROM T_StockBillDetails WHERE BillCode = @BillCode AND OrderCode = @OrderCode
 END
 GO

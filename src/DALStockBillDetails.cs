@@ -131,10 +131,12 @@ namespace DAL
 		private void AddParameter_Delete(SqlCommand sqlCommandDelete)
 		{
 			#region 添加參數
-			// A delete is identified by BillCode alone. No other column is sent.
+			// A delete is identified by BillCode and OrderCode, as the update is.
 			SqlParameterCollection sqlComandDel = sqlCommandDelete.Parameters;
 			sqlComandDel.Add(new SqlParameter("@BillCode", System.Data.DbType.AnsiString));	
 			sqlComandDel["@BillCode"].SourceColumn = "BillCode";	
+			sqlComandDel.Add(new SqlParameter("@OrderCode", System.Data.DbType.AnsiString));
+			sqlComandDel["@OrderCode"].SourceColumn = "OrderCode";
 		
 			#endregion 添加參數結束
 		}

@@ -162,7 +162,7 @@ namespace DAL.Tests
             Assert.Equal("保存失败，未取得对帐单号。", e.Message);
         }
 
-        // J26: the stock bill's code reaches both details; then a detail edit, a header edit, and a detail delete (keyed by BillCode alone).
+        // J26: the stock bill's code reaches both details; then a detail edit, a header edit, and a detail delete that leaves the other detail.
         [Fact]
         public void StockBillWithTwoDetails()
         {
@@ -198,7 +198,8 @@ namespace DAL.Tests
 
             ds.T_StockBillDetails.Rows[0].Delete();
             Assert.True(new DALStockBillDetails().UpdateUpdateStockBillDetail(ds.T_StockBillDetails));
-            Assert.Equal(0, fx.Query("SELECT RowID FROM T_StockBillDetails WHERE BillCode = @p0", billCode).Rows.Count);
+            back = fx.Query("SELECT OrderCode FROM T_StockBillDetails WHERE BillCode = @p0", billCode);
+            Assert.Equal("J26O2", ((DataRow)Assert.Single(back.Rows))[0]);
         }
     }
 }
