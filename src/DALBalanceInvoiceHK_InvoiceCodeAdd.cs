@@ -6,6 +6,15 @@ namespace DAL
 {
     public class DALBalanceInvoiceHK_InvoiceCodeAdd: CommonClass
     {
+        public DALBalanceInvoiceHK_InvoiceCodeAdd()
+        {
+        }
+
+        public DALBalanceInvoiceHK_InvoiceCodeAdd(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
 
         public bool UpdateInvoiceCodeAddDetails(DataTable dt)
         {
@@ -161,12 +170,13 @@ namespace DAL
                 sqlTran = sqlConnectionLocal.BeginTransaction();
                 using (sqlTran)
                 {
+                    DALBalanceInvoiceHK_InvoiceCodeAdd dal = new DALBalanceInvoiceHK_InvoiceCodeAdd(false, sqlTran, sqlConnectionLocal);
                     DataRow dr = Dt.Rows[0];
 
                     switch (dr.RowState)
                     {
                         case DataRowState.Added: //新增
-                            UpdateInvoiceCodeAddDetails(Dt);
+                            dal.UpdateInvoiceCodeAddDetails(Dt);
                             DataSetBalanceInvoiceHK dsInvoiceInfo = new DataSetBalanceInvoiceHK();
                             int startCode = Convert.ToInt32(dr["InvoiceStartCode"]);
                             int endCode = Convert.ToInt32(dr["InvoiceEndCode"]);
@@ -179,10 +189,10 @@ namespace DAL
                                 drInvoice["IType"] = dr["IType"];
                                 dsInvoiceInfo.T_Balance_InvoiceInfo.Rows.Add(drInvoice);
                             }
-                            UpdateInvoiceCodeDetails(dsInvoiceInfo.T_Balance_InvoiceInfo);
+                            dal.UpdateInvoiceCodeDetails(dsInvoiceInfo.T_Balance_InvoiceInfo);
                             break;
                         case DataRowState.Deleted:  //删除
-                            UpdateInvoiceCodeAddDetails(Dt);
+                            dal.UpdateInvoiceCodeAddDetails(Dt);
                             break;
                         case DataRowState.Modified: //修改
                             break;

@@ -66,6 +66,12 @@ namespace DAL.Tests
             gone.AcceptChanges();
             gone.Delete();
             Assert.False(dal.UpdateT_Balance_InvoiceCodeArea(dt));
+
+            // numbers past Int32 cannot be made, and the range saved before them is undone
+            DataTable big = RangeTable();
+            Range(big, 3000000001m, 3000000002m, "HK");
+            Assert.False(dal.UpdateT_Balance_InvoiceCodeArea(big));
+            Assert.Equal(0, fx.Query("select RowID from T_Balance_InvoiceCodeArea where InvoiceStartCode = @p0", 3000000001m).Rows.Count);
         }
 
         // J49: a changed range reaches P_Balance_InvoiceCodeArea_Update with its values and RowID
