@@ -191,10 +191,10 @@ namespace DAL
                 trans = conn.BeginTransaction();
                 using (trans)
                 {
-                    DBalanceAccountCheckingOrderMain AccountCheckingOrderMain = new DBalanceAccountCheckingOrderMain();
-                    DBalanceAccountCheckingOrderDetails AccountCheckingOrderDetails = new DBalanceAccountCheckingOrderDetails();
-                    DBalanceAccountCheckingOrderZGDetails AccountCheckingOrderZGDetails = new DBalanceAccountCheckingOrderZGDetails();
-                    DAccountCheckingOrder_DBDetails AccountCheckingOrderDBDetails = new DAccountCheckingOrder_DBDetails();
+                    DBalanceAccountCheckingOrderMain AccountCheckingOrderMain = new DBalanceAccountCheckingOrderMain(false, trans, conn);
+                    DBalanceAccountCheckingOrderDetails AccountCheckingOrderDetails = new DBalanceAccountCheckingOrderDetails(false, trans, conn);
+                    DBalanceAccountCheckingOrderZGDetails AccountCheckingOrderZGDetails = new DBalanceAccountCheckingOrderZGDetails(false, trans, conn);
+                    DAccountCheckingOrder_DBDetails AccountCheckingOrderDBDetails = new DAccountCheckingOrder_DBDetails(false, trans, conn);
                     DataRow dr = ds.T_Balance_AccountCheckingOrder_Main.Rows[0];
                     switch (dr.RowState)
                     {

@@ -6,6 +6,15 @@ namespace DAL
 {
    public class DAccountCheckingOrder_DBDetails : CommonClass
     {
+        public DAccountCheckingOrder_DBDetails()
+        {
+        }
+
+        public DAccountCheckingOrder_DBDetails(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
 
         /// <summary>
         /// Saves the row changes in dt through the three DB detail stored procedures. The result

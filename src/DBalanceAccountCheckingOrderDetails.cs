@@ -22,6 +22,15 @@ namespace DAL
     /// </summary>
     public class DBalanceAccountCheckingOrderDetails : CommonClass
     {
+        public DBalanceAccountCheckingOrderDetails()
+        {
+        }
+
+        public DBalanceAccountCheckingOrderDetails(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         #region  实现基类抽象方法
 
         /// <summary>

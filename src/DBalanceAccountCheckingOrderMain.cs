@@ -5,6 +5,15 @@ namespace DAL
 {
     public class DBalanceAccountCheckingOrderMain : CommonClass
     {
+        public DBalanceAccountCheckingOrderMain()
+        {
+        }
+
+        public DBalanceAccountCheckingOrderMain(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         /// <summary>
         /// 修改单据 增、删、改
         /// </summary>

@@ -6,6 +6,15 @@ namespace DAL
 {
    public class DBalanceAccountCheckingOrderZGDetails : CommonClass
     {
+        public DBalanceAccountCheckingOrderZGDetails()
+        {
+        }
+
+        public DBalanceAccountCheckingOrderZGDetails(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
 
         /// <summary>
         /// Saves the row changes in dt through the three ZG detail stored procedures, one for each

@@ -96,6 +96,14 @@ namespace DAL.Tests
             Assert.Equal(1550.50m, read.Tables[Main].Rows[0]["AccountTotalFee"]);
             Assert.Equal(150m, read.Tables[Details].Rows[0]["Fee_One"]);
 
+            // 明细已被他人删除：主表的修改一并撤回
+            DataSet stale = Read("C13");
+            stale.Tables[Main].Rows[0]["AccountTotalFee"] = 1600m;
+            stale.Tables[Details].Rows[0]["Fee_One"] = 160m;
+            fx.Execute("DELETE FROM T_Balance_AccountCheckingOrder_Details WHERE AccountCode = @p0", code);
+            Assert.NotNull(Save(stale));
+            Assert.Equal(1550.50m, Read("C13").Tables[Main].Rows[0]["AccountTotalFee"]);
+
             read.Tables[Main].Rows[0].Delete();
             Assert.Null(Save(read));
             Assert.Empty(Read("C13").Tables[Main].Rows);
