@@ -352,18 +352,18 @@ WHERE FartherRowID IN({0})", strRowIDs.Replace("'',", "").Replace(",''", ""));
             {
                 using (SqlTransaction tran = startTransaction)
                 {
-                    DAttemperBlanceBill da = new DAttemperBlanceBill();
-                    DAttemperVehicleMain dAttemperVehicleMain = new DAttemperVehicleMain();
-                    DVehicleMgrFeeDetails DVehicleMgrFeeDetails = new DVehicleMgrFeeDetails();
-                    DDriverAnotherCharge DDriverAnotherCharge = new DDriverAnotherCharge();
-                    DVehicleAdditiveCharge DVehicleAdditiveCharge = new DVehicleAdditiveCharge();
+                    DAttemperBlanceBill da = new DAttemperBlanceBill(false, tran, conn);
+                    DAttemperVehicleMain dAttemperVehicleMain = new DAttemperVehicleMain(false, tran, conn);
+                    DVehicleMgrFeeDetails DVehicleMgrFeeDetails = new DVehicleMgrFeeDetails(false, tran, conn);
+                    DDriverAnotherCharge DDriverAnotherCharge = new DDriverAnotherCharge(false, tran, conn);
+                    DVehicleAdditiveCharge DVehicleAdditiveCharge = new DVehicleAdditiveCharge(false, tran, conn);
 
-                    D_T_BalanceCarValueAffirm D_T_BalanceCarValueAffirm = new D_T_BalanceCarValueAffirm();
-                    D_T_BalanceCarValueAffirm_Details D_T_BalanceCarValueAffirm_Details = new D_T_BalanceCarValueAffirm_Details();
-                    D_T_Balance_DeductCalculation D_T_Balance_DeductCalculation = new D_T_Balance_DeductCalculation();
-                    D_T_BalanceReimburseCalculation D_T_BalanceReimburseCalculation = new D_T_BalanceReimburseCalculation();
-                    DMeetClearing_Sum M_Sum = new DMeetClearing_Sum();
-                    DCommission_Sum C_Sum = new DCommission_Sum();
+                    D_T_BalanceCarValueAffirm D_T_BalanceCarValueAffirm = new D_T_BalanceCarValueAffirm(false, tran, conn);
+                    D_T_BalanceCarValueAffirm_Details D_T_BalanceCarValueAffirm_Details = new D_T_BalanceCarValueAffirm_Details(false, tran, conn);
+                    D_T_Balance_DeductCalculation D_T_Balance_DeductCalculation = new D_T_Balance_DeductCalculation(false, tran, conn);
+                    D_T_BalanceReimburseCalculation D_T_BalanceReimburseCalculation = new D_T_BalanceReimburseCalculation(false, tran, conn);
+                    DMeetClearing_Sum M_Sum = new DMeetClearing_Sum(false, tran, conn);
+                    DCommission_Sum C_Sum = new DCommission_Sum(false, tran, conn);
 
                     switch (dsMain.T_AttemBlanceBill.Rows[0].RowState)
                     {

@@ -10,6 +10,15 @@ namespace DAL
     /// </summary>
     public class DAttemperBlanceBill : CommonClass
     {
+        public DAttemperBlanceBill()
+        {
+        }
+
+        public DAttemperBlanceBill(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         /// <summary>
         /// 账单表数据库更新
         /// </summary>

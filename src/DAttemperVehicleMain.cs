@@ -10,6 +10,15 @@ namespace DAL
     /// </summary>
     public class DAttemperVehicleMain : CommonClass
     {
+        public DAttemperVehicleMain()
+        {
+        }
+
+        public DAttemperVehicleMain(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         #region 修改备案 根据调度主单号 获取备案信息 返利信息 更新到对应的调度主单
         /// <summary>
         /// 修改更新 备案 or 返利状态

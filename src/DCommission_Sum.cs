@@ -14,6 +14,11 @@ namespace DAL
         {
         }
 
+        public DCommission_Sum(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         #region 公共方法
         public bool UpdateCommission_Sum(DataTable dt)
         {

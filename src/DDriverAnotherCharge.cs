@@ -9,6 +9,15 @@ namespace DAL
     /// </summary>
     public class DDriverAnotherCharge : CommonClass
     {
+        public DDriverAnotherCharge()
+        {
+        }
+
+        public DDriverAnotherCharge(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         /// <summary>
         /// 修改安排司机的额外费用
         /// </summary>

@@ -15,6 +15,11 @@ namespace DAL
         {
         }
 
+        public DMeetClearing_Sum(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
 
         #region 公共方法
 

@@ -9,6 +9,15 @@ namespace DAL
     /// </summary>
     public class DVehicleAdditiveCharge : CommonClass
     {
+        public DVehicleAdditiveCharge()
+        {
+        }
+
+        public DVehicleAdditiveCharge(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         /// <summary>
         /// 修改安排车辆的额外费用
         /// </summary>

@@ -8,6 +8,15 @@ namespace DAL
     //车辆管理费详情表
     public class DVehicleMgrFeeDetails : CommonClass
     {
+        public DVehicleMgrFeeDetails()
+        {
+        }
+
+        public DVehicleMgrFeeDetails(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         /// <summary>
         /// 车辆管理费详情表数据库更新
         /// </summary>

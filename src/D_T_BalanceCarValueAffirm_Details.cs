@@ -9,6 +9,15 @@ namespace DAL
 	/// </summary>
 	public class D_T_BalanceCarValueAffirm_Details : CommonClass
 	{
+		public D_T_BalanceCarValueAffirm_Details()
+		{
+		}
+
+		public D_T_BalanceCarValueAffirm_Details(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+			: base(IsAutonomy, trans, conn)
+		{
+		}
+
 		
 		/// <summary>
 		/// 修改数据集到数据库

@@ -9,6 +9,15 @@ namespace DAL
 	/// </summary>
 	public class D_T_Balance_DeductCalculation : CommonClass
 	{
+		public D_T_Balance_DeductCalculation()
+		{
+		}
+
+		public D_T_Balance_DeductCalculation(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+			: base(IsAutonomy, trans, conn)
+		{
+		}
+
 	
 		/// <summary>
 		/// 修改数据集到数据库

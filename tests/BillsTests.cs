@@ -296,6 +296,16 @@ namespace DAL.Tests
             Assert.Equal(new object[] { 2100m, "补录费用" }, new[] { saved["Bill_Money"], saved["Bill_Remk"] });
             Assert.Equal(1100m, fx.Query("SELECT MAX(BillCharge) FROM T_attemperVehicleMain WHERE WayB_AccountNo=@p0", code).Rows[0][0]);
 
+            // 派车单已被他人删除：账单的修改一并撤回
+            DataSetAttemperVehicleMain stale = dal.SelectVehicleMgrFeeAndVehicleMain(code);
+            stale.Merge(dal.SelectAttemperBlanceBill(BillCondition(code)));
+            stale.T_AttemBlanceBill.Rows[0]["Bill_Money"] = 2200m;
+            foreach (DataRow d in stale.T_attemperVehicleMain.Rows)
+                d["BillCharge"] = 1150m;
+            fx.Execute("DELETE FROM T_attemperVehicleMain WHERE AttemperVehicleCode=@p0", "T7-D2");
+            Assert.Same(stale, dal.UpdateAttemperBalanceBill(stale));
+            Assert.Equal(2100m, dal.SelectAttemperBlanceBill(BillCondition(code)).T_AttemBlanceBill.Rows[0]["Bill_Money"]);
+
             // 删除：账单删除，派车单与管理费明细解除
             DataSetAttemperVehicleMain del = dal.SelectVehicleMgrFeeAndVehicleMain(code);
             del.Merge(dal.SelectAttemperBlanceBill(BillCondition(code)));
