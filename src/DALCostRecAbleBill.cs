@@ -10,6 +10,11 @@ namespace DAL
 
         }
 
+        public DALCostRecAbleBill(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         public string insertCostRecAbleBill(DataSet crab)
         {
             //获得对帐单的主单号码
@@ -28,7 +33,7 @@ namespace DAL
                 using (sqlTran)
                 {
                     //插入收费对帐单主记录
-                    TruckBalanceOperationRowID = UpdateCostRecAbleBill_GetBillNo(crab.Tables["T_CostRecAbleBill"]);
+                    TruckBalanceOperationRowID = new DALCostRecAbleBill(false, sqlTran, sqlConnectionLocal).UpdateCostRecAbleBill_GetBillNo(crab.Tables["T_CostRecAbleBill"]);
 
                     //处理空字符的情况
                     if (TruckBalanceOperationRowID == "") throw new Exception("保存失败，未取得对帐单号。");
@@ -41,7 +46,7 @@ namespace DAL
                         dr.SetAdded();
                     }
                     //插入收费对帐单详细记录
-                    bool flag = (new DALCostRecAbleBillDetail()).UpdateCostRecAbleBillDetail_ADD(crab.Tables["V_ReceivableTransportInformation"]);
+                    bool flag = (new DALCostRecAbleBillDetail(false, sqlTran, sqlConnectionLocal)).UpdateCostRecAbleBillDetail_ADD(crab.Tables["V_ReceivableTransportInformation"]);
 
                     sqlTran.Commit();
 

@@ -11,6 +11,15 @@ namespace DAL
     /// </summary>
     public class DALCostRecAbleBillDetail:CommonClass
     {
+        public DALCostRecAbleBillDetail()
+        {
+        }
+
+        public DALCostRecAbleBillDetail(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         #region 插入的方法
 
         #region 调度详情中的提货子单详情的添加

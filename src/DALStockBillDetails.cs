@@ -8,6 +8,15 @@ namespace DAL
 	/// </summary>
 	public class DALStockBillDetails:CommonClass
 	{
+		public DALStockBillDetails()
+		{
+		}
+
+		public DALStockBillDetails(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+			: base(IsAutonomy, trans, conn)
+		{
+		}
+
 
 		/// <summary>
 		/// 實現基類中的虛方法

@@ -5,6 +5,15 @@ namespace DAL
 {
     public class DALStockBillMain : CommonClass
     {
+        public DALStockBillMain()
+        {
+        }
+
+        public DALStockBillMain(bool IsAutonomy, SqlTransaction trans, SqlConnection conn)
+            : base(IsAutonomy, trans, conn)
+        {
+        }
+
         public override void AddCommandParam(SqlCommand objSqlCommand, SqlCommandOptEnum optType)
         {
             switch (optType)
@@ -182,7 +191,7 @@ namespace DAL
 
                 using (sqlTran)
                 {
-                    strBalanceBillCode = this.UpdateStockBillMainBillCode(dsStockBill.T_StockBillMain);
+                    strBalanceBillCode = new DALStockBillMain(false, sqlTran, sqlConn).UpdateStockBillMainBillCode(dsStockBill.T_StockBillMain);
                     if (string.IsNullOrEmpty(strBalanceBillCode))
                     {
                         sqlTran.Rollback();
@@ -193,7 +202,7 @@ namespace DAL
                     {
                         dr["BillCode"] = strBalanceBillCode;
                     }
-                    DALStockBillDetails dal = new DALStockBillDetails();
+                    DALStockBillDetails dal = new DALStockBillDetails(false, sqlTran, sqlConn);
                     if (!dal.UpdateUpdateStockBillDetail(dsStockBill.T_StockBillDetails))
                     {
                         sqlTran.Rollback();

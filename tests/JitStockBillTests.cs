@@ -162,6 +162,24 @@ namespace DAL.Tests
             Assert.Equal("保存失败，未取得对帐单号。", e.Message);
         }
 
+        // J25: a line removed from the list stops the save, and the numbered header goes with it.
+        [Fact]
+        public void CostStatementWithARemovedLineLeavesNoHeader()
+        {
+            DataSet ds = new DataSet();
+            CostBill(ds).Rows[0]["CustCode"] = "J25R";
+            DataTable lines = fx.Query("SELECT * FROM T_CostRecAbleBillDetail WHERE 1 = 0");
+            lines.TableName = "V_ReceivableTransportInformation";
+            ds.Tables.Add(lines);
+            lines.Rows.Add(lines.NewRow());
+            lines.AcceptChanges();
+            lines.Rows[0].Delete();
+
+            Assert.Throws<DeletedRowInaccessibleException>(() => new DALCostRecAbleBill().insertCostRecAbleBill(ds));
+
+            Assert.Equal(0, fx.Query("SELECT BillNO FROM T_CostRecAbleBill WHERE CustCode = @p0", "J25R").Rows.Count);
+        }
+
         // J26: the stock bill's code reaches both details; then a detail edit, a header edit, and a detail delete that leaves the other detail.
         [Fact]
         public void StockBillWithTwoDetails()
@@ -200,6 +218,19 @@ namespace DAL.Tests
             Assert.True(new DALStockBillDetails().UpdateUpdateStockBillDetail(ds.T_StockBillDetails));
             back = fx.Query("SELECT OrderCode FROM T_StockBillDetails WHERE BillCode = @p0", billCode);
             Assert.Equal("J26O2", ((DataRow)Assert.Single(back.Rows))[0]);
+
+            // a detail removed from the list stops the save, and the new bill goes with it
+            DataSetStockBill removed = new DataSetStockBill();
+            DataRow other = removed.T_StockBillMain.NewRow();
+            other["BalanceCustomerCode"] = "J26R";
+            removed.T_StockBillMain.Rows.Add(other);
+            DataRow gone = removed.T_StockBillDetails.NewRow();
+            gone["OrderCode"] = "J26O3";
+            removed.T_StockBillDetails.Rows.Add(gone);
+            gone.AcceptChanges();
+            gone.Delete();
+            Assert.Same(removed, new DALStockBillMain().UpdateStockBalanceBill(removed));
+            Assert.Equal(0, fx.Query("SELECT BillCode FROM T_StockBillMain WHERE BalanceCustomerCode = @p0", "J26R").Rows.Count);
         }
     }
 }
