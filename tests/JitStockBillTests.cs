@@ -111,16 +111,22 @@ namespace DAL.Tests
             return bill;
         }
 
+        // The lines arrive as rows of the receivable transport view, which has the detail table's columns.
+        private DataTable TransportLines(DataSet ds)
+        {
+            DataTable lines = fx.Query("SELECT * FROM T_CostRecAbleBillDetail WHERE 1 = 0");
+            lines.TableName = "V_ReceivableTransportInformation";
+            ds.Tables.Add(lines);
+            return lines;
+        }
+
         // J25: the statement gets its number, each transport line is saved with it; the header can then be deleted.
         [Fact]
         public void CostStatementSavesItsTransportLines()
         {
             DataSet ds = new DataSet();
             DataTable bill = CostBill(ds);
-            // The lines arrive as rows of the receivable transport view, which has the detail table's columns.
-            DataTable lines = fx.Query("SELECT * FROM T_CostRecAbleBillDetail WHERE 1 = 0");
-            lines.TableName = "V_ReceivableTransportInformation";
-            ds.Tables.Add(lines);
+            DataTable lines = TransportLines(ds);
             lines.Rows.Add(lines.NewRow());
             lines.Rows.Add(lines.NewRow());
             for (int i = 0; i < 2; i++)
@@ -168,9 +174,7 @@ namespace DAL.Tests
         {
             DataSet ds = new DataSet();
             CostBill(ds).Rows[0]["CustCode"] = "J25R";
-            DataTable lines = fx.Query("SELECT * FROM T_CostRecAbleBillDetail WHERE 1 = 0");
-            lines.TableName = "V_ReceivableTransportInformation";
-            ds.Tables.Add(lines);
+            DataTable lines = TransportLines(ds);
             lines.Rows.Add(lines.NewRow());
             lines.AcceptChanges();
             lines.Rows[0].Delete();
